@@ -1,0 +1,31 @@
+using System;
+using Foundation;
+
+namespace DorbeVex.Client.Mac
+{
+	public static class DateTimeConverter
+	{
+		#region Private static fields
+
+		/// <summary>
+		/// Cocoa's reference date for NSDate intervals (midnight on 1 January 2001, UTC).
+		/// </summary>
+		static readonly DateTime referenceDate = new DateTime (2001, 1, 1, 0, 0, 0);
+
+		#endregion
+
+		#region Public static methods
+
+		/// <summary>
+		/// Converts a DateTime to an NSDate
+		/// </summary>
+		public static NSDate ToNSDate (this DateTime date)
+		{
+			// Treats the input as local time, converts it to UTC, and measures seconds from the
+			// reference date, e.g. 2001-01-02 00:00 UTC gives 86400.
+			return NSDate.FromTimeIntervalSinceReferenceDate ((TimeZoneInfo.ConvertTimeToUtc (date, TimeZoneInfo.Local) - referenceDate).TotalSeconds);
+		}
+
+		#endregion
+	}
+}

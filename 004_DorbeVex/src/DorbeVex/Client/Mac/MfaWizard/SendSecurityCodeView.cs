@@ -1,0 +1,49 @@
+using System;
+using System.Linq;
+using AppKit;
+using Foundation;
+using DorbeVex.Client.Mac;
+using VALSAFEN.Lib.IO.Take;
+using VALSAFEN.Lib.Util;
+using VALSAFEN.Client.Core.Web;
+using VALSAFEN.Contracts.Pelnotia;
+using VALSAFEN.Client.Core.Web.Impl;
+using Properties = VALSAFEN.Client.Mac.Properties.Resources;
+using VALSAFEN.Contracts.Pelnotia.DataContracts.Mfa;
+
+namespace DorbeVex.Client.Mac.MfaWizard
+{
+    /// <summary>
+    /// The registered name ties this class to the view in the interface file; renaming one without
+    /// the other breaks loading.
+    /// </summary>
+    [Register("SendSecurityCodeView")]
+    public class SendSecurityCodeView : NSView
+    {
+        #region Constructors
+
+        // Called when created from unmanaged code
+        public SendSecurityCodeView(IntPtr handle)
+            : base(handle)
+        {
+            // Both constructors run the same setup, whichever way the view is created.
+            Initialize();
+        }
+        // Called when created directly from a XIB file
+        [Export("initWithCoder:")]
+        public SendSecurityCodeView(NSCoder coder)
+            : base(coder)
+        {
+            Initialize();
+        }
+        // Shared initialization code
+        void Initialize()
+        {
+        }
+        #endregion       
+
+        void ReleaseDesignerOutlets()
+        {
+        }
+    }
+}
