@@ -77,7 +77,7 @@ namespace VALSAFEN.UpgradeMac
 
         private Database GetDatabase(string directory, string fileName)
         {
-            return new Database(new MonoDbAdapter(Path.Combine(directory, fileName), MonoDbAdapter.JournalModes.Wal))
+            return new Database(new MonoDbAdapter(Path.Combine(directory, fileName), MonoDbAdapter.JournalModes.WAL))
             {
                 Log = _log
             };

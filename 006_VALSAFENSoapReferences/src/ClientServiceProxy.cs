@@ -190,7 +190,7 @@ namespace VALSAFEN.SoapReferences
 
             return new ClientServiceReference.MfaData
             {
-                DeviceAuthDuration = data.DeviceAuthDuration,
+                DeviceAuthDuration = Utils.Helpers.EnumConverter<global::VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa.DeviceAuthDuration, global::VALSAFEN.SoapReferences.ClientServiceReference.DeviceAuthDuration>(data.DeviceAuthDuration),
                 DeviceId = data.DeviceId,
                 EffectiveAuthenticationToken = data.EffectiveAuthenticationToken,
                 ExecutorAuthenticationToken = data.ExecutorAuthenticationToken,
@@ -233,8 +233,8 @@ namespace VALSAFEN.SoapReferences
                 ProductBuildType = ci.ProductBuildType,
                 ProductName = ci.ProductName,
                 ProductVersion = ci.ProductVersion,
-                OsBits = ci.OsBits,
-                OsType = ci.OsType,
+                OsBits = Utils.Helpers.EnumConverter<global::VALSAFEN.Contracts.Infiniscale.ClientApplication.OsBits, global::VALSAFEN.SoapReferences.ClientServiceReference.OsBits>(ci.OsBits),
+                OsType = Utils.Helpers.EnumConverter<global::VALSAFEN.Contracts.Infiniscale.ClientApplication.OsType, global::VALSAFEN.SoapReferences.ClientServiceReference.OsType>(ci.OsType),
                 ApplicationVersion = ci.ApplicationVersion,
             };
         }
@@ -248,13 +248,13 @@ namespace VALSAFEN.SoapReferences
         {
             return new GetAccountInfoResult()
             {
-                EasybackupState = result.EasybackupState,
+                EasybackupState = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.EasyBackupState, global::VALSAFEN.Contracts.Infiniscale.UserAccount.EasyBackupState>(result.EasybackupState),
                 IsEasyBackupAvailable = result.IsEasyBackupAvailable,
                 MainWindowTitle = result.MainWindowTitle,
                 NeedPin = result.NeedPin,
                 ServerSideErrorMessage = result.ServerSideErrorMessage,
-                MfaResult = result.MfaResult,
-                Result = result.Result,
+                MfaResult = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.MfaAuthStateEnum, global::VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa.MfaAuthStateEnum>(result.MfaResult),
+                Result = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.GetAccountInfoResultEnum, global::VALSAFEN.Contracts.Infiniscale.WebAPI.ClientService.GetAccountInfoResultEnum>(result.Result),
                 EnabledFeatures = Convert(result.EnabledFeatures),
                 AccountInfo = Convert(result.AccountInfo)
             };
@@ -305,10 +305,10 @@ namespace VALSAFEN.SoapReferences
 
             return new AccountInfo
             {
-                AccountSecurityType = ai.AccountSecurityType,
+                AccountSecurityType = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.AccountSecurityType, global::VALSAFEN.Contracts.Infiniscale.UserAccount.AccountSecurityType>(ai.AccountSecurityType),
                 AccountSizeInMB = ai.AccountSizeInMB,
                 AccountSizeText = ai.AccountSizeText,
-                AccountStatus = ai.AccountStatus,
+                AccountStatus = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.UserAccountStatus, global::VALSAFEN.Contracts.Infiniscale.UserAccount.UserAccountStatus>(ai.AccountStatus),
                 AccountType = Utils.Helpers.EnumConverter<ClientServiceReference.UserAccountType, global::VALSAFEN.Contracts.Infiniscale.UserAccount.UserAccountType>(ai.AccountType),
                 UserName = ai.UserName,
                 FirstName = ai.FirstName,
@@ -316,7 +316,7 @@ namespace VALSAFEN.SoapReferences
                 EntityID = ai.EntityID,
                 CustomerTypeCode = ai.CustomerTypeCode,
                 IsProfileAvailable = ai.IsProfileAvailable,
-                TrialType = ai.TrialType,
+                TrialType = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.TrialType, global::VALSAFEN.Contracts.Infiniscale.UserAccount.TrialType>(ai.TrialType),
                 SignupDate = ai.SignupDate,
                 SuspensionDate = ai.SuspensionDate,
                 TrialDays = ai.TrialDays,
@@ -353,7 +353,7 @@ namespace VALSAFEN.SoapReferences
                 IsBackupBlockedDueToAccountOverQuota = ai.IsBackupBlockedDueToAccountOverQuota,
                 DataCenterCountryCodeIsoA2 = ai.DataCenterCountryCodeIsoA2,
                 IsMfaRequired = ai.IsMfaRequired,
-                MfaPinTransport = ai.MfaPinTransport
+                MfaPinTransport = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.PinTransport, global::VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa.PinTransport>(ai.MfaPinTransport)
             };
         }
 

@@ -1,8 +1,8 @@
 using System;
 using System.Threading;
 using VALSAFEN.Client.Core.Helpers;
-using VALSAFEN.Contracts.Pelnotia.WebAPI.ClientService;
-using IWebService = VALSAFEN.Contracts.Shared.IWebService<VALSAFEN.Contracts.Pelnotia.WebAPI.ClientService.IClientService>;
+using VALSAFEN.Contracts.Infiniscale.WebAPI.ClientService;
+using IWebService = VALSAFEN.Contracts.Shared.IWebService<VALSAFEN.Contracts.Infiniscale.WebAPI.ClientService.IClientService>;
 
 namespace VALSAFEN.SoapReferences {
     public class ClientServiceWebServiceProxy : IWebService, IDisposable {

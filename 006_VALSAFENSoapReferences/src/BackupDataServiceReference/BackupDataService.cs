@@ -1015,10 +1015,10 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
 
         #region wcf repackers
 
-        VALSAFEN.Contracts.Shared.MethodResult IBackupDataService.GetAccountFilesAndFolders2(string userName, string password, string systemName, string path, SortField sortField, SortDirection sortDirection, int startIndex,
+        VALSAFEN.Contracts.Shared.MethodResult IBackupDataService.GetAccountFilesAndFolders2(string userName, string password, string systemName, string path, VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortField sortField, VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortDirection sortDirection, int startIndex,
             int pageSize, out int totalCount, out VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.FileInfo[] wcfItems, string token, string clientIp)
         {
-            var result = GetAccountFilesAndFolders2(userName, password, systemName, path, sortField, sortDirection, startIndex, pageSize, token, clientIp, out totalCount, out var items);
+            var result = GetAccountFilesAndFolders2(userName, password, systemName, path, Utils.Helpers.EnumConverter<VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortField, SortField>(sortField), Utils.Helpers.EnumConverter<VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortDirection, SortDirection>(sortDirection), startIndex, pageSize, token, clientIp, out totalCount, out var items);
             wcfItems = Utils.Helpers.Convert(items, Convert);
             return Convert(result);
         }
@@ -1072,7 +1072,7 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
 
             return new VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.AuditLogs.AuditLogResponce()
             {
-                Result = result.Result,
+                Result = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.BackupDataServiceReference.ResponceResultEnum, global::VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.AuditLogs.ResponceResultEnum>(result.Result),
                 TotalCount = result.TotalCount,
                 AuditLogs = Utils.Helpers.Convert(result.AuditLogs, Convert)
             };
@@ -1131,7 +1131,7 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
 
             var returnObj = new VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.GetReuploadFilesResult
             {
-                Result = result.Result,
+                Result = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.BackupDataServiceReference.GetReuploadFilesResultEnum, global::VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.GetReuploadFilesResultEnum>(result.Result),
                 Files = result?.Files?.Select(it => new VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.ReuploadFileInfo
                         {
                             Id = it.Id,
@@ -1149,22 +1149,22 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
             return Convert(result);
         }
 
-        VALSAFEN.Contracts.Shared.MethodResult IBackupDataService.SearchFiles2(string userName, string password, string systemName, string path, bool searchInSubfolders, string fileName, SortField sortField,
-                                                                         SortDirection sortDirection, int startIndex, int pageSize, out int totalCount, out VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.FileInfo[] wcfItems,
+        VALSAFEN.Contracts.Shared.MethodResult IBackupDataService.SearchFiles2(string userName, string password, string systemName, string path, bool searchInSubfolders, string fileName, VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortField sortField,
+                                                                         VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortDirection sortDirection, int startIndex, int pageSize, out int totalCount, out VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.FileInfo[] wcfItems,
                                                                          string token, string clientIp)
         {
-            var result = SearchFiles2(userName, password, systemName, path, searchInSubfolders, fileName, sortField, sortDirection, startIndex, pageSize, token, clientIp, out totalCount, out var items);
+            var result = SearchFiles2(userName, password, systemName, path, searchInSubfolders, fileName, Utils.Helpers.EnumConverter<VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortField, SortField>(sortField), Utils.Helpers.EnumConverter<VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortDirection, SortDirection>(sortDirection), startIndex, pageSize, token, clientIp, out totalCount, out var items);
             wcfItems = Utils.Helpers.Convert(items, Convert);
             return Convert(result);
         }
 
         VALSAFEN.Contracts.Shared.MethodResult IBackupDataService.SearchFilesEx(string userName, string password, string systemName, string path, bool searchInSubfolders, string fileName, string fileTypes,
-                                                                          long? fileSizeInKbFrom, long? fileSizeInKbTo, DateTime? backupDateFrom, DateTime? backupDateTo, SortField sortField,
-                                                                          SortDirection sortDirection, int startIndex, int pageSize, out int totalCount, out VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.FileInfo[] wcfItems,
+                                                                          long? fileSizeInKbFrom, long? fileSizeInKbTo, DateTime? backupDateFrom, DateTime? backupDateTo, VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortField sortField,
+                                                                          VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortDirection sortDirection, int startIndex, int pageSize, out int totalCount, out VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.FileInfo[] wcfItems,
                                                                           string token, string clientIp)
         {
             var result = SearchFilesEx(userName, password, systemName, path, searchInSubfolders, fileName, fileTypes, fileSizeInKbFrom, fileSizeInKbTo, backupDateFrom, backupDateTo,
-                                       sortField, sortDirection, startIndex, pageSize, token, clientIp, out totalCount, out var items);
+                                       Utils.Helpers.EnumConverter<VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortField, SortField>(sortField), Utils.Helpers.EnumConverter<VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.SortDirection, SortDirection>(sortDirection), startIndex, pageSize, token, clientIp, out totalCount, out var items);
             wcfItems = Utils.Helpers.Convert(items, Convert);
 
             return Convert(result);
@@ -1197,7 +1197,7 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
                 Name = fileInfo.Name,
                 Path = fileInfo.Path,
                 SystemName = fileInfo.SystemName,
-                Type = fileInfo.Type
+                Type = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.BackupDataServiceReference.FileItemType, global::VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.FileItemType>(fileInfo.Type)
             };
         }
 
@@ -1281,7 +1281,7 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
                 DatabaseUser = server.DatabaseUser,
                 MaintainedByBackupServerID = server.MaintainedByBackupServerID,
                 Notes = server.Notes,
-                Status = server.Status
+                Status = Utils.Helpers.EnumConverter<global::VALSAFEN.Contracts.Infiniscale.DataContracts.InfiniscaleApi.BackupServerService.BackupMetadataServerStatus, global::VALSAFEN.SoapReferences.BackupDataServiceReference.BackupMetadataServerStatus>(server.Status)
             };
         }
 
@@ -1291,7 +1291,7 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
 
             return new VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.AuditLogs.AuditLog
             {
-                Action = log.Action,
+                Action = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.BackupDataServiceReference.AuditLogAction, global::VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.AuditLogs.AuditLogAction>(log.Action),
                 ClientFileName = log.ClientFileName,
                 ClientFilePath = log.ClientFilePath,
                 DateUtc = log.DateUtc,

@@ -253,7 +253,7 @@ namespace VALSAFEN.SoapReferences.ClientServiceReference {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="dorbevex.com")]
     public class ProductLicenseContract {
         
-        public Valsafen.Contracts.Shared.Products Product;
+        public VALSAFEN.Contracts.Shared.Products Product;
         
         public ProductLicenseType LicenseType;
         
@@ -521,7 +521,7 @@ namespace VALSAFEN.SoapReferences.ClientServiceReference {
         
         public string LicenseKey;
         
-        public Valsafen.Contracts.Infiniscale.ProductType ProductType;
+        public VALSAFEN.Contracts.Infiniscale.ProductType ProductType;
         
         public int PaymentPlanId;
         

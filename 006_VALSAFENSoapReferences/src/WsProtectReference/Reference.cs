@@ -172,7 +172,7 @@ namespace VALSAFEN.SoapReferences.WsProtectReference {
         {
             var response = new VALSAFEN.Contracts.BackupServer.RDSS.ProtectByHashResult
             {
-                Result = result.Result,
+                Result = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.WsProtectReference.ProtectResultEnum, global::VALSAFEN.Contracts.BackupServer.RDSS.ProtectResultEnum>(result.Result),
             };
 
             if (result.Files != null)
@@ -183,7 +183,7 @@ namespace VALSAFEN.SoapReferences.WsProtectReference {
                     BaselineId = it.BaselineId,
                     Index = it.Index,
                     ErrorMessage = it.ErrorMessage,
-                    Status = it.Status,
+                    Status = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.WsProtectReference.ProtectByHashFileStatus, global::VALSAFEN.Contracts.BackupServer.RDSS.ProtectByHashFileStatus>(it.Status),
                 }).ToArray();
             }
 
@@ -206,7 +206,7 @@ namespace VALSAFEN.SoapReferences.WsProtectReference {
                 request.Files = wcfRequest.Files.Select(it =>
                                                         new ProtectByHashFileInfo
                 {
-                    BackupType = it.BackupType,
+                    BackupType = Utils.Helpers.EnumConverter<global::VALSAFEN.Contracts.BackupServer.RDSS.BackupType, global::VALSAFEN.SoapReferences.WsProtectReference.BackupType>(it.BackupType),
                     Index = it.Index,
                     ClientFolderPath = it.ClientFolderPath,
                     ClientFileMofifyDateUtc = it.ClientFileMofifyDateUtc,
@@ -236,7 +236,7 @@ namespace VALSAFEN.SoapReferences.WsProtectReference {
                                                         new ProtectFileInfo
                 {
                     Index = it.Index,
-                    BackupType = it.BackupType,
+                    BackupType = Utils.Helpers.EnumConverter<global::VALSAFEN.Contracts.BackupServer.RDSS.BackupType, global::VALSAFEN.SoapReferences.WsProtectReference.BackupType>(it.BackupType),
                     ClientBaselineFileHash = it.ClientBaselineFileHash,
                     ClientFileHash = it.ClientFileHash,
                     ClientFileMofifyDateUtc = it.ClientFileMofifyDateUtc,
@@ -258,7 +258,7 @@ namespace VALSAFEN.SoapReferences.WsProtectReference {
         {
             var response = new VALSAFEN.Contracts.BackupServer.RDSS.ProtectResult
             {
-                Result = result.Result,
+                Result = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.WsProtectReference.ProtectResultEnum, global::VALSAFEN.Contracts.BackupServer.RDSS.ProtectResultEnum>(result.Result),
             };
 
             if (result.Files != null)
@@ -269,7 +269,7 @@ namespace VALSAFEN.SoapReferences.WsProtectReference {
                     BaselineId = it.BaselineId,
                     Index = it.Index,
                     ErrorMessage = it.ErrorMessage,
-                    Status = it.Status,
+                    Status = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.WsProtectReference.ProtectFileStatus, global::VALSAFEN.Contracts.BackupServer.RDSS.ProtectFileStatus>(it.Status),
                 }).ToArray();
             }
 

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using AppKit;
 using CoreGraphics;
 using Foundation;
-using MfaWizard;
+using DorbeVex.Client.Mac.MfaWizard;
 using ObjCRuntime;
 using VALSAFEN.Client.Mac;
 using VALSAFEN.Client.Mac.Properties;

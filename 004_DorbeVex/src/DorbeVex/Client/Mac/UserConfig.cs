@@ -58,7 +58,7 @@ namespace DorbeVex.Client.Mac
             {
                 string email = userName.Contains("@") ? userName : string.Empty;
                 store.SetValue("SendEmailTo", email);
-                store.SetValue("SendEmailReports", EmailReportOptions.Never);
+                store.SetValue("SendEmailReports", EmailReportOptions.DoNotSend);
             }
             // Booleans are read back as decimal?, so the default false is tested through that
             // type; the getter below treats any value above zero as true.

@@ -6,7 +6,7 @@ using System.Security;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
-using MfaWizard;
+using DorbeVex.Client.Mac.MfaWizard;
 using Operations.Logger;
 using VALSAFEN.Client.Core;
 using VALSAFEN.Client.Core.DB;

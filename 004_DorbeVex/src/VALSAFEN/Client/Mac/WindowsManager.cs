@@ -3,9 +3,9 @@ using System;
 using Foundation;
 
 using DorbeVex.Client.Mac;
-using VALSAFEN.Contracts.Pelnotia.DataContracts;
-using VALSAFEN.Contracts.Pelnotia;
-using VALSAFEN.Contracts.Pelnotia.DataContracts.Mfa;
+using VALSAFEN.Contracts.Infiniscale.DataContracts;
+using VALSAFEN.Contracts.Infiniscale;
+using VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa;
 
 namespace VALSAFEN.Client.Mac
 {
@@ -106,7 +106,7 @@ namespace VALSAFEN.Client.Mac
 		{
 			switch (linkType)
 			{
-			case LoginWindowLinkType.SignUp:
+			case LoginWindowLinkType.SignupLink:
 				CloseLoginWindow ();
 				ShowSignUpWindow ();
 				break;

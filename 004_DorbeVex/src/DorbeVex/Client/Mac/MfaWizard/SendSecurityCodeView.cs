@@ -6,10 +6,10 @@ using DorbeVex.Client.Mac;
 using VALSAFEN.Lib.IO.Take;
 using VALSAFEN.Lib.Util;
 using VALSAFEN.Client.Core.Web;
-using VALSAFEN.Contracts.Pelnotia;
+using VALSAFEN.Contracts.Infiniscale;
 using VALSAFEN.Client.Core.Web.Impl;
 using Properties = VALSAFEN.Client.Mac.Properties.Resources;
-using VALSAFEN.Contracts.Pelnotia.DataContracts.Mfa;
+using VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa;
 
 namespace DorbeVex.Client.Mac.MfaWizard
 {

@@ -4,14 +4,14 @@ using Foundation;
 using AppKit;
 using VALSAFEN.Client.Core.Web;
 using VALSAFEN.Client.Core.Secure;
-using VALSAFEN.Contracts.Pelnotia.DataContracts.Mfa;
+using VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa;
 using System.Linq;
 using VALSAFEN.SharedEverywhere;
 using Operations.Logger;
 using DorbeVex.Client.Mac.Misc;
 using VALSAFEN.Client.Core.Web.Impl;
 using Properties = VALSAFEN.Client.Mac.Properties.Resources;
-using VALSAFEN.Contracts.Pelnotia;
+using VALSAFEN.Contracts.Infiniscale;
 
 namespace DorbeVex.Client.Mac.MfaWizard
 {

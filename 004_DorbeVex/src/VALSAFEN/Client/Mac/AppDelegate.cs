@@ -1,0 +1,96 @@
+using System;
+using AppKit;
+using Foundation;
+using DorbeVex.Client.Mac;
+using DorbeVex.Client.Mac.Misc;
+
+namespace VALSAFEN.Client.Mac
+{
+	/// <summary>
+	/// The application's delegate, made by MainMenu.xib. At launch it logs in with the saved
+	/// password when "auto login" allows it, or shows the login window; it follows the session's
+	/// login state, asks AppClosing handlers (running backups and recoveries) before a logout or
+	/// quit, and keeps the menu items enabled by MainMenuValidator.
+	/// </summary>
+	[Register ("AppDelegate")]
+	public class AppDelegate : NSApplicationDelegate
+	{
+		WindowsManager windowsManager;
+		readonly MainMenuValidator menuValidator = new MainMenuValidator ();
+
+		/// <summary>
+		/// Raised before the program quits or logs out; a handler sets Cancel to keep it going.
+		/// </summary>
+		public event AppClosingEventHandler AppClosing;
+
+		public WindowsManager WindowsManager => windowsManager;
+
+		[Outlet]
+		NSMenuItem LanguageMenuItem { get; set; }
+
+		public override void DidFinishLaunching (NSNotification notification)
+		{
+			windowsManager = new WindowsManager (this);
+			UserSession.Instance.LoginStateChanged += OnLoginStateChanged;
+
+			I18N.LocalizeNSMenu (NSApplication.SharedApplication.MainMenu);
+			if (LanguageMenuItem != null)
+				I18N.FillLanguages (LanguageMenuItem);
+
+			// Shows the login window, and logs in by itself when a password is kept and "auto
+			// login" (or a scheduled run) allows it.
+			windowsManager.TryAutoLogin ();
+		}
+
+		public override NSApplicationTerminateReply ApplicationShouldTerminate (NSApplication sender)
+		{
+			return OnAppClosing (CloseType.Exit) ? NSApplicationTerminateReply.Now : NSApplicationTerminateReply.Cancel;
+		}
+
+		void OnLoginStateChanged (bool isLoggedIn)
+		{
+			if (isLoggedIn) {
+				windowsManager.CloseLoginWindow ();
+				// The main window (MainWindowController) opens here.
+			} else {
+				windowsManager.CreateOrShowLoginWindow (true);
+			}
+		}
+
+		/// <summary>True when no handler cancelled.</summary>
+		bool OnAppClosing (CloseType closeType)
+		{
+			var args = new AppClosingEventArgs (closeType);
+			AppClosing?.Invoke (args);
+			return !args.Cancel;
+		}
+
+		[Export ("validateMenuItem:")]
+		public bool ValidateMenuItem (NSMenuItem item)
+		{
+			return menuValidator.ValidateMenuItem (item);
+		}
+
+		[Action ("loginMenuItemClicked:")]
+		void LoginMenuItemClicked (NSObject sender)
+		{
+			windowsManager.CreateOrShowLoginWindow (false);
+		}
+
+		[Action ("logoutMenuItemClicked:")]
+		void LogoutMenuItemClicked (NSObject sender)
+		{
+			if (!UserSession.Instance.IsLoggedIn || !OnAppClosing (CloseType.Logout))
+				return;
+
+			// LoginStateChanged then brings the login window back.
+			UserSession.Instance.Logout ();
+		}
+
+		[Action ("showAboutBox:")]
+		void ShowAboutBox (NSObject sender)
+		{
+			NSApplication.SharedApplication.OrderFrontStandardAboutPanel (sender);
+		}
+	}
+}

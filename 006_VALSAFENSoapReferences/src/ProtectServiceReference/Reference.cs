@@ -1,0 +1,32 @@
+#pragma warning disable 1591
+
+namespace VALSAFEN.SoapReferences.ProtectServiceReference {
+    using System;
+    using System.Web.Services;
+    using System.Diagnostics;
+    using System.Web.Services.Protocols;
+    using System.Xml.Serialization;
+    using System.ComponentModel;
+    
+    // The client calls none of this service's operations yet; they are added here with their first caller.
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("XamarinStudio", "7.3.2.12")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Web.Services.WebServiceBindingAttribute(Name="ProtectServiceSoap", Namespace="dorbevex.com")]
+    public class ProtectService : System.Web.Services.Protocols.SoapHttpClientProtocol, VALSAFEN.Contracts.BackupServer.FMS.ProtectService.IProtectService {
+        
+        public ProtectService() {
+            this.Url = "https://qa.backup.example/FMS/ProtectService/ProtectService.asmx";
+        }
+        
+        public ProtectService(string url) {
+            this.Url = url;
+        }
+        
+        public new void CancelAsync(object userState) {
+            base.CancelAsync(userState);
+        }
+    }
+}
+
+#pragma warning restore 1591

@@ -1,0 +1,10 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace VALSAFEN.Contracts.Infiniscale.DataContracts.Ransomware.Results
+{
+    [DataContract]
+    public class GetRansomwareSettingsResult
+    {
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using VALSAFEN.Client.Core.Domain;
+using VALSAFEN.Client.Core.Web.Impl;
+using VALSAFEN.Contracts.Infiniscale;
+using VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa;
+using VALSAFEN.Contracts.Infiniscale.UserAccount;
+using VALSAFEN.Contracts.Infiniscale.WebAPI.ClientService;
+using Xunit;
+
+namespace VALSAFEN.Tests.Web
+{
+    public class AccountTests
+    {
+        [Theory]
+        [InlineData(MfaAuthStateEnum.Ok)]
+        [InlineData(MfaAuthStateEnum.Disabled)]
+        [InlineData(MfaAuthStateEnum.NeedPinButOkForBaAuthInPD)]
+        public void StatesThatLetTheSignInThroughDoNotThrow(MfaAuthStateEnum state)
+        {
+            MfaAuthException.ThrowIfNotSuccess(state);
+        }
+
+        [Fact]
+        public void ADeviceThatNeedsACodeThrowsTheStateTheWizardOpensOn()
+        {
+            var e = Assert.Throws<MfaAuthException>(() => MfaAuthException.ThrowIfNotSuccess(MfaAuthStateEnum.NeedPin));
+
+            // The login window opens the wizard on MfaPinCodeExpired, which shows the send-code
+            // page for AuthenticationRequired; a TOTP account opens on its own page.
+            Assert.Equal(MfaAuthStateEnum.MfaPinCodeExpired, e.AuthState);
+            Assert.Equal(MfaAuthStateEnum.AuthenticationRequired, e.AuthState);
+            Assert.Equal(MfaAuthStateEnum.NeedPin.Description(), e.Message);
+            Assert.Equal(MfaAuthStateEnum.PinTypeChoiceRequired, Assert.Throws<MfaAuthException>(
+                () => MfaAuthException.ThrowIfNotSuccess(MfaAuthStateEnum.NeedTotpPin)).AuthState);
+            Assert.Throws<MfaAuthException>(() => MfaAuthException.ThrowIfNotSuccess(MfaAuthStateEnum.Unknown));
+        }
+
+        [Fact]
+        public void OnlyAnActiveAccountIsActive()
+        {
+            Assert.True(UserAccountStatus.Active.IsActive());
+            foreach (var status in new[] { UserAccountStatus.Expired, UserAccountStatus.Locked, UserAccountStatus.Suspended, UserAccountStatus.Cancelled, UserAccountStatus.Inactive })
+                Assert.False(status.IsActive());
+        }
+
+        [Fact]
+        public void AccountQuotaIsInBytesAndTheLimitFollowsTheOverQuotaRatio()
+        {
+            var result = new GetAccountInfoResult
+            {
+                MfaResult = MfaAuthStateEnum.Disabled,
+                AccountInfo = new AccountInfo
+                {
+                    UserName = "Service@Example.com",
+                    AccountType = UserAccountType.Trial,
+                    AccountSizeInMB = 1024,
+                    AccountOverQuotaRatio = 1.5,
+                    AccountSecurityType = AccountSecurityType.UltraSafeMax,
+                },
+            };
+
+            var account = new InfiniscaleAccount("user@example.com", result);
+
+            Assert.Equal("user@example.com", account.Login);
+            Assert.True(account.IsTrial);
+            Assert.Equal(1024L * 1024 * 1024, account.AccountSize);
+            Assert.Equal(1536L * 1024 * 1024, account.AccountLimit);
+            Assert.Equal(SecurityType.UltraSafeMAX, account.SecurityType);
+        }
+    }
+}
