@@ -27,7 +27,17 @@ namespace ServiceStandIn
                 e.Cancel = true;
                 stop.Set();
             };
-            using (StandIn.Start(options))
+            StandIn standIn;
+            try
+            {
+                standIn = StandIn.Start(options);
+            }
+            catch (Exception ex) when (ex is System.Net.Sockets.SocketException || ex is System.Net.HttpListenerException)
+            {
+                Console.Error.WriteLine("Cannot listen on 127.0.0.1:{0}: {1}", options.Port, ex.Message);
+                return 1;
+            }
+            using (standIn)
                 stop.WaitOne();
             return 0;
         }

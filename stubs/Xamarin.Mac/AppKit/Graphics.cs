@@ -9,7 +9,7 @@ using Foundation;
 namespace AppKit
 {
 	[Register ("NSColor", true)]
-	public class NSColor : NSObject, ICopyableColor
+	public class NSColor : NSObject
 	{
 		public NSColor () { }
 		internal NSColor (string name, nfloat r, nfloat g, nfloat b, nfloat a) { Name = name; RedComponent = r; GreenComponent = g; BlueComponent = b; AlphaComponent = a; }
@@ -93,7 +93,6 @@ namespace AppKit
 		public override string Description => Name ?? string.Format ("rgba({0:0.##}, {1:0.##}, {2:0.##}, {3:0.##})", (double)RedComponent, (double)GreenComponent, (double)BlueComponent, (double)AlphaComponent);
 	}
 
-	interface ICopyableColor { }
 
 	public class NSColorSpace : NSObject
 	{

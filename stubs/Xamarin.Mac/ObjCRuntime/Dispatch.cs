@@ -26,7 +26,8 @@ namespace ObjCRuntime
 		{
 			for (var t = type; t != null && t != typeof (object); t = t.BaseType) {
 				foreach (var m in t.GetMethods (All)) {
-					if (m.IsAbstract)
+					// A protocol base class's own methods (a [Model]) stand for methods not implemented.
+					if (m.IsAbstract || m.DeclaringType.IsDefined (typeof (ModelAttribute), false))
 						continue;
 					if (SelectorOf (m) == selector)
 						return m;

@@ -26,48 +26,53 @@ namespace VALSAFEN.Tests.Backup
     public sealed class StandInFixture : IDisposable, ICredentialsProvider
     {
         public const string Login = "backup@example.com", Password = "Secret#123", System = "test-mac";
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "valsafen-backup-" + Guid.NewGuid().ToString("N"));
+        public readonly StandIn StandIn;
+        public readonly IWebBinding Binding;
 
         public StandInFixture()
         {
-            Root = Path.Combine(Path.GetTempPath(), "valsafen-backup-" + Guid.NewGuid().ToString("N"));
-            StandIn = ServiceStandIn.Hosting.StandIn.Start(new StandInOptions
-            {
-                Port = StandInOptions.FreePort(),
-                DataFolder = Path.Combine(Root, "service"),
-                Accounts = { Login + ":" + Password }
-            }, TextWriter.Null);
+            StandIn = StandIn.Start(new StandInOptions { Port = StandInOptions.FreePort(), DataFolder = Path.Combine(Root, "service"), Accounts = { Login + ":" + Password } }, TextWriter.Null);
             Binding = new SoapWebBinding(StandIn.BaseUrl, StandIn.BaseUrl, StandIn.BaseUrl, StandIn.BaseUrl, StandIn.BaseUrl, false);
         }
 
-        public string Root { get; }
-        public StandIn StandIn { get; }
-        public IWebBinding Binding { get; }
         public Credentials GetCredentials() => new Credentials { Login = Login, Password = Password };
+        public BackupServer BackupServer => new BackupServer(this, System, Binding);
+        public ProtectRepository Repository(string name) => new ProtectRepository(new MonoDbFactory(Path.Combine(Root, name)).NewProtectDatabase(new object()).Result);
 
-        /// <summary>An engine as FileSelectionViewController.PerformBackup builds it, on a fresh protect.db.</summary>
-        public BackupEngine Engine(string dbFolder, CancellationToken token, IFileSystem fileSystem = null, string workingFolder = null)
+        /// <summary>
+        /// Backs up the set as FileSelectionViewController.PerformBackup does, with the filter UserSession
+        /// builds (less the Mac-only regular-file check), and returns what the engine reported.
+        /// </summary>
+        public Heard Backup(FileBackupset set, string db, string workingFolder = "/none", IFileSystem fs = null, CancellationTokenSource cancel = null, int threads = 2)
         {
-            var repository = new ProtectRepository(new MonoDbFactory(dbFolder).NewProtectDatabase(new object()).Result);
-            var backupServer = new BackupServer(this, System, Binding);
-            var engine = new BackupEngine(backupServer, new Restransfer(Login, Binding.UploadServerName, false), repository, token)
+            var engine = new BackupEngine(BackupServer, new Restransfer(Login, Binding.UploadServerName, false), Repository(db), cancel?.Token ?? CancellationToken.None)
             {
-                FileFilter = BackupTests.UserSessionFilter(workingFolder ?? Path.Combine(Root, "work")),
+                FileFilter = Wildcards.MacSystemFiles().Not()
+                    .And(Filter.By(e => e.HasAttribute(FileAttributes.Hidden)).And(Wildcards.MacSystemHiddenFiles()).Not())
+                    .And(Filter.By(e => !e.Path.StartsWith(workingFolder, StringComparison.OrdinalIgnoreCase))),
                 ParallelChunksCount = 2,
-                FileSystem = fileSystem ?? new DotNetFileSystem(),
+                FileSystem = fs ?? new DotNetFileSystem(),
             };
-            engine.FileProtector = new FileProtectorMac(backupServer, engine.ExecutorFactory);
-            return engine;
+            engine.FileProtector = new FileProtectorMac(BackupServer, engine.ExecutorFactory);
+            var heard = new Heard { WhenProtected = r => cancel?.Cancel() };
+            engine.Events.Subscribe(heard);
+            engine.Backup(set, new RemoteEncKey(BackupServer), threads);
+            return heard;
         }
 
-        public void Dispose() => StandIn.Dispose();
+        public void Dispose()
+        {
+            StandIn.Dispose();
+            try { Directory.Delete(Root, true); } catch (IOException) { }
+        }
     }
 
-    /// <summary>What the engine reported, by kind.</summary>
     public sealed class Heard : IFileEventListener, IFileErrorListener
     {
         public readonly ConcurrentBag<string> Skipped = new ConcurrentBag<string>(), Unchanged = new ConcurrentBag<string>(),
             Protected = new ConcurrentBag<string>(), Failed = new ConcurrentBag<string>();
-        public Action<IProtectRecord> WhenProtected = r => { };
+        public Action<IProtectRecord> WhenProtected;
         public void OnSkipped(string path) => Skipped.Add(Path.GetFileName(path));
         public void OnHashCalculated(IProtectRecord record) { }
         public void OnUnchanged(IProtectRecord record) => Unchanged.Add(record.FileName);
@@ -86,15 +91,8 @@ namespace VALSAFEN.Tests.Backup
             this.service = service;
         }
 
-        /// <summary>The filter UserSession builds (without the Mac-only regular-file check).</summary>
-        internal static IFileFilter UserSessionFilter(string workingFolder)
-        {
-            return Wildcards.MacSystemFiles().Not()
-                .And(Filter.By(e => e.HasAttribute(FileAttributes.Hidden)).And(Wildcards.MacSystemHiddenFiles()).Not())
-                .And(Filter.By(e => !e.Path.StartsWith(workingFolder, StringComparison.OrdinalIgnoreCase)));
-        }
-
-        private string Set(string name, params string[] files)
+        /// <summary>A set of one folder holding the files (made with their names as content).</summary>
+        private FileBackupset Set(string name, params string[] files)
         {
             var folder = Path.Combine(service.Root, name);
             foreach (var file in files)
@@ -102,70 +100,53 @@ namespace VALSAFEN.Tests.Backup
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(folder, file)));
                 File.WriteAllText(Path.Combine(folder, file), "content of " + file);
             }
-            return folder;
-        }
-
-        private Heard Run(BackupEngine engine, FileBackupset set, IEncKey key = null)
-        {
-            var heard = new Heard();
-            engine.Events.Subscribe(heard);
-            engine.Backup(set, key ?? new RemoteEncKey(new BackupServer(service, StandInFixture.System, service.Binding)), 2);
-            return heard;
+            var set = new FileBackupset();
+            set.AddFolder(folder);
+            return set;
         }
 
         [Fact]
         public void FirstBackupUploadsWhatPassesTheFilterSecondOnlyTheChangedFile()
         {
-            var folder = Set("job", "docs/a.txt", "docs/sub/b.txt", "docs/.DS_Store", "docs/.localized", "docs/.profile", "docs/AppWork/state.db", "c.txt");
-            var work = Path.Combine(folder, "docs/AppWork");
-            var set = new FileBackupset();
-            set.AddFolder(Path.Combine(folder, "docs"));
-            set.AddFile(Path.Combine(folder, "c.txt"));
-            var db = Path.Combine(service.Root, "job-db");
+            var set = Set("job", "docs/a.txt", "docs/sub/b.txt", "docs/.DS_Store", "docs/.localized", "docs/.profile", "docs/AppWork/state.db");
+            var docs = set.Folders[0] + "/docs";
+            var c = Path.Combine(service.Root, "c.txt");
+            File.WriteAllText(c, "c");
+            set.AddFile(c);
 
-            var first = Run(service.Engine(db, CancellationToken.None, null, work), set);
-
+            var first = service.Backup(set, "job-db", docs + "/AppWork");
             Assert.Equal(".profile,a.txt,b.txt,c.txt", Heard.Sorted(first.Protected));
             Assert.Equal(".DS_Store,.localized,AppWork", Heard.Sorted(first.Skipped));
             Assert.Empty(first.Failed);
 
-            var changed = Path.Combine(folder, "docs/sub/b.txt");
-            File.WriteAllText(changed, "new content of b");
-            File.SetLastWriteTimeUtc(changed, DateTime.UtcNow.AddMinutes(1));
-            var second = Run(service.Engine(db, CancellationToken.None, null, work), set);
-
+            File.WriteAllText(docs + "/sub/b.txt", "new content of b");
+            File.SetLastWriteTimeUtc(docs + "/sub/b.txt", DateTime.UtcNow.AddMinutes(1));
+            var second = service.Backup(set, "job-db", docs + "/AppWork");
             Assert.Equal("b.txt", Heard.Sorted(second.Protected));
             Assert.Equal(".profile,a.txt,c.txt", Heard.Sorted(second.Unchanged));
 
-            // The service keeps both uploads of b.txt, and the newest opens with the account's key.
-            var stored = service.StandIn.Files.Load(StandInFixture.Login, StandInFixture.System).Files
-                .Single(f => f.FullPath == changed);
-            Assert.Equal(2, stored.Versions.Count);
+            // The service keeps both uploads of b.txt; the newest opens with the account's key.
+            var b = service.StandIn.Files.Load(StandInFixture.Login, StandInFixture.System).Files.Single(f => f.FileName == "b.txt");
+            Assert.Equal(2, b.Versions.Count);
             var data = new MemoryStream();
-            new Restransfer(StandInFixture.Login, service.Binding.UploadServerName, false)
-                .Download(stored.Latest.ServerFolderPath, stored.Latest.ServerFileName, data, null, CancellationToken.None);
+            new Restransfer(StandInFixture.Login, service.Binding.UploadServerName, false).Download(b.Latest.ServerFolderPath, b.Latest.ServerFileName, data, null, CancellationToken.None);
             var plain = new MemoryStream();
-            var secret = new RemoteEncKey(new BackupServer(service, StandInFixture.System, service.Binding)).GetSecret(CancellationToken.None);
             data.Position = 0;
-            new FileEncryption(secret).Decrypt(data, plain);
+            new FileEncryption(new RemoteEncKey(service.BackupServer).GetSecret(CancellationToken.None)).Decrypt(data, plain);
             Assert.Equal("new content of b", System.Text.Encoding.UTF8.GetString(plain.ToArray()));
         }
 
         [Fact]
-        public void SameSizeAndDateButOtherContentIsUploadedAgain()
+        public void SameSizeAndDateButOtherContentIsChanged()
         {
-            var folder = Set("same-date", "x.txt", "y.txt");
-            var set = new FileBackupset();
-            set.AddFolder(folder);
-            var db = Path.Combine(service.Root, "same-date-db");
-            Run(service.Engine(db, CancellationToken.None), set);
-
-            var x = Path.Combine(folder, "x.txt");
+            var set = Set("same-date", "x.txt", "y.txt");
+            service.Backup(set, "same-date-db");
+            var x = set.Folders[0] + "/x.txt";
             var date = File.GetLastWriteTimeUtc(x);
             File.WriteAllText(x, "CONTENT OF x.txt");
             File.SetLastWriteTimeUtc(x, date);
-            var again = Run(service.Engine(db, CancellationToken.None), set);
 
+            var again = service.Backup(set, "same-date-db");
             Assert.Equal("x.txt", Heard.Sorted(again.Protected));
             Assert.Equal("y.txt", Heard.Sorted(again.Unchanged));
         }
@@ -179,25 +160,42 @@ namespace VALSAFEN.Tests.Backup
         [Fact]
         public void UnreadableFileFailsAloneAndCancelStopsTheRun()
         {
-            var folder = Set("fail", "locked.txt", "open.txt");
-            var set = new FileBackupset();
-            set.AddFolder(folder);
-            var heard = Run(service.Engine(Path.Combine(service.Root, "fail-db"), CancellationToken.None, new LockedFileSystem()), set);
-
+            var heard = service.Backup(Set("fail", "locked.txt", "open.txt"), "fail-db", fs: new LockedFileSystem());
             Assert.Equal("open.txt", Heard.Sorted(heard.Protected));
             Assert.Equal("locked.txt:FileAccessException", Heard.Sorted(heard.Failed));
 
-            var many = Set("cancel", "1.txt", "2.txt", "3.txt", "4.txt", "5.txt", "6.txt");
-            set = new FileBackupset();
-            set.AddFolder(many);
+            // Cancelled when the first file is protected: the other five are not sent.
+            var set = Set("cancel", "1", "2", "3", "4", "5", "6");
             using (var cancel = new CancellationTokenSource())
-            {
-                var engine = service.Engine(Path.Combine(service.Root, "cancel-db"), cancel.Token);
-                var stopped = new Heard { WhenProtected = r => cancel.Cancel() };
-                engine.Events.Subscribe(stopped);
-                Assert.Throws<OperationCanceledException>(() => engine.Backup(set, new RemoteEncKey(new BackupServer(service, StandInFixture.System, service.Binding)), 1));
-                Assert.Single(stopped.Protected);
-            }
+                Assert.Throws<OperationCanceledException>(() => service.Backup(set, "cancel-db", cancel: cancel, threads: 1));
+            Assert.Single(service.StandIn.Files.Load(StandInFixture.Login, StandInFixture.System).Files, f => f.FolderPath.EndsWith("cancel"));
+        }
+
+        [Fact]
+        public void FileDeletedOnTheServiceIsForgottenAndUploadedAgain()
+        {
+            var set = Set("cleanup", "kept.txt", "gone.txt");
+            service.Backup(set, "cleanup-db");
+            service.StandIn.Files.DeleteFiles(StandInFixture.Login, StandInFixture.System, f => f.FileName == "gone.txt");
+
+            var cleaner = new ProtectRepositoryCleaner(new RecoverServer(service, service.Binding), new AppInfo(), service.Repository("cleanup-db"), 1, CancellationToken.None);
+            Assert.Equal(1, cleaner.Cleanup());
+            Assert.Equal(0, cleaner.Cleanup());
+            var again = service.Backup(set, "cleanup-db");
+            Assert.Equal("gone.txt", Heard.Sorted(again.Protected));
+            Assert.Equal("kept.txt", Heard.Sorted(again.Unchanged));
+        }
+
+        private sealed class AppInfo : IAppInfo
+        {
+            public string ComputerName => StandInFixture.System;
+            public Guid InstallationId => Guid.Empty;
+            public string InstallationDir => null; public int EntityID => 0; public OsPlatform OsPlatform => OsPlatform.OSX;
+            public string OsVersion => null; public string OperatingSystem => null; public bool OsIs64Bits => true;
+            public string OsServicePack => null; public string OsCulture => null; public long OsWinProductType => 0;
+            public long OsWinSuiteMask => 0; public string ProductName => null; public string ProductVersion => null;
+            public string ProductBuildType => null; public int ProductBuildForEntityId => 0; public string ClrVersion => null;
+            public string PowerShellVersion => null;
         }
 
         [Fact]
@@ -205,24 +203,22 @@ namespace VALSAFEN.Tests.Backup
         {
             const string login = "max@example.com", password = "Secret#123";
             service.StandIn.Accounts.AddFromStartOption(login + ":" + password);
-            WebAccess.New(service.Binding).SetUltraSafeMax(new Credentials { Login = login, Password = password }, "right phrase".ToSecureString(), CancellationToken.None);
-            var infiniscale = new InfiniscaleServer(new Credentials { Login = login, Password = password }, service.Binding);
+            var credentials = new Credentials { Login = login, Password = password };
+            WebAccess.New(service.Binding).SetUltraSafeMax(credentials, "right phrase".ToSecureString(), CancellationToken.None);
+            var infiniscale = new InfiniscaleServer(credentials, service.Binding);
 
-            Assert.Throws<HashVerificationException>(() =>
-                new LocalEncKey(infiniscale, login, "wrong phrase".Encrypt()).GetSecret(CancellationToken.None));
-            Assert.Equal("right phrase", new LocalEncKey(infiniscale, login, StringEncryption.Encrypt("right phrase", null))
-                .GetSecret(CancellationToken.None).ToInsecureString());
-
-            var maxProvider = new FixedCredentials(login, password);
-            Assert.Throws<CannotRetrieveEncryptionKeyException>(() =>
-                new RemoteEncKey(new BackupServer(maxProvider, StandInFixture.System, service.Binding)).GetSecret(CancellationToken.None));
+            Assert.Throws<HashVerificationException>(() => new LocalEncKey(infiniscale, login, "wrong phrase".Encrypt()).GetSecret(CancellationToken.None));
+            Assert.Equal("right phrase", new LocalEncKey(infiniscale, login, StringEncryption.Encrypt("right phrase", null)).GetSecret(CancellationToken.None).ToInsecureString());
+            // The service keeps no key for an UltraSafeMAX account.
+            var provider = new FixedCredentials(credentials);
+            Assert.Throws<CannotRetrieveEncryptionKeyException>(() => new RemoteEncKey(new BackupServer(provider, "mac", service.Binding)).GetSecret(CancellationToken.None));
         }
 
         private sealed class FixedCredentials : ICredentialsProvider
         {
-            private readonly string login, password;
-            public FixedCredentials(string login, string password) { this.login = login; this.password = password; }
-            public Credentials GetCredentials() => new Credentials { Login = login, Password = password };
+            private readonly Credentials credentials;
+            public FixedCredentials(Credentials credentials) { this.credentials = credentials; }
+            public Credentials GetCredentials() => credentials;
         }
     }
 }

@@ -185,7 +185,7 @@ namespace ServiceStandIn.Accounts
             return SignInState.Ok;
         }
 
-        /// <summary>"Sends" a new PIN (writes it to the log); null when the credentials are wrong.</summary>
+        /// <summary>"Sends" a new PIN to a PIN account (writes it to the log); null when the credentials are wrong.</summary>
         public StandInAccount RequestPin(string login, string password, string token)
         {
             var result = Store.Use(login, account =>
@@ -194,10 +194,9 @@ namespace ServiceStandIn.Accounts
                     return null;
                 var now = DateTime.UtcNow;
                 if (account.Mfa == MfaMode.Totp)
-                {
                     _log.Info("Authenticator app of {0} shows {1}", account.Login, Totp.CodeAt(account.TotpSecret, now));
+                if (account.Mfa != MfaMode.Pin)
                     return Copy(account);
-                }
                 account.PendingPin = NewPin();
                 account.PendingPinExpiresUtc = now.AddMinutes(_options.PinMinutes);
                 _log.Info("MFA security code for {0} sent by {1} to {2}: {3}", account.Login,

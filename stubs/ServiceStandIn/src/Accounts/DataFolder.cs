@@ -3,7 +3,7 @@
 //   <data>/accounts/<login>/                              everything kept for one account:
 //   <data>/accounts/<login>/systems/<system name>/...     backed-up files and their versions, per computer
 //   <data>/accounts/<login>/reports/                      e-mail reports the service received
-// The account's used space is the size of its folder.
+// The account's used space is the size of its systems folder.
 using System.IO;
 using System.Linq;
 
@@ -23,10 +23,10 @@ namespace ServiceStandIn.Accounts
 
         public string AccountFolder(string login) => Path.Combine(Root, "accounts", SafeName(login.ToLowerInvariant()));
 
-        /// <summary>Bytes stored for the account.</summary>
+        /// <summary>Bytes of backed-up data stored for the account.</summary>
         public long UsedBytes(string login)
         {
-            var folder = AccountFolder(login);
+            var folder = Path.Combine(AccountFolder(login), "systems");
             return Directory.Exists(folder)
                 ? new DirectoryInfo(folder).EnumerateFiles("*", SearchOption.AllDirectories).Sum(f => f.Length)
                 : 0;

@@ -27,6 +27,7 @@ namespace ServiceStandIn.Hosting
                 new ProtectHandler(Accounts, Files, Log),
                 new KeyCheckHandler(Accounts, Log),
                 new DeletedFilesHandler(Accounts, Files, Log),
+                new FileDeletionHandler(Accounts, Files, Log),
                 new ClientServiceHandler(Accounts, Data, "http://127.0.0.1:" + options.Port),
             });
             var asmx = new AsmxDispatcher(AsmxDispatcher.ProxyTypesIn(typeof(VALSAFEN.SoapReferences.SoapWebBinding).Assembly), handlers, Log);
@@ -35,6 +36,8 @@ namespace ServiceStandIn.Hosting
             {
                 new RestransferHandler(Files, Log),
                 new EncryptionKeyHandler(Accounts, Data, Log),
+                new Reports.MonitoringHandler(Accounts, Data, Log),
+                new Reports.EmailReportHandler(Accounts, Data, Log),
             }, Log);
         }
 

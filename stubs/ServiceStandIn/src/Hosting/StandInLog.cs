@@ -18,6 +18,15 @@ namespace ServiceStandIn.Hosting
         /// <summary>Raised for every line written, after it is written (tests read sent codes from it).</summary>
         public event Action<string> LineWritten;
 
+        /// <summary>The messages of an exception and its inner ones, for the log.</summary>
+        public static string Describe(Exception ex)
+        {
+            var text = ex.Message;
+            for (var inner = ex.InnerException; inner != null; inner = inner.InnerException)
+                text += " -> " + inner.GetType().Name + ": " + inner.Message;
+            return text;
+        }
+
         public void Info(string format, params object[] args)
         {
             var text = args == null || args.Length == 0 ? format : string.Format(format, args);

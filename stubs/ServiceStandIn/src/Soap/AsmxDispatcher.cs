@@ -174,7 +174,7 @@ namespace ServiceStandIn.Soap
             }
             catch (Exception ex)
             {
-                _log.Info("ASMX {0} failed: {1}", op, ex.Message);
+                _log.Info("ASMX {0} failed: {1}", op, StandInLog.Describe(ex));
                 return Fault(ex.Message);
             }
         }

@@ -138,7 +138,7 @@ namespace ServiceStandIn.Soap
             }
             catch (Exception ex)
             {
-                _log.Info("WCF {0} failed: {1}", op, ex.Message);
+                _log.Info("WCF {0} failed: {1}", op, StandInLog.Describe(ex));
                 return Fault(call, ex.Message);
             }
         }

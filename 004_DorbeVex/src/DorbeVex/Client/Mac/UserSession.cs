@@ -31,7 +31,7 @@ using DorbeVex.Shared;
 
 namespace DorbeVex.Client.Mac
 {
-    public class UserSession
+    public class UserSession : Policies.FileFolderPolicy.IRetentionPolicySession
     {
         private static readonly ILog log = Context.I.LogManager.GetLog<UserSession>();
         private UserSession()
@@ -455,6 +455,10 @@ namespace DorbeVex.Client.Mac
         {
             get { return accountInfo; }
         }
+
+        bool Policies.FileFolderPolicy.IRetentionPolicySession.RemoveDeletedFilesEnabled => userConfig != null && userConfig.FileFolderRemoveDeletedEnabled;
+
+        int Policies.FileFolderPolicy.IRetentionPolicySession.RemoveDeletedFilesAfterDays => userConfig.RemoveDeletedFilesAfterDays;
 
         private bool isLoggedIn;
         private IInfiniscaleAccount accountInfo;

@@ -6,6 +6,11 @@ namespace VALSAFEN.Client.Core.Exceptions
     [Serializable]
     public class AccountSizeExceededException : VALSAFENException
     {
+        public AccountSizeExceededException()
+            : this("The account's space is used up.")
+        {
+        }
+
         public AccountSizeExceededException(string message)
             : base(message)
         {

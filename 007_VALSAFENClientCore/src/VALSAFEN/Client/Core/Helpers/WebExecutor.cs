@@ -59,13 +59,20 @@ namespace VALSAFEN.Client.Core.Helpers
                 Cancel.ThrowIfCancellationRequested();
                 try
                 {
-                    return call();
+                    var result = call();
+                    Internet.ConnectionManager.I.Connected(url);
+                    return result;
                 }
                 catch (Exception e)
                 {
                     if (Cancel.IsCancellationRequested)
                     {
                         throw new OperationCanceledException("The web call was cancelled: " + what, e, Cancel);
+                    }
+
+                    if (IsTransportError(e))
+                    {
+                        Internet.ConnectionManager.I.Disconnected(url, e);
                     }
 
                     if (attempt >= attempts || !transient(e))

@@ -7,7 +7,7 @@ namespace VALSAFEN.Client.Core.Web
 	/// <summary>
 	/// The account's backup server, which keeps this computer's backed-up files.
 	/// </summary>
-	public interface IBackupServer
+	public partial interface IBackupServer
 	{
 		/// <summary>The computer the files are kept for.</summary>
 		string SystemName { get; }

@@ -6,7 +6,7 @@ namespace VALSAFEN.Client.Core.Web
 	/// <summary>
 	/// The account service as the logged-in user calls it.
 	/// </summary>
-	public interface IInfiniscaleServer
+	public partial interface IInfiniscaleServer
 	{
 		/// <summary>The credentials of the user who logged in.</summary>
 		Credentials Credentials { get; }

@@ -13,7 +13,7 @@ namespace VALSAFEN.Client.Core.Web.Impl
 	/// The account's backup server (named by the binding), called for this computer with the
 	/// session's credentials.
 	/// </summary>
-	public class BackupServer : IBackupServer
+	public partial class BackupServer : IBackupServer
 	{
 		readonly ICredentialsProvider credentialsProvider;
 		readonly string computerName;

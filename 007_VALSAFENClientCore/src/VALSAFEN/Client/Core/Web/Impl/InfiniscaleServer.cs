@@ -12,7 +12,7 @@ namespace VALSAFEN.Client.Core.Web.Impl
 	/// The account service (the client service of the binding) called with the credentials the
 	/// user logged in with.
 	/// </summary>
-	public class InfiniscaleServer : IInfiniscaleServer
+	public partial class InfiniscaleServer : IInfiniscaleServer
 	{
 		static readonly ILog log = Context.I.LogManager.GetLog<InfiniscaleServer> ();
 
