@@ -40,17 +40,12 @@ namespace VALSAFEN.Tests.Backup
         public BackupServer BackupServer => new BackupServer(this, System, Binding);
         public ProtectRepository Repository(string name) => new ProtectRepository(new MonoDbFactory(Path.Combine(Root, name)).NewProtectDatabase(new object()).Result);
 
-        /// <summary>
-        /// Backs up the set as FileSelectionViewController.PerformBackup does, with the filter UserSession
-        /// builds (less the Mac-only regular-file check), and returns what the engine reported.
-        /// </summary>
+        /// <summary>Backs up the set as FileSelectionViewController.PerformBackup does; returns what the engine reported.</summary>
         public Heard Backup(FileBackupset set, string db, string workingFolder = "/none", IFileSystem fs = null, CancellationTokenSource cancel = null, int threads = 2)
         {
             var engine = new BackupEngine(BackupServer, new Restransfer(Login, Binding.UploadServerName, false), Repository(db), cancel?.Token ?? CancellationToken.None)
             {
-                FileFilter = Wildcards.MacSystemFiles().Not()
-                    .And(Filter.By(e => e.HasAttribute(FileAttributes.Hidden)).And(Wildcards.MacSystemHiddenFiles()).Not())
-                    .And(Filter.By(e => !e.Path.StartsWith(workingFolder, StringComparison.OrdinalIgnoreCase))),
+                FileFilter = BackupTests.UserSessionFilter(workingFolder),
                 ParallelChunksCount = 2,
                 FileSystem = fs ?? new DotNetFileSystem(),
             };
@@ -89,6 +84,14 @@ namespace VALSAFEN.Tests.Backup
         public BackupTests(StandInFixture service)
         {
             this.service = service;
+        }
+
+        /// <summary>The filter UserSession builds, less the Mac-only regular-file check.</summary>
+        internal static IFileFilter UserSessionFilter(string workingFolder)
+        {
+            return Wildcards.MacSystemFiles().Not()
+                .And(Filter.By(e => e.HasAttribute(FileAttributes.Hidden)).And(Wildcards.MacSystemHiddenFiles()).Not())
+                .And(Filter.By(e => !e.Path.StartsWith(workingFolder, StringComparison.OrdinalIgnoreCase)));
         }
 
         /// <summary>A set of one folder holding the files (made with their names as content).</summary>

@@ -9,6 +9,7 @@ using VALSAFEN.Client.Core.DB.Repositories.Protect;
 using VALSAFEN.Client.Core.Domain.FileSet.Mac;
 using VALSAFEN.Client.Core.EmailReport;
 using VALSAFEN.Client.Core.Engine;
+using VALSAFEN.Client.Core.Engine.Filters;
 using VALSAFEN.Client.Core.Engine.FS;
 using VALSAFEN.Client.Core.Monitoring;
 using VALSAFEN.Client.Core.Secure;
@@ -86,7 +87,7 @@ namespace VALSAFEN.Tests.Report
             var statistics = new BackupStatistics(cancel.Token);
             var engine = new BackupEngine(BackupServer, new Restransfer(Login, service.Binding.UploadServerName, false), new ProtectRepository(Database), cancel.Token)
             {
-                FileFilter = global::VALSAFEN.Tests.Backup.BackupTests.UserSessionFilter(Path.Combine(Folder, "work")),
+                FileFilter = Wildcards.MacSystemFiles().Not().And(Filter.By(e => e.HasAttribute(FileAttributes.Hidden)).And(Wildcards.MacSystemHiddenFiles()).Not()),
                 FileSystem = fileSystem ?? new DotNetFileSystem()
             };
             engine.Events.Subscribe(statistics);

@@ -183,6 +183,10 @@ namespace VALSAFEN.Client.Core.Upload
             request.Timeout = Timeout;
             request.ReadWriteTimeout = Timeout;
             request.KeepAlive = true;
+            // Chunks and files go up side by side; the framework's default of two connections per
+            // server would queue them.
+            if (request.ServicePoint.ConnectionLimit < 16)
+                request.ServicePoint.ConnectionLimit = 16;
             if (!string.IsNullOrEmpty(UserAgent))
                 request.UserAgent = UserAgent;
             return request;
