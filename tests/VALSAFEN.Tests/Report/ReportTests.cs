@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using DorbeVex.Client.Policies.FileFolderPolicy;
 using ServiceStandIn.Hosting;
-using ServiceStandIn.Reports;
 using VALSAFEN.Client.Core.DB.Repositories.Protect;
 using VALSAFEN.Client.Core.Domain.FileSet.Mac;
 using VALSAFEN.Client.Core.EmailReport;
@@ -163,7 +162,7 @@ namespace VALSAFEN.Tests.Report
             var monitoring = new Monitoring(s.Infiniscale, second, CancellationToken.None) { AppInfo = new App() };
             monitoring.Start(s.AccountInfo.AuthToken);
             monitoring.StopAsync().Wait();
-            var events = MonitoringHandler.Events(service.StandIn.Data, s.Login).Select(File.ReadAllText).ToList();
+            var events = Directory.GetFiles(Path.Combine(service.StandIn.Data.AccountFolder(s.Login), "monitoring")).Select(File.ReadAllText).ToList();
             Assert.Equal(2, events.Count);
             var finished = events.Single(e => e.Contains("<Kind>BackupFinished<"));
             Assert.Contains("<Status>CompletedWithErrors<", finished);
@@ -187,7 +186,7 @@ namespace VALSAFEN.Tests.Report
 
             s.Infiniscale.SendEmailBackupReport("reports@example.com", new EmailMatch().GetEmails("me@example.com; boss@example.org"), report, new App(), CancellationToken.None);
 
-            var mail = File.ReadAllText(EmailReportHandler.Reports(service.StandIn.Data, s.Login).Single());
+            var mail = File.ReadAllText(Directory.GetFiles(Path.Combine(service.StandIn.Data.AccountFolder(s.Login), "reports")).Single());
             Assert.Contains("To: me@example.com, boss@example.org", mail);
             Assert.Contains("Subject: Online Backup Report - test-mac - mail@example.com", mail);
             Assert.Contains("<td>Computer:</td><td><b>test-mac</b>", mail);

@@ -1,9 +1,9 @@
-// Stand-in for the online backup service: the backup server's utilities for finding files by their client
-// path (Utilities.GetMetaDataAboutFilesToRecoverByFileName: the version kept at the given date, with its
-// account-wide file id, see FileIds) and deleting files by those ids (Utilities.DeleteFilesInBulk: all their
-// versions; each deleted file goes to the computer's deleted list).
+// Stand-in for the online backup service: the backup server's Utilities.GetMetaDataAboutFilesToRecoverByFileName
+// (files by client path: the version kept at the given date) and Utilities.DeleteFilesInBulk (files by id, with
+// all their versions; each goes to the computer's deleted list). FileStore numbers files per computer but
+// DeleteFilesInBulk names them by id alone, so the ids given out (VListPK) carry a key of the computer's name in
+// their upper 32 bits.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using ServiceStandIn.Accounts;
@@ -31,66 +31,49 @@ namespace ServiceStandIn.Backup
             if (account == null)
                 throw new UnauthorizedAccessException("The user name or password is incorrect.");
 
-            var systems = new Dictionary<string, StoredSystem>(StringComparer.OrdinalIgnoreCase);
-            var found = new List<Recovery>();
-            foreach (var wanted in request.FilesToRecover ?? new FileToRecoverInfo[0])
+            var found = (request.FilesToRecover ?? new FileToRecoverInfo[0]).Where(w => w?.SystemName != null).Select(wanted =>
             {
-                if (wanted?.SystemName == null)
-                    continue;
-                StoredSystem stored;
-                if (!systems.TryGetValue(wanted.SystemName, out stored))
-                    systems[wanted.SystemName] = stored = _store.Load(account.Login, wanted.SystemName);
-                var file = stored.Files.FirstOrDefault(f => f.FolderPath == wanted.FolderPath && f.FileName == wanted.ClientFileName);
+                var file = _store.Load(account.Login, wanted.SystemName).Files.FirstOrDefault(f => f.FolderPath == wanted.FolderPath && f.FileName == wanted.ClientFileName);
                 var at = wanted.ClientProtectDate.Kind == DateTimeKind.Local ? wanted.ClientProtectDate.ToUniversalTime() : wanted.ClientProtectDate;
                 var version = file?.Versions.Where(v => v.ProtectedUtc <= at).OrderBy(v => v.ProtectedUtc).ThenBy(v => v.Id).LastOrDefault();
-                if (version == null)
-                    continue;
-                found.Add(new Recovery
+                var id = version == null ? 0 : ((long)SystemKey(wanted.SystemName) << 32) | file.Id;
+                return version == null ? null : new Recovery
                 {
                     DownLoadPath = version.ServerFolderPath,
-                    VSystemName = stored.Name,
+                    VSystemName = wanted.SystemName,
                     FileName = file.FullPath,
-                    FileIdAndDeltaId = FileIds.AccountWide(stored.Name, file.Id) + "_" + version.Id,
-                    AdditionalInfo = new[]
-                    {
-                        new _RecoveryInfo
-                        {
-                            ClientFileName = file.FileName,
-                            ServerFileName = version.ServerFileName,
-                            VListPK = FileIds.AccountWide(stored.Name, file.Id),
-                            DeltaPK = version.Id
-                        }
-                    }
-                });
-            }
-            _log.Info("Files of {0} found by name: {1} of {2}", account.Login, found.Count, request.FilesToRecover?.Length ?? 0);
-            return found.ToArray();
+                    FileIdAndDeltaId = id + "_" + version.Id,
+                    AdditionalInfo = new[] { new _RecoveryInfo { ClientFileName = file.FileName, ServerFileName = version.ServerFileName, VListPK = id, DeltaPK = version.Id } }
+                };
+            }).Where(r => r != null).ToArray();
+            _log.Info("Files of {0} found by name: {1} of {2}", account.Login, found.Length, request.FilesToRecover?.Length ?? 0);
+            return found;
         }
 
         public bool DeleteFilesInBulk(string[] vbkpk, string uname, string password, string token, string clientIp)
         {
             var account = _accounts.Get(uname, password, token);
-            if (account == null || vbkpk == null)
+            long id = 0;
+            if (account == null || vbkpk == null || vbkpk.Any(s => !long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out id)))
                 return false;
 
-            var ids = new List<long>();
-            foreach (var text in vbkpk)
-            {
-                long id;
-                if (!long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out id))
-                    return false;
-                ids.Add(id);
-            }
-
-            var deleted = 0;
-            foreach (var system in _store.Systems(account.Login))
-            {
-                var fileIds = new HashSet<long>(ids.Where(id => FileIds.IsOfSystem(id, system)).Select(FileIds.FileIdOf));
-                if (fileIds.Count > 0)
-                    deleted += _store.DeleteFiles(account.Login, system, f => fileIds.Contains(f.Id));
-            }
+            var ids = vbkpk.Select(s => long.Parse(s, CultureInfo.InvariantCulture)).ToList();
+            var deleted = _store.Systems(account.Login).Sum(system => _store.DeleteFiles(account.Login, system,
+                f => ids.Contains(((long)SystemKey(system) << 32) | f.Id)));
             _log.Info("Delete of {0} files of {1}: {2} deleted", ids.Count, account.Login, deleted);
             return true;
+        }
+
+        /// <summary>FNV-1a of the lower-cased name, 31 bits so that ids stay positive.</summary>
+        private static int SystemKey(string system)
+        {
+            unchecked
+            {
+                uint hash = 2166136261;
+                foreach (var c in system.ToLowerInvariant())
+                    hash = (hash ^ c) * 16777619;
+                return (int)(hash & 0x7FFFFFFF);
+            }
         }
     }
 }

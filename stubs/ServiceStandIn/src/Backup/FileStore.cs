@@ -15,15 +15,12 @@ namespace ServiceStandIn.Backup
     public sealed class StoredVersion
     {
         [XmlAttribute] public long Id { get; set; }
-        /// <summary>Size of the file on the client.</summary>
         [XmlAttribute] public long Size { get; set; }
-        /// <summary>Size of the data kept (encrypted, compressed).</summary>
         [XmlAttribute] public long StoredSize { get; set; }
         [XmlAttribute] public DateTime ModifiedUtc { get; set; }
         [XmlAttribute] public DateTime ProtectedUtc { get; set; }
         [XmlAttribute] public string Hash { get; set; }
         [XmlAttribute] public int Crc { get; set; }
-        /// <summary>Where the data is, as a download names it (relative to the account's folder).</summary>
         [XmlAttribute] public string ServerFolderPath { get; set; }
         [XmlAttribute] public string ServerFileName { get; set; }
     }
@@ -73,7 +70,6 @@ namespace ServiceStandIn.Backup
 
         private string SystemFolder(string login, string system) => Path.Combine(SystemsFolder(login), DataFolder.SafeName(system));
 
-        /// <summary>Writes one chunk of an upload at its offset.</summary>
         public void WriteChunk(string login, string id, long offset, Stream data)
         {
             var folder = UploadFolder(login);
@@ -85,10 +81,7 @@ namespace ServiceStandIn.Backup
             }
         }
 
-        /// <summary>
-        /// Closes an upload: its data must have the size and CRC the client sent. Returns the folder
-        /// and name the registration (Protect) names it by, or null with the reason when it does not match.
-        /// </summary>
+        /// <summary>Closes an upload of the size and CRC sent; null with the reason when they differ.</summary>
         public Tuple<string, string> FinishUpload(string login, string id, long size, int crc, out string error)
         {
             error = null;
@@ -112,10 +105,7 @@ namespace ServiceStandIn.Backup
             return Tuple.Create("/uploads", name);
         }
 
-        /// <summary>
-        /// Registers a finished upload as the newest version of the file on that computer. Returns the
-        /// version's id, or null with the reason when the upload is missing or not of the given size.
-        /// </summary>
+        /// <summary>A finished upload becomes the file's newest version; null with the reason when it is missing or short.</summary>
         public long? AddVersion(string login, string system, string folderPath, string fileName, long size, DateTime modifiedUtc,
             string hash, string serverFolderPath, string serverFileName, long serverFileSize, int crc, out string error)
         {
@@ -183,10 +173,7 @@ namespace ServiceStandIn.Backup
             }
         }
 
-        /// <summary>
-        /// Removes files (all their versions and data) from a computer's backup and logs each in the
-        /// deleted list that clients read to forget them. Returns how many were removed.
-        /// </summary>
+        /// <summary>Removes files with all versions, logging each in the deleted list clients read.</summary>
         public int DeleteFiles(string login, string system, Func<StoredFile, bool> which)
         {
             lock (_sync)
@@ -210,7 +197,7 @@ namespace ServiceStandIn.Backup
             }
         }
 
-        /// <summary>The file holding data a download names (folder relative to the account); null when outside it.</summary>
+        /// <summary>The file a download names (folder relative to the account); null outside it.</summary>
         public string DataPath(string login, string serverFolderPath, string serverFileName)
         {
             var root = Path.GetFullPath(_folder.AccountFolder(login));
@@ -247,20 +234,11 @@ namespace ServiceStandIn.Backup
         public static int Crc32Of(string path)
         {
             uint crc = 0xFFFFFFFF;
-            var buffer = new byte[81920];
-            using (var stream = File.OpenRead(path))
+            foreach (var b in File.ReadAllBytes(path))
             {
-                int n;
-                while ((n = stream.Read(buffer, 0, buffer.Length)) > 0)
-                {
-                    for (int i = 0; i < n; i++)
-                    {
-                        var c = (crc ^ buffer[i]) & 0xFF;
-                        for (int k = 0; k < 8; k++)
-                            c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
-                        crc = c ^ (crc >> 8);
-                    }
-                }
+                crc ^= b;
+                for (int k = 0; k < 8; k++)
+                    crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
             }
             return unchecked((int)(crc ^ 0xFFFFFFFF));
         }

@@ -28,6 +28,7 @@ namespace ServiceStandIn.Hosting
                 new KeyCheckHandler(Accounts, Log),
                 new DeletedFilesHandler(Accounts, Files, Log),
                 new FileDeletionHandler(Accounts, Files, Log),
+                new BackupDataHandler(Accounts, Files, Data, Log),
                 new ClientServiceHandler(Accounts, Data, "http://127.0.0.1:" + options.Port),
             });
             var asmx = new AsmxDispatcher(AsmxDispatcher.ProxyTypesIn(typeof(VALSAFEN.SoapReferences.SoapWebBinding).Assembly), handlers, Log);
@@ -36,8 +37,7 @@ namespace ServiceStandIn.Hosting
             {
                 new RestransferHandler(Files, Log),
                 new EncryptionKeyHandler(Accounts, Data, Log),
-                new Reports.MonitoringHandler(Accounts, Data, Log),
-                new Reports.EmailReportHandler(Accounts, Data, Log),
+                new Reports.ReportHandlers(Accounts, Data, Log),
             }, Log);
         }
 

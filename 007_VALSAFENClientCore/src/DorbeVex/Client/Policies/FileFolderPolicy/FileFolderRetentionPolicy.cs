@@ -12,21 +12,18 @@ using VALSAFEN.Client.Core.Engine.Events;
 namespace DorbeVex.Client.Policies.FileFolderPolicy
 {
     /// <summary>
-    /// The clean-up of files deleted from disk, run after a full backup. Every file protect.db
-    /// holds is looked for on disk: a file first seen gone gets its deleteDate, a file that is
-    /// back loses it. When the user has clean-up on, a file gone for the chosen days or more
-    /// is removed from this computer's backup on the service and from protect.db (unless the
-    /// account does not allow deleting backup data). Each removal is reported on
-    /// <see cref="FileEvents"/> as progress of the <see cref="OperationName"/> operation, and
-    /// counted in the run's statistics.
+    /// The clean-up of files deleted from disk, run after a full backup. A file of protect.db
+    /// first seen gone gets its deleteDate, one that is back loses it. With clean-up on, a file
+    /// gone for the chosen days is removed from this computer's backup on the service and from
+    /// protect.db (unless the account does not allow deleting backup data); each removal is
+    /// progress on <see cref="FileEvents"/> and counted in the statistics. A batch the service
+    /// fails to remove is reported failed and kept for the next run.
     /// </summary>
     public class FileFolderRetentionPolicy
     {
         private static readonly ILog log = System.Context.I.LogManager.GetLog<FileFolderRetentionPolicy>();
 
         public const string OperationName = "Clean up";
-
-        /// <summary>Files removed with one call to the service.</summary>
         public const int BatchSize = 100;
 
         private readonly IRetentionPolicySession session;
@@ -37,8 +34,6 @@ namespace DorbeVex.Client.Policies.FileFolderPolicy
         {
             if (session == null)
                 throw new ArgumentNullException(nameof(session));
-            if (database == null)
-                throw new ArgumentNullException(nameof(database));
             if (statistics == null)
                 throw new ArgumentNullException(nameof(statistics));
 
@@ -52,10 +47,8 @@ namespace DorbeVex.Client.Policies.FileFolderPolicy
         public void ApplyRemoveDeletedPolicy(CancellationToken token)
         {
             var now = DateTime.UtcNow;
-            var enabled = session.RemoveDeletedFilesEnabled;
             var days = session.RemoveDeletedFilesAfterDays;
             var expired = new List<IProtectRecord>();
-
             foreach (var record in repository.All())
             {
                 token.ThrowIfCancellationRequested();
@@ -65,54 +58,40 @@ namespace DorbeVex.Client.Policies.FileFolderPolicy
                         repository.SetDeleteDate(record.Id, null);
                 }
                 else if (!record.DeleteDate.HasValue)
-                {
                     repository.SetDeleteDate(record.Id, now);
-                }
-                else if (enabled && record.DeleteDate.Value.AddDays(days) <= now)
-                {
+                else if (session.RemoveDeletedFilesEnabled && record.DeleteDate.Value.AddDays(days) <= now)
                     expired.Add(record);
-                }
             }
 
             if (expired.Count == 0)
                 return;
-
-            var account = session.AccountInfo;
-            if (account != null && !account.DeleteBackupDataEnabled)
+            if (session.AccountInfo != null && !session.AccountInfo.DeleteBackupDataEnabled)
             {
-                log.Info("{0} files deleted over {1} days ago stay in the backup: the account does not allow deleting backup data", expired.Count, days);
+                log.Info("{0} files gone over {1} days stay: the account does not allow deleting backup data", expired.Count, days);
                 return;
             }
 
-            log.Info("Removing {0} files deleted over {1} days ago from the backup", expired.Count, days);
+            log.Info("Removing {0} files gone over {1} days from the backup", expired.Count, days);
             for (var i = 0; i < expired.Count; i += BatchSize)
                 Remove(expired.Skip(i).Take(BatchSize).ToList(), token);
         }
 
-        /// <summary>
-        /// Removes one batch from the service, then from protect.db. A batch the service fails to
-        /// remove is reported failed and kept for the next run.
-        /// </summary>
         private void Remove(List<IProtectRecord> batch, CancellationToken token)
         {
             token.ThrowIfCancellationRequested();
             var items = batch.Select(r => new RemovalProgress(r.FullPath, FileEvents.RaiseProgress)).ToList();
-            items.ForEach(item => item.Report());
+            items.ForEach(item => item.Finish(null, false));
             try
             {
                 session.BackupServer.DeleteFiles(batch.Select(r => r.FullPath), token);
             }
-            catch (OperationCanceledException e)
-            {
-                items.ForEach(item => item.Finish(e));
-                throw;
-            }
             catch (Exception e)
             {
+                items.ForEach(item => item.Finish(e, true));
+                if (e is OperationCanceledException)
+                    throw;
                 log.Warn(e, "Files could not be removed from the backup");
-                items.ForEach(item => item.Finish(e));
-                foreach (var record in batch)
-                    FileEvents.RaiseFailed(record.FullPath, e);
+                batch.ForEach(r => FileEvents.RaiseFailed(r.FullPath, e));
                 return;
             }
 
@@ -120,7 +99,7 @@ namespace DorbeVex.Client.Policies.FileFolderPolicy
             {
                 repository.Delete(batch[i].FolderPath, batch[i].FileName);
                 statistics.OnRemoved(batch[i]);
-                items[i].Finish(null);
+                items[i].Finish(null, true);
             }
         }
 
@@ -143,13 +122,11 @@ namespace DorbeVex.Client.Policies.FileFolderPolicy
             public bool IsCancelled { get; private set; }
             public Exception Exception { get; private set; }
 
-            public void Report() => report(this);
-
-            public void Finish(Exception e)
+            public void Finish(Exception e, bool completed)
             {
                 IsCancelled = e is OperationCanceledException;
                 Exception = IsCancelled ? null : e;
-                IsCompleted = true;
+                IsCompleted = completed;
                 report(this);
             }
         }

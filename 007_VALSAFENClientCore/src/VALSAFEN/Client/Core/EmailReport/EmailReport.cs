@@ -11,19 +11,17 @@ using VALSAFEN.SharedEverywhere;
 namespace VALSAFEN.Client.Core.EmailReport
 {
     /// <summary>
-    /// The e-mail report of a backup run: the program's HTML template (backupReportEmailTemplate.html)
-    /// filled with the run's figures. A placeholder is written {{Name}}; the part between
-    /// &lt;!--FAILED--&gt; and &lt;!--/FAILED--&gt; is kept only when files failed, with
-    /// {{FailedFileRows}} as one table row per failed file. Texts are HTML-encoded; dates and
-    /// numbers follow the current culture.
+    /// The e-mail report of a backup run: the HTML template (backupReportEmailTemplate.html) with
+    /// its {{Name}} placeholders filled (HTML-encoded, in the current culture). The part between
+    /// &lt;!--FAILED--&gt; and &lt;!--/FAILED--&gt; stays only when files failed; there
+    /// {{FailedFileRows}} becomes one table row per failed file.
     /// </summary>
     public class EmailReport
     {
-        /// <summary>Failed files listed in the report; the rest are only counted.</summary>
         public const int MaxListedFailedFiles = 100;
 
-        private static readonly Regex Placeholder = new Regex(@"\{\{(\w+)\}\}", RegexOptions.Compiled);
-        private static readonly Regex FailedSection = new Regex(@"<!--FAILED-->(.*?)<!--/FAILED-->", RegexOptions.Compiled | RegexOptions.Singleline);
+        private static readonly Regex Placeholder = new Regex(@"\{\{(\w+)\}\}");
+        private static readonly Regex FailedSection = new Regex(@"<!--FAILED-->(.*?)<!--/FAILED-->", RegexOptions.Singleline);
 
         private readonly IBackupStatistics statistics;
         private readonly string template;
@@ -43,49 +41,22 @@ namespace VALSAFEN.Client.Core.EmailReport
         public string AppName { get; set; }
         public string MachineName { get; set; }
         public string BackupName { get; set; }
-
-        /// <summary>The mail's subject; "AppName Report - MachineName - Username" when not set.</summary>
         public string Subject { get; set; }
-
-        /// <summary>Background of the report's header, a CSS colour such as #1F5F9F.</summary>
+        /// <summary>CSS colour of the header, such as #1F5F9F.</summary>
         public string HeaderColor { get; set; }
 
-        public string GetSubject()
-        {
-            return string.IsNullOrEmpty(Subject) ? string.Format("{0} Report - {1} - {2}", AppName, MachineName, Username) : Subject;
-        }
+        public string GetSubject() => string.IsNullOrEmpty(Subject) ? $"{AppName} Report - {MachineName} - {Username}" : Subject;
 
-        /// <summary>"Completed", "Completed with errors", "Failed" or "Cancelled".</summary>
-        public string Status
-        {
-            get
-            {
-                switch (Monitoring.Monitoring.StatusOf(statistics))
-                {
-                    case BackupResultStatus.Failed:
-                        return "Failed";
-                    case BackupResultStatus.Cancelled:
-                        return "Cancelled";
-                    case BackupResultStatus.CompletedWithErrors:
-                        return "Completed with errors";
-                    default:
-                        return "Completed";
-                }
-            }
-        }
-
-        /// <summary>The report as the HTML body of the mail.</summary>
         public string ToHtml()
         {
-            var failed = statistics.TotalFailedCount;
-            var html = FailedSection.Replace(template, m => failed > 0 ? m.Groups[1].Value : string.Empty);
+            var html = FailedSection.Replace(template, m => statistics.TotalFailedCount > 0 ? m.Groups[1].Value : string.Empty);
             return Placeholder.Replace(html, m => Value(m.Groups[1].Value) ?? m.Value);
         }
 
-        /// <summary>The text of a placeholder, HTML-encoded (the failed file rows are HTML already); null for an unknown one.</summary>
         private string Value(string name)
         {
             var culture = CultureInfo.CurrentCulture;
+            var status = Monitoring.Monitoring.StatusOf(statistics);
             switch (name)
             {
                 case "Subject": return Encode(GetSubject());
@@ -94,11 +65,11 @@ namespace VALSAFEN.Client.Core.EmailReport
                 case "MachineName": return Encode(MachineName);
                 case "BackupName": return Encode(BackupName);
                 case "HeaderColor": return Encode(string.IsNullOrEmpty(HeaderColor) ? "#1F5F9F" : HeaderColor);
-                case "Status": return Encode(Status);
-                case "StatusColor": return statistics.IsFailed || statistics.TotalFailedCount > 0 ? "#C0392B" : statistics.IsCancelled ? "#7F8C8D" : "#27AE60";
+                case "Status": return status == BackupResultStatus.CompletedWithErrors ? "Completed with errors" : status == BackupResultStatus.Succeeded ? "Completed" : status.ToString();
+                case "StatusColor": return status == BackupResultStatus.Succeeded ? "#27AE60" : status == BackupResultStatus.Cancelled ? "#7F8C8D" : "#C0392B";
                 case "StartTime": return Encode(statistics.StartTimeUtc.ToLocalTime().ToString("g", culture));
                 case "EndTime": return Encode((statistics.EndTimeUtc ?? DateTime.UtcNow).ToLocalTime().ToString("g", culture));
-                case "Duration": return Encode(statistics.Duration.ToString(@"hh\:mm\:ss", culture));
+                case "Duration": return statistics.Duration.ToString(@"hh\:mm\:ss", culture);
                 case "TransferredCount": return Number(statistics.TotalTransferedCount);
                 case "TransferredSize": return Encode(statistics.TotalTransferedUncompressedSize.ToSizeString());
                 case "UnchangedCount": return Number(statistics.TotalUnchangedCount);
@@ -115,11 +86,11 @@ namespace VALSAFEN.Client.Core.EmailReport
         private string FailedFileRows()
         {
             var rows = new StringBuilder();
-            foreach (var file in statistics.FilesFailed.Take(MaxListedFailedFiles))
+            var listed = statistics.FilesFailed.Take(MaxListedFailedFiles).ToList();
+            foreach (var file in listed)
                 rows.AppendFormat("<tr><td>{0}</td><td>{1}</td></tr>", Encode(file.Path), Encode(file.Error?.Message)).AppendLine();
-            var more = statistics.FilesFailed.TotalCount - Math.Min(statistics.FilesFailed.Count(), MaxListedFailedFiles);
-            if (more > 0)
-                rows.AppendFormat("<tr><td colspan=\"2\">... {0} more</td></tr>", Number(more)).AppendLine();
+            if (statistics.FilesFailed.TotalCount > listed.Count)
+                rows.AppendFormat("<tr><td colspan=\"2\">... {0} more</td></tr>", Number(statistics.FilesFailed.TotalCount - listed.Count)).AppendLine();
             return rows.ToString();
         }
 

@@ -4,24 +4,18 @@ using System.Collections.Generic;
 
 namespace VALSAFEN.Client.Core.Engine
 {
-    /// <summary>
-    /// The failed files of a run. Every failure is counted; only the first <see cref="Capacity"/>
-    /// are kept, so a run over a large unreadable folder does not hold them all in memory.
-    /// </summary>
+    /// <summary>Keeps the first Capacity failures only, so a large unreadable folder is not held in memory.</summary>
     public class FailedFiles : IFailedFiles
     {
-        public const int DefaultCapacity = 1000;
-
         private readonly object sync = new object();
         private readonly List<IFailedFile> items = new List<IFailedFile>();
+        private readonly int capacity;
         private int totalCount;
 
-        public FailedFiles(int capacity = DefaultCapacity)
+        public FailedFiles(int capacity = 1000)
         {
-            Capacity = capacity;
+            this.capacity = capacity;
         }
-
-        public int Capacity { get; }
 
         public int TotalCount
         {
@@ -33,8 +27,8 @@ namespace VALSAFEN.Client.Core.Engine
             lock (sync)
             {
                 totalCount++;
-                if (items.Count < Capacity)
-                    items.Add(new FailedFile(path, error, DateTime.UtcNow));
+                if (items.Count < capacity)
+                    items.Add(new FailedFile { Path = path, Error = error });
             }
         }
 
@@ -48,16 +42,8 @@ namespace VALSAFEN.Client.Core.Engine
 
         private class FailedFile : IFailedFile
         {
-            public FailedFile(string path, Exception error, DateTime timeUtc)
-            {
-                Path = path;
-                Error = error;
-                TimeUtc = timeUtc;
-            }
-
-            public string Path { get; }
-            public Exception Error { get; }
-            public DateTime TimeUtc { get; }
+            public string Path { get; set; }
+            public Exception Error { get; set; }
         }
     }
 }

@@ -72,7 +72,7 @@ namespace VALSAFEN.Client.Core.Helpers
 
                     if (IsTransportError(e))
                     {
-                        Internet.ConnectionManager.I.Disconnected(url, e);
+                        Internet.ConnectionManager.I.Disconnected(url);
                     }
 
                     if (attempt >= attempts || !transient(e))

@@ -8,9 +8,9 @@ using VALSAFEN.Client.Core.Web;
 namespace VALSAFEN.Client.Core.Monitoring
 {
     /// <summary>
-    /// Reports a backup to the central management server: its start, its end with the figures
-    /// of its statistics, and a change of its schedule. Reports are sent in the background and
-    /// their failures are only logged: monitoring never holds up or fails a backup.
+    /// Reports a backup to the central management server: its start, its end with its figures,
+    /// and its schedule. Reports go in the background and their failures are only logged, so
+    /// monitoring never holds up or fails a backup.
     /// </summary>
     public class Monitoring
     {
@@ -36,42 +36,44 @@ namespace VALSAFEN.Client.Core.Monitoring
             this.token = token;
         }
 
-        /// <summary>The installation the reports name; none when null.</summary>
         public IAppInfo AppInfo { get; set; }
 
-        /// <summary>The backup runs on a schedule (for BackupConfigured: the schedule is on).</summary>
         public bool IsScheduled { get; set; }
 
-        /// <summary>Reports the start of the run.</summary>
         public void Start(string authToken)
         {
             lock (sync)
             {
                 this.authToken = authToken;
-                started = Send(NewEvent(MonitoringEventKind.BackupStarted, authToken));
+                started = Task.Run(() => Send(NewEvent(MonitoringEventKind.BackupStarted, authToken)));
             }
         }
 
-        /// <summary>
-        /// Reports the end of the run with its figures, after the report of its start; null when
-        /// the run was never started.
-        /// </summary>
+        /// <summary>Reports the end of the run after its start; null when it was never started.</summary>
         public Task StopAsync()
         {
             lock (sync)
             {
-                if (started == null)
-                    return null;
                 var start = started;
                 started = null;
-                return start.ContinueWith(_ => SendNow(Finished()), CancellationToken.None, TaskContinuationOptions.None, TaskScheduler.Default);
+                return start?.ContinueWith(_ => Send(Finished()), TaskScheduler.Default);
             }
         }
 
-        /// <summary>Reports that the backup's schedule was set (IsScheduled) or removed.</summary>
+        /// <summary>Reports that the schedule was set (IsScheduled) or removed.</summary>
         public void BackupConfigured(string authToken)
         {
-            Send(NewEvent(MonitoringEventKind.BackupConfigured, authToken));
+            Task.Run(() => Send(NewEvent(MonitoringEventKind.BackupConfigured, authToken)));
+        }
+
+        /// <summary>An error wins over a cancel, a cancel over failed files.</summary>
+        public static BackupResultStatus StatusOf(IBackupStatistics statistics)
+        {
+            if (statistics.IsFailed)
+                return BackupResultStatus.Failed;
+            if (statistics.IsCancelled)
+                return BackupResultStatus.Cancelled;
+            return statistics.TotalFailedCount > 0 ? BackupResultStatus.CompletedWithErrors : BackupResultStatus.Succeeded;
         }
 
         private MonitoringEvent Finished()
@@ -91,16 +93,6 @@ namespace VALSAFEN.Client.Core.Monitoring
             return e;
         }
 
-        /// <summary>An error wins over a cancel, a cancel over failed files.</summary>
-        public static BackupResultStatus StatusOf(IBackupStatistics statistics)
-        {
-            if (statistics.IsFailed)
-                return BackupResultStatus.Failed;
-            if (statistics.IsCancelled)
-                return BackupResultStatus.Cancelled;
-            return statistics.TotalFailedCount > 0 ? BackupResultStatus.CompletedWithErrors : BackupResultStatus.Succeeded;
-        }
-
         private MonitoringEvent NewEvent(MonitoringEventKind kind, string authToken)
         {
             var app = AppInfo;
@@ -115,23 +107,16 @@ namespace VALSAFEN.Client.Core.Monitoring
                 InstallationId = app?.InstallationId ?? Guid.Empty,
                 ComputerName = app?.ComputerName,
                 OperatingSystem = app?.OperatingSystem,
-                OsVersion = app?.OsVersion,
                 ProductName = app?.ProductName,
                 ProductVersion = app?.ProductVersion,
             };
         }
 
-        private Task Send(MonitoringEvent e)
-        {
-            return Task.Factory.StartNew(() => SendNow(e), CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
-        }
-
-        private void SendNow(MonitoringEvent e)
+        private void Send(MonitoringEvent e)
         {
             try
             {
                 infiniscale.SendMonitoringEvent(e, token);
-                log.Info("Monitoring: {0} sent", e.Kind);
             }
             catch (Exception x)
             {

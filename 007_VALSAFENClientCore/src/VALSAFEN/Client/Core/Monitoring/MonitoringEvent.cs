@@ -7,47 +7,35 @@ namespace VALSAFEN.Client.Core.Monitoring
     {
         BackupStarted,
         BackupFinished,
-
-        /// <summary>The backup's schedule was turned on or off (<see cref="MonitoringEvent.IsScheduled"/>).</summary>
+        /// <summary>The schedule was turned on or off (IsScheduled).</summary>
         BackupConfigured
     }
 
     public enum BackupResultStatus
     {
         Succeeded,
-
-        /// <summary>The run went through, but some files could not be backed up.</summary>
+        /// <summary>Some files could not be backed up.</summary>
         CompletedWithErrors,
         Failed,
         Cancelled
     }
 
-    /// <summary>
-    /// What the program tells the central management server of a backup: posted as XML
-    /// (DataContractSerializer) by IInfiniscaleServer.SendMonitoringEvent.
-    /// </summary>
-    [DataContract(Namespace = Namespace)]
+    /// <summary>A report to the central management server; the figures are those of a finished run.</summary>
+    [DataContract(Namespace = "urn:valsafen:monitoring")]
     public class MonitoringEvent
     {
-        public const string Namespace = "urn:valsafen:monitoring";
-
         [DataMember] public MonitoringEventKind Kind { get; set; }
         [DataMember] public string Login { get; set; }
         [DataMember] public string AuthToken { get; set; }
-
         /// <summary>Ties the start and the end of one run.</summary>
         [DataMember] public Guid SessionId { get; set; }
         [DataMember] public DateTime TimeUtc { get; set; }
         [DataMember] public bool IsScheduled { get; set; }
-
         [DataMember] public Guid InstallationId { get; set; }
         [DataMember] public string ComputerName { get; set; }
         [DataMember] public string OperatingSystem { get; set; }
-        [DataMember] public string OsVersion { get; set; }
         [DataMember] public string ProductName { get; set; }
         [DataMember] public string ProductVersion { get; set; }
-
-        // The end of a run: its figures.
         [DataMember] public BackupResultStatus? Status { get; set; }
         [DataMember] public DateTime? StartTimeUtc { get; set; }
         [DataMember] public DateTime? EndTimeUtc { get; set; }

@@ -11,11 +11,11 @@ using VALSAFEN.SharedEverywhere;
 namespace VALSAFEN.Client.Core.Upload
 {
     /// <summary>
-    /// Keeps a backup within the account's space. It listens to the engine: before an upload
-    /// starts, the bytes it will send are added to what the account used when the run began; when
-    /// that passes the account's limit the run is cancelled and <see cref="IsOverlimit"/> is set,
-    /// which the caller reports as AccountSizeExceededException. An account that may upload over
-    /// its size, or whose limit is not known, is not held back.
+    /// Keeps a backup within the account's space, as a listener of the engine: before an upload
+    /// starts, its bytes are added to what the account used when the run began; past the
+    /// account's limit the run is cancelled and <see cref="IsOverlimit"/> set (reported as
+    /// AccountSizeExceededException). An account that may upload over its size, or has no known
+    /// limit, is not held back.
     /// </summary>
     public class LimitedUpload : IFileEventListener
     {
@@ -37,46 +37,38 @@ namespace VALSAFEN.Client.Core.Upload
 
             this.cancelSource = cancelSource;
             this.accountInfo = accountInfo;
-
             var account = accountInfo();
             usedAtStart = account?.UsedSpace ?? 0;
             // Space used up to the limit leaves nothing for another file.
             var limit = Limit(account);
-            overlimit = limit.HasValue && usedAtStart >= limit.Value;
-            if (overlimit)
-                log.Warn("The account's space is used up: {0} of {1}", usedAtStart.ToSizeString(), limit.Value.ToSizeString());
+            overlimit = usedAtStart >= limit;
         }
 
-        /// <summary>The upload was (or would be) over the account's limit.</summary>
         public bool IsOverlimit => overlimit;
-
-        /// <summary>Bytes of the run's uploads, started or done, that count against the limit.</summary>
-        public long UploadedSize => Interlocked.Read(ref reserved);
 
         public void OnProgress(IProgressItem item)
         {
             if (item.OperationName != BackupEngine.BackupOperationName)
                 return;
 
-            if (item.IsCompleted && (item.IsCancelled || item.Exception != null))
+            long size;
+            if (item.IsCompleted)
             {
                 // Nothing of a failed upload stays on the service.
-                long size;
-                if (uploads.TryRemove(item, out size))
+                if ((item.IsCancelled || item.Exception != null) && uploads.TryRemove(item, out size))
                     Interlocked.Add(ref reserved, -size);
                 return;
             }
-
-            if (item.IsCompleted || !uploads.TryAdd(item, item.Progress.Total))
+            if (!uploads.TryAdd(item, item.Progress.Total))
                 return;
 
             var total = Interlocked.Add(ref reserved, item.Progress.Total);
             var limit = Limit(accountInfo());
-            if (limit.HasValue && usedAtStart + total > limit.Value && !overlimit)
+            if (usedAtStart + total > limit && !overlimit)
             {
                 overlimit = true;
-                log.Warn("Upload of {0} would pass the account's limit: {1} used, {2} in this run, limit {3}; the backup stops",
-                    item.SourcePath, usedAtStart.ToSizeString(), total.ToSizeString(), limit.Value.ToSizeString());
+                log.Warn("Upload of {0} would pass the account's limit ({1} used, {2} in this run, limit {3}); the backup stops",
+                    item.SourcePath, usedAtStart.ToSizeString(), total.ToSizeString(), limit.ToSizeString());
                 cancelSource.Cancel();
             }
         }
@@ -97,12 +89,9 @@ namespace VALSAFEN.Client.Core.Upload
         {
         }
 
-        /// <summary>The bytes the account may hold, or null when it is not held to a limit.</summary>
-        private static long? Limit(IInfiniscaleAccount account)
+        private static long Limit(IInfiniscaleAccount account)
         {
-            if (account == null || account.AllowUploadOverAccountSize || account.AccountLimit <= 0)
-                return null;
-            return account.AccountLimit;
+            return account == null || account.AllowUploadOverAccountSize || account.AccountLimit <= 0 ? long.MaxValue : account.AccountLimit;
         }
     }
 }

@@ -12,11 +12,9 @@ using VALSAFEN.Client.Core.Exceptions;
 namespace VALSAFEN.Client.Core.Upload
 {
     /// <summary>
-    /// Moves file data to and from the account's upload server over plain HTTP(S):
-    /// an upload is sent in chunks (PUT restransfer/chunk, several at a time) and closed with
-    /// POST restransfer/finish, which checks size and CRC and names where the service keeps it;
-    /// GET restransfer/file returns stored data. Registering an upload as a file version is the
-    /// backup server's part (IProtectSvc).
+    /// File data to and from the upload server over HTTP(S): an upload goes in chunks (PUT
+    /// restransfer/chunk, several at a time) closed by POST restransfer/finish, which checks size
+    /// and CRC and answers where the data is kept; GET restransfer/file returns kept data.
     /// </summary>
     public class Restransfer
     {
@@ -26,39 +24,22 @@ namespace VALSAFEN.Client.Core.Upload
 
         public Restransfer(string login, string uploadServerName, bool useSsl)
         {
-            if (string.IsNullOrEmpty(login))
-                throw new ArgumentNullException(nameof(login));
-            if (string.IsNullOrEmpty(uploadServerName))
-                throw new ArgumentNullException(nameof(uploadServerName));
-
-            Login = login;
-            UploadServerName = uploadServerName;
-            UseSsl = useSsl;
+            if (string.IsNullOrEmpty(uploadServerName)) throw new ArgumentNullException(nameof(uploadServerName));
+            Login = login ?? throw new ArgumentNullException(nameof(login));
             // A server name given with its scheme (http://127.0.0.1:8080) is taken as it is.
-            baseUrl = (uploadServerName.Contains("://") ? uploadServerName : (useSsl ? "https://" : "http://") + uploadServerName)
-                .TrimEnd('/') + "/restransfer/";
+            baseUrl = (uploadServerName.Contains("://") ? uploadServerName : (useSsl ? "https://" : "http://") + uploadServerName).TrimEnd('/') + "/restransfer/";
         }
 
         public string Login { get; }
 
-        public string UploadServerName { get; }
-
-        public bool UseSsl { get; }
-
         public string UserAgent { get; set; }
 
-        /// <summary>Time allowed for one request, in milliseconds.</summary>
-        public int Timeout { get; set; } = 600000;
-
         /// <summary>
-        /// Uploads length bytes of data, up to parallelChunks chunks at a time, advancing progress
-        /// as chunks arrive. Throws SizeMismatchException when the service got other data than sent.
+        /// Uploads length bytes of data, parallelChunks chunks at a time. Throws
+        /// SizeMismatchException when the server got other data than was sent.
         /// </summary>
         public UploadedFile Upload(Stream data, long length, ProgressItem progress, int parallelChunks, CancellationToken token)
         {
-            if (data == null)
-                throw new ArgumentNullException(nameof(data));
-
             var id = Guid.NewGuid().ToString("N");
             var crc = new Crc32();
             var tasks = new List<Task>();
@@ -66,27 +47,21 @@ namespace VALSAFEN.Client.Core.Upload
             {
                 try
                 {
-                    for (long offset = 0; offset < length; offset += ChunkSize)
+                    // A failed chunk stops the reading of the next ones.
+                    for (long offset = 0; offset < length && !tasks.Any(t => t.IsFaulted); offset += ChunkSize)
                     {
                         var buffer = new byte[(int)Math.Min(ChunkSize, length - offset)];
-                        ReadExactly(data, buffer);
+                        for (int read = 0, n; read < buffer.Length; read += n)
+                            if ((n = data.Read(buffer, read, buffer.Length - read)) == 0)
+                                throw new EndOfStreamException();
                         crc.Append(buffer, 0, buffer.Length);
-
                         slots.Wait(token);
-                        // A chunk that failed stops the reading of further chunks.
-                        var failed = tasks.FirstOrDefault(t => t.IsFaulted || t.IsCanceled);
-                        if (failed != null)
-                        {
-                            slots.Release();
-                            break;
-                        }
-
-                        var chunkOffset = offset;
+                        var query = Query("id", id, "offset", offset);
                         tasks.Add(Task.Run(() =>
                         {
                             try
                             {
-                                Send("PUT", "chunk", Query("id", id, "offset", chunkOffset), buffer, token);
+                                Send("PUT", "chunk", query, buffer, token);
                                 progress?.Advance(buffer.Length);
                             }
                             finally
@@ -98,36 +73,30 @@ namespace VALSAFEN.Client.Core.Upload
                 }
                 finally
                 {
-                    // Waits for the chunks in flight before the semaphore goes away.
                     try { Task.WaitAll(tasks.ToArray()); } catch (AggregateException) { }
                 }
             }
 
             token.ThrowIfCancellationRequested();
-            var error = tasks.Where(t => t.IsFaulted).Select(t => t.Exception.InnerException).FirstOrDefault();
+            var error = tasks.FirstOrDefault(t => t.IsFaulted)?.Exception.InnerException;
             if (error != null)
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
 
-            string answer;
             try
             {
-                answer = Send("POST", "finish", Query("id", id, "size", length, "crc", crc.Value), new byte[0], token);
+                var lines = Send("POST", "finish", Query("id", id, "size", length, "crc", crc.Value), new byte[0], token).Split('\n');
+                return new UploadedFile(lines[0].Trim(), lines.Length > 1 ? lines[1].Trim() : "", length, crc.Value);
             }
             catch (WebException e) when ((e.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.Conflict)
             {
-                throw new SizeMismatchException(ReadError(e));
+                using (var reader = new StreamReader(e.Response.GetResponseStream()))
+                    throw new SizeMismatchException(reader.ReadToEnd());
             }
-
-            var lines = answer.Split('\n');
-            return new UploadedFile(lines[0].Trim(), lines.Length > 1 ? lines[1].Trim() : string.Empty, length, crc.Value);
         }
 
-        /// <summary>Writes the stored data at the service's folder and name to output.</summary>
+        /// <summary>Writes the data kept under the server's folder and name to output.</summary>
         public void Download(string serverFolderPath, string serverFileName, Stream output, ProgressItem progress, CancellationToken token)
         {
-            if (output == null)
-                throw new ArgumentNullException(nameof(output));
-
             var request = NewRequest("GET", "file", Query("folder", serverFolderPath, "name", serverFileName));
             using (token.Register(request.Abort))
             {
@@ -137,18 +106,16 @@ namespace VALSAFEN.Client.Core.Upload
                     using (var stream = response.GetResponseStream())
                     {
                         var buffer = new byte[81920];
-                        int n;
-                        while ((n = stream.Read(buffer, 0, buffer.Length)) > 0)
+                        for (int n; (n = stream.Read(buffer, 0, buffer.Length)) > 0;)
                         {
-                            token.ThrowIfCancellationRequested();
                             output.Write(buffer, 0, n);
                             progress?.Advance(n);
                         }
                     }
                 }
-                catch (WebException) when (token.IsCancellationRequested)
+                catch (WebException e) when (token.IsCancellationRequested)
                 {
-                    throw new OperationCanceledException(token);
+                    throw new OperationCanceledException("The download was cancelled", e, token);
                 }
             }
         }
@@ -169,9 +136,9 @@ namespace VALSAFEN.Client.Core.Upload
                     using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
                         return reader.ReadToEnd();
                 }
-                catch (WebException) when (token.IsCancellationRequested)
+                catch (WebException e) when (token.IsCancellationRequested)
                 {
-                    throw new OperationCanceledException(token);
+                    throw new OperationCanceledException("The upload was cancelled", e, token);
                 }
             }
         }
@@ -180,15 +147,11 @@ namespace VALSAFEN.Client.Core.Upload
         {
             var request = (HttpWebRequest)WebRequest.Create(baseUrl + action + "?login=" + Uri.EscapeDataString(Login) + query);
             request.Method = method;
-            request.Timeout = Timeout;
-            request.ReadWriteTimeout = Timeout;
-            request.KeepAlive = true;
-            // Chunks and files go up side by side; the framework's default of two connections per
-            // server would queue them.
-            if (request.ServicePoint.ConnectionLimit < 16)
-                request.ServicePoint.ConnectionLimit = 16;
+            request.Timeout = request.ReadWriteTimeout = 600000;
             if (!string.IsNullOrEmpty(UserAgent))
                 request.UserAgent = UserAgent;
+            // Chunks and files go up side by side; two connections per server would queue them.
+            request.ServicePoint.ConnectionLimit = Math.Max(request.ServicePoint.ConnectionLimit, 16);
             return request;
         }
 
@@ -199,34 +162,9 @@ namespace VALSAFEN.Client.Core.Upload
                 sb.Append('&').Append(pairs[i]).Append('=').Append(Uri.EscapeDataString(Convert.ToString(pairs[i + 1], System.Globalization.CultureInfo.InvariantCulture)));
             return sb.ToString();
         }
-
-        private static string ReadError(WebException e)
-        {
-            try
-            {
-                using (var reader = new StreamReader(e.Response.GetResponseStream(), Encoding.UTF8))
-                    return reader.ReadToEnd();
-            }
-            catch (Exception)
-            {
-                return e.Message;
-            }
-        }
-
-        private static void ReadExactly(Stream stream, byte[] buffer)
-        {
-            var read = 0;
-            while (read < buffer.Length)
-            {
-                var n = stream.Read(buffer, read, buffer.Length - read);
-                if (n == 0)
-                    throw new EndOfStreamException("The data to upload ended early.");
-                read += n;
-            }
-        }
     }
 
-    /// <summary>Where the service keeps uploaded data, as the protect registration names it.</summary>
+    /// <summary>Where the server keeps uploaded data, as the protect registration names it.</summary>
     public class UploadedFile
     {
         public UploadedFile(string serverFolderPath, string serverFileName, long size, int crc)

@@ -5,13 +5,9 @@ using EmailReportDocument = VALSAFEN.Client.Core.EmailReport.EmailReport;
 
 namespace VALSAFEN.Client.Core.Web
 {
-	/// <summary>
-	/// What the program reports of its backups: the e-mail report (to the e-mail server) and the
-	/// monitoring events (to the central management server).
-	/// </summary>
 	public partial interface IInfiniscaleServer
 	{
-		/// <summary>Sends the report of a backup run as an HTML mail to the addresses.</summary>
+		/// <summary>Sends a backup run's report as an HTML mail to the addresses (the e-mail server).</summary>
 		void SendEmailBackupReport (string from, IEnumerable<string> emails, EmailReportDocument report, IAppInfo appInfo, CancellationToken token);
 
 		/// <summary>Tells the central management server of a backup's start, end or schedule.</summary>

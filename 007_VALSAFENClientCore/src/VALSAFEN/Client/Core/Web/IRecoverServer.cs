@@ -7,7 +7,7 @@ namespace VALSAFEN.Client.Core.Web
 	/// <summary>
 	/// The account's backup server as recovery browses and downloads from it.
 	/// </summary>
-	public interface IRecoverServer
+	public partial interface IRecoverServer
 	{
 		/// <summary>
 		/// One page of the files deleted on the service for a computer after the given point (the

@@ -6,86 +6,52 @@ using VALSAFEN.Client.Core.DB.Repositories.Protect.Interfaces;
 namespace VALSAFEN.Client.Core.Engine.Events
 {
     /// <summary>
-    /// Passes the file events of a run to its listeners. A listener may implement
-    /// <see cref="IFileEventListener"/>, <see cref="IFileErrorListener"/> or both. The broker holds
-    /// them until <see cref="UnsubscribeAll"/>. A listener that throws is logged and the others
-    /// still hear the event.
+    /// Passes file events to listeners (IFileEventListener, IFileErrorListener or both), held
+    /// until UnsubscribeAll. A listener that throws is logged and the others still hear the event.
     /// </summary>
     public class FileEventBroker
     {
         private static readonly ILog log = Context.I.LogManager.GetLog<FileEventBroker>();
         private readonly object sync = new object();
-        private List<IFileEventListener> fileListeners = new List<IFileEventListener>();
-        private List<IFileErrorListener> errorListeners = new List<IFileErrorListener>();
+        // Replaced on change, so raising reads a snapshot without the lock.
+        private List<object> listeners = new List<object>();
 
         public void Subscribe(object listener)
         {
-            if (listener == null)
-                throw new ArgumentNullException(nameof(listener));
-
+            if (listener == null) throw new ArgumentNullException(nameof(listener));
             lock (sync)
-            {
-                // Copies on write, so raising never holds the lock while listeners run.
-                var fileListener = listener as IFileEventListener;
-                if (fileListener != null && !fileListeners.Contains(fileListener))
-                    fileListeners = new List<IFileEventListener>(fileListeners) { fileListener };
-
-                var errorListener = listener as IFileErrorListener;
-                if (errorListener != null && !errorListeners.Contains(errorListener))
-                    errorListeners = new List<IFileErrorListener>(errorListeners) { errorListener };
-            }
-        }
-
-        public void Unsubscribe(object listener)
-        {
-            lock (sync)
-            {
-                fileListeners = fileListeners.FindAll(l => !ReferenceEquals(l, listener));
-                errorListeners = errorListeners.FindAll(l => !ReferenceEquals(l, listener));
-            }
+                if (!listeners.Contains(listener))
+                    listeners = new List<object>(listeners) { listener };
         }
 
         public void UnsubscribeAll()
         {
             lock (sync)
-            {
-                fileListeners = new List<IFileEventListener>();
-                errorListeners = new List<IFileErrorListener>();
-            }
+                listeners = new List<object>();
         }
 
-        public void RaiseSkipped(string path) => Each(l => l.OnSkipped(path));
+        public void RaiseSkipped(string path) => Each<IFileEventListener>(l => l.OnSkipped(path));
 
-        public void RaiseHashCalculated(IProtectRecord record) => Each(l => l.OnHashCalculated(record));
+        public void RaiseHashCalculated(IProtectRecord record) => Each<IFileEventListener>(l => l.OnHashCalculated(record));
 
-        public void RaiseUnchanged(IProtectRecord record) => Each(l => l.OnUnchanged(record));
+        public void RaiseUnchanged(IProtectRecord record) => Each<IFileEventListener>(l => l.OnUnchanged(record));
 
-        public void RaiseProtected(IProtectRecord record) => Each(l => l.OnProtected(record));
+        public void RaiseProtected(IProtectRecord record) => Each<IFileEventListener>(l => l.OnProtected(record));
 
-        public void RaiseProgress(IProgressItem item) => Each(l => l.OnProgress(item));
+        public void RaiseProgress(IProgressItem item) => Each<IFileEventListener>(l => l.OnProgress(item));
 
-        public void RaiseFailed(string path, Exception exception)
+        public void RaiseFailed(string path, Exception exception) => Each<IFileErrorListener>(l => l.OnFailed(path, exception));
+
+        private void Each<T>(Action<T> action) where T : class
         {
-            foreach (var listener in errorListeners)
+            foreach (var listener in listeners)
             {
+                var typed = listener as T;
+                if (typed == null)
+                    continue;
                 try
                 {
-                    listener.OnFailed(path, exception);
-                }
-                catch (Exception e)
-                {
-                    log.Error(e, "Error listener failed");
-                }
-            }
-        }
-
-        private void Each(Action<IFileEventListener> action)
-        {
-            foreach (var listener in fileListeners)
-            {
-                try
-                {
-                    action(listener);
+                    action(typed);
                 }
                 catch (Exception e)
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 
 namespace VALSAFEN.Client.Core.Engine.Events
 {
@@ -8,7 +9,6 @@ namespace VALSAFEN.Client.Core.Engine.Events
         File
     }
 
-    /// <summary>How far one operation has come, in its unit.</summary>
     public struct ProgressValue
     {
         public ProgressValue(long value, long total)
@@ -33,15 +33,12 @@ namespace VALSAFEN.Client.Core.Engine.Events
         Exception Exception { get; }
     }
 
-    /// <summary>
-    /// Progress of one file, changed by the transfer and reported through the listener given
-    /// to it after each change.
-    /// </summary>
+    /// <summary>Progress in bytes, reported to the given listener after each change.</summary>
     public class ProgressItem : IProgressItem
     {
         private readonly Action<IProgressItem> report;
+        private readonly long total;
         private long value;
-        private long total;
 
         public ProgressItem(string operationName, string sourcePath, long total, Action<IProgressItem> report)
         {
@@ -53,7 +50,7 @@ namespace VALSAFEN.Client.Core.Engine.Events
 
         public string OperationName { get; }
         public string SourcePath { get; }
-        public ProgressValue Progress => new ProgressValue(System.Threading.Interlocked.Read(ref value), total);
+        public ProgressValue Progress => new ProgressValue(Interlocked.Read(ref value), total);
         public ProgressUnit ProgressUnit => ProgressUnit.Size;
         public bool IsCompleted { get; private set; }
         public bool IsCancelled { get; private set; }
@@ -63,17 +60,18 @@ namespace VALSAFEN.Client.Core.Engine.Events
 
         public void Advance(long bytes)
         {
-            System.Threading.Interlocked.Add(ref value, bytes);
+            Interlocked.Add(ref value, bytes);
             report(this);
         }
 
         public void Complete()
         {
-            System.Threading.Interlocked.Exchange(ref value, total);
+            Interlocked.Exchange(ref value, total);
             IsCompleted = true;
             report(this);
         }
 
+        /// <summary>Ends the item as cancelled (OperationCanceledException) or failed.</summary>
         public void Fail(Exception exception)
         {
             if (exception is OperationCanceledException)

@@ -4,9 +4,7 @@ using System.IO;
 
 namespace VALSAFEN.Client.Core.Engine.FS
 {
-    /// <summary>
-    /// <see cref="IFileSystem"/> on System.IO. Symbolic links are reported as what they point to.
-    /// </summary>
+    /// <summary>IFileSystem on System.IO; symbolic links are reported as what they point to.</summary>
     public class DotNetFileSystem : IFileSystem
     {
         public virtual FileEntry GetEntry(string path)
@@ -58,7 +56,17 @@ namespace VALSAFEN.Client.Core.Engine.FS
 
         protected static FileEntry ToEntry(FileInfo file)
         {
-            return new FileEntry(file.FullName, true, file.Length, file.LastWriteTimeUtc, file.Attributes);
+            long length;
+            try
+            {
+                length = file.Length;
+            }
+            catch (IOException)
+            {
+                // A link to nothing has no length; it stays an entry for the filters to judge.
+                length = 0;
+            }
+            return new FileEntry(file.FullName, true, length, file.LastWriteTimeUtc, file.Attributes);
         }
 
         protected static FileEntry ToEntry(DirectoryInfo dir)

@@ -47,7 +47,7 @@ namespace VALSAFEN.Client.Core.Web.Impl
 					return service.Channel.GetMetaDataAboutFilesToRecoverByFileName (request);
 			}, null);
 
-			var ids = (found ?? new Recovery[0])
+			var ids = (found ?? new VALSAFEN.Contracts.BackupServer.RDSS.Recovery[0])
 				.Where (r => r?.AdditionalInfo != null)
 				.SelectMany (r => r.AdditionalInfo)
 				.Select (info => info.VListPK)

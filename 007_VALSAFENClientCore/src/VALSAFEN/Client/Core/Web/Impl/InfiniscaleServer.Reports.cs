@@ -12,10 +12,9 @@ using EmailReportDocument = VALSAFEN.Client.Core.EmailReport.EmailReport;
 namespace VALSAFEN.Client.Core.Web.Impl
 {
 	/// <summary>
-	/// The reports go as XML (DataContractSerializer) in an HTTP POST: the e-mail to the e-mail
-	/// server (<see cref="EmailReportPath"/>), the monitoring events to the central management
-	/// server (<see cref="MonitoringPath"/>). Each names the account; the e-mail with the
-	/// session's credentials, a monitoring event with the account's token.
+	/// Reports go as XML (DataContractSerializer) in an HTTP POST: the e-mail report to the e-mail
+	/// server with the session's credentials, monitoring events to the central management server
+	/// with the account's token.
 	/// </summary>
 	public partial class InfiniscaleServer
 	{
@@ -30,7 +29,7 @@ namespace VALSAFEN.Client.Core.Web.Impl
 			if (to.Count == 0)
 				throw new ArgumentException ("No address to send the report to.", nameof (emails));
 
-			var message = new EmailMessage {
+			Post (binding.EmailServer, EmailReportPath, new EmailMessage {
 				UserName = Credentials.Login,
 				Password = Credentials.Password,
 				AuthToken = Credentials.AuthToken,
@@ -41,8 +40,7 @@ namespace VALSAFEN.Client.Core.Web.Impl
 				ComputerName = appInfo?.ComputerName,
 				ProductName = appInfo?.ProductName,
 				ProductVersion = appInfo?.ProductVersion,
-			};
-			Post (binding.EmailServer, "e-mail", EmailReportPath, message, "SendEmailBackupReport", token);
+			}, token);
 			log.Info ("Backup report sent to {0}", string.Join (", ", to));
 		}
 
@@ -50,31 +48,25 @@ namespace VALSAFEN.Client.Core.Web.Impl
 		{
 			if (monitoringEvent == null)
 				throw new ArgumentNullException (nameof (monitoringEvent));
-
-			Post (binding.CentralManagementServer, "central management", MonitoringPath, monitoringEvent, "SendMonitoringEvent", token);
+			Post (binding.CentralManagementServer, MonitoringPath, monitoringEvent, token);
 		}
 
-		void Post<T> (string server, string what, string path, T body, string operation, CancellationToken token)
+		void Post<T> (string server, string path, T body, CancellationToken token)
 		{
 			if (string.IsNullOrEmpty (server))
-				throw new InvalidOperationException ("The " + what + " server is not known.");
+				throw new InvalidOperationException ("No server is known for " + path);
 
 			var url = server.TrimEnd ('/') + path;
-			byte[] content;
-			using (var buffer = new MemoryStream ()) {
-				new DataContractSerializer (typeof (T)).WriteObject (buffer, body);
-				content = buffer.ToArray ();
-			}
-
+			var content = new MemoryStream ();
+			new DataContractSerializer (typeof (T)).WriteObject (content, body);
 			var executor = new WebExecutorFactory (token).CreateExecutor ();
-			executor.Execute (url, operation, () => {
+			executor.Execute (url, null, () => {
 				var request = (HttpWebRequest)WebRequest.Create (url);
 				request.Method = "POST";
 				request.ContentType = "application/xml; charset=utf-8";
-				request.ContentLength = content.Length;
 				using (executor.Cancel.Register (request.Abort)) {
 					using (var stream = request.GetRequestStream ())
-						stream.Write (content, 0, content.Length);
+						content.WriteTo (stream);
 					using (request.GetResponse ())
 						return true;
 				}
@@ -82,7 +74,6 @@ namespace VALSAFEN.Client.Core.Web.Impl
 		}
 	}
 
-	/// <summary>An HTML mail for the e-mail server to send.</summary>
 	[DataContract (Namespace = "urn:valsafen:email")]
 	public class EmailMessage
 	{

@@ -9,7 +9,7 @@ namespace VALSAFEN.Client.Core.Web.Impl
 	/// The account's backup server (named by the binding) as recovery calls it, with the
 	/// session's credentials.
 	/// </summary>
-	public class RecoverServer : IRecoverServer
+	public partial class RecoverServer : IRecoverServer
 	{
 		readonly ICredentialsProvider credentialsProvider;
 		readonly IWebBinding binding;
