@@ -53,6 +53,7 @@ namespace AppKit
 	{
 		NSFont(string name, nfloat size) { FontName = name; PointSize = size; }
 		public string FontName { get; }
+		public string FamilyName => FontName;
 		public nfloat PointSize { get; }
 		public static nfloat SystemFontSize => 13;
 		public static nfloat SmallSystemFontSize => 11;

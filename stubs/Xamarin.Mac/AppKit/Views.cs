@@ -18,6 +18,7 @@ namespace AppKit
 		public NSResponder(NSCoder coder) : base(coder) { }
 		public NSResponder(IntPtr handle) : base(handle) { }
 		public NSResponder(NSObjectFlag t) : base(t) { }
+		public virtual bool BecomeFirstResponder() => true;
 		public virtual void MouseDown(NSEvent e) { }
 		public virtual void MouseUp(NSEvent e) { }
 	}
