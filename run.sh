@@ -12,6 +12,8 @@
 #   --no-build   start what was built last
 set -euo pipefail
 cd "$(dirname "$0")"
+# launchd is not on this host: the schedule sheet calls /bin/launchctl, so its stand-in goes there.
+[ -e /bin/launchctl ] || install -m 755 stubs/launchctl/launchctl /bin/launchctl || echo "run.sh: cannot install /bin/launchctl (stubs/launchctl)" >&2
 
 home="$HOME"
 port=8765

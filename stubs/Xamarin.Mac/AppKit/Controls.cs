@@ -52,6 +52,7 @@ namespace AppKit
 		}
 
 		public virtual void PerformClick(NSObject sender) { if (Enabled) SendAction(Action, Target); }
+		[Export("takeIntValueFrom:")] public void TakeIntValueFrom(NSObject sender) => IntValue = ((NSControl)sender).IntValue;
 	}
 
 	public class NSTextField : NSControl
@@ -61,6 +62,7 @@ namespace AppKit
 		public NSTextField(NSCoder coder) : base(coder) { }
 		public NSTextField(IntPtr handle) : base(handle) { }
 		internal override NSCell NewCell() => new NSTextFieldCell();
+		internal override void DecodeNib(NibCoder c) { base.DecodeNib(c); Formatter = c.In(c.Child("cell")).Object("formatter") as NSFormatter ?? Formatter; }
 		public new NSTextFieldCell Cell { get => base.Cell as NSTextFieldCell ?? new NSTextFieldCell(); set => base.Cell = value; }
 		public bool Editable { get => base.Cell.Editable; set => base.Cell.Editable = value; }
 		public bool Selectable { get => base.Cell.Selectable; set => base.Cell.Selectable = value; }
@@ -81,7 +83,12 @@ namespace AppKit
 				HostConsole.Out("  (the field refuses \"{0}\"{1})", text, string.IsNullOrEmpty(err) ? "" : ": " + err);
 				return;
 			}
-			StringValue = text;
+			NSObject value = null;
+			if (Formatter != null && text.Length > 0 && !Formatter.GetObjectValue(out value, text, out var bad)) {
+				HostConsole.Out("  (the field refuses \"{0}\"{1})", text, bad == null ? "" : ": " + bad);
+				return;
+			}
+			if (value != null) ObjectValue = value; else StringValue = text;
 			Dispatch.TrySend(WeakDelegate, "controlTextDidChange:", out _, new NSNotification("NSControlTextDidChangeNotification", this));
 			Dispatch.TrySend(WeakDelegate, "controlTextDidEndEditing:", out _, new NSNotification("NSControlTextDidEndEditingNotification", this));
 			if (pressReturn || base.Cell.SendsActionOnEndEditing) SendAction(Action, Target);
@@ -175,6 +182,7 @@ namespace AppKit
 		public nint IndexOfSelectedItem { get; private set; } = -1;
 		public NSMenuItem SelectedItem => IndexOfSelectedItem >= 0 && IndexOfSelectedItem < menu.Count ? Items()[(int)IndexOfSelectedItem] : null;
 		public string TitleOfSelectedItem => SelectedItem?.Title;
+		public new NSCell SelectedCell => new NSCell(TitleOfSelectedItem ?? "");
 		public override string Title { get => TitleOfSelectedItem ?? ""; set => SelectItem(value); }
 		public override string StringValue { get => Title; set => Title = value; }
 		public NSMenu Menu { get => menu; set { menu = value; SelectItem(0); } }

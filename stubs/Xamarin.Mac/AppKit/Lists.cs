@@ -162,6 +162,10 @@ namespace AppKit
 			if (row >= 0) selection.Add(row);
 			if (!before.SequenceEqual(selection)) Changed();
 		}
+		public void SelectRows(NSIndexSet rows, bool extend) { if (!extend) selection.Clear(); selection.UnionWith(rows.set); Changed(); }
+		public void ScrollRowToVisible(nint row) { }
+		public CGRect RectForRow(nint row) => new CGRect(0, 17.0 * row, Frame.Width, 17);
+		public NSScrollView EnclosingScrollView => Superview?.Superview as NSScrollView;
 		public void DeselectAll(NSObject sender) { if (selection.Count > 0) { selection.Clear(); Changed(); } }
 		void Changed() => Dispatch.TrySend(WeakDelegate, this is NSOutlineView ? "outlineViewSelectionDidChange:" : "tableViewSelectionDidChange:", out _, new NSNotification("NSTableViewSelectionDidChangeNotification", this));
 		public NSView MakeView(string identifier, NSObject owner)

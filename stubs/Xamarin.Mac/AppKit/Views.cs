@@ -91,6 +91,8 @@ namespace AppKit
 			return new CGRect(r.X + a.X - b.X, r.Y + a.Y - b.Y, r.Width, r.Height);
 		}
 		public CGRect ConvertRectFromView(CGRect r, NSView from) => from != null ? from.ConvertRectToView(r, this) : new CGRect(r.X - Origin().X, r.Y - Origin().Y, r.Width, r.Height);
+		public bool ScrollRectToVisible(CGRect r) => true;
+		public CGRect VisibleRect() => Bounds;
 		public CGPoint ConvertPointToView(CGPoint p, NSView to) => ConvertRectToView(new CGRect(p, CGSize.Empty), to).Location;
 		public CGPoint ConvertPointFromView(CGPoint p, NSView from) => ConvertRectFromView(new CGRect(p, CGSize.Empty), from).Location;
 	}

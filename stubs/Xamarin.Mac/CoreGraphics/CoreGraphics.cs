@@ -39,6 +39,7 @@ namespace CoreGraphics
 		public nfloat GetMidX() => X + Width / 2;
 		public nfloat GetMidY() => Y + Height / 2;
 		public bool Contains(CGPoint p) => p.X >= X && p.X < X + Width && p.Y >= Y && p.Y < Y + Height;
+		public bool IntersectsWith(CGRect r) => r.X < X + Width && X < r.X + r.Width && r.Y < Y + Height && Y < r.Y + r.Height;
 		public override string ToString() => $"{{X={X},Y={Y},Width={Width},Height={Height}}}";
 	}
 }

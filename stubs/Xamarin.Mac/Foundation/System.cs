@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using MacHost;
@@ -195,6 +196,19 @@ namespace Foundation
 			List<Action<NSNotification>> hs;
 			lock (observers) hs = observers.Where(o => o.Name == null || o.Name == n.Name).Select(o => o.Handler).ToList();
 			foreach (var h in hs) h(n);
+		}
+	}
+
+	// A number field's formatter: typed text becomes an NSNumber; text that is no number is refused.
+	public class NSNumberFormatter : NSFormatter
+	{
+		public override bool GetObjectValue(out NSObject obj, string str, out NSString error)
+		{
+			error = null;
+			obj = long.TryParse(str, NumberStyles.Integer, CultureInfo.InvariantCulture, out var l) ? new NSNumber(l)
+				: double.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? new NSNumber(d) : null;
+			if (obj == null) error = new NSString("not a number");
+			return obj != null;
 		}
 	}
 

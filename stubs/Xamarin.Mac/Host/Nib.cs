@@ -21,6 +21,7 @@ namespace MacHost
 	sealed class NibLoad
 	{
 		public string Name;
+		public NSObject Owner;
 		public NibLoad Parent;
 		public readonly Dictionary<string, XmlElement> Elements = new Dictionary<string, XmlElement>();
 		public readonly Dictionary<string, NSObject> Objects = new Dictionary<string, NSObject>();
@@ -117,6 +118,8 @@ namespace MacHost
 	{
 		static readonly ConcurrentDictionary<string, Type> classes = new ConcurrentDictionary<string, Type>();
 		static readonly List<WeakReference<NibLoad>> loads = new List<WeakReference<NibLoad>>();
+		// A nib's outlet names live as long as its File's Owner.
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<NSObject, List<NibLoad>> kept = new System.Runtime.CompilerServices.ConditionalWeakTable<NSObject, List<NibLoad>>();
 		static readonly string[] standardOutlets = { "delegate", "dataSource", "view", "window", "nextKeyView", "initialFirstResponder", "menu", "textField", "contentViewController" };
 
 		public static Type ClassNamed(string name) => classes.GetOrAdd(name, n => AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
@@ -156,6 +159,7 @@ namespace MacHost
 			case "viewController": return typeof(NSViewController);
 			case "popover": return typeof(NSPopover);
 			case "customObject": return typeof(NSObject);
+			case "numberFormatter": return typeof(NSNumberFormatter);
 			case "buttonCell": case "popUpButtonCell": return typeof(NSButtonCell);
 			case "textFieldCell": case "secureTextFieldCell": case "searchFieldCell": case "comboBoxCell": case "tableHeaderCell": return typeof(NSTextFieldCell);
 			case "sliderCell": return typeof(NSSliderCell);
@@ -173,7 +177,7 @@ namespace MacHost
 			if (path == null) { HostConsole.Warn("no nib file {0}.xib under {1}", name, HostPaths.ProgramFolder); return null; }
 			var doc = new XmlDocument { XmlResolver = null };
 			doc.Load(path);
-			var load = new NibLoad { Name = name };
+			var load = new NibLoad { Name = name, Owner = owner };
 			foreach (XmlElement e in doc.SelectNodes("//*[@id]")) load.Elements[e.GetAttribute("id")] = e;
 			var top = new List<NSObject>();
 			foreach (var e in doc.DocumentElement["objects"].ChildNodes.OfType<XmlElement>()) {
@@ -193,7 +197,7 @@ namespace MacHost
 			if (!(owner is NSApplication)) owner?.AwakeFromNib();
 			if (owner is NSApplication app) app.MainMenu = app.MainMenu ?? top.OfType<NSMenu>().OrderBy(m => m.IsMain ? 0 : 1).FirstOrDefault();
 			foreach (var w in top.OfType<NSWindow>().Where(w => w.visibleAtLaunch)) w.MakeKeyAndOrderFront(null);
-			lock (loads) { loads.RemoveAll(r => !r.TryGetTarget(out _)); loads.Add(new WeakReference<NibLoad>(load)); }
+			lock (loads) { loads.RemoveAll(r => !r.TryGetTarget(out _)); loads.Add(new WeakReference<NibLoad>(load)); if (owner != null) kept.GetOrCreateValue(owner).Add(load); }
 			return top;
 		}
 
@@ -255,7 +259,7 @@ namespace MacHost
 		// The outlets that loaded nibs gave, by name (for finding controls by name).
 		public static List<(string Name, NSObject Target)> Outlets()
 		{
-			lock (loads) return loads.SelectMany(r => r.TryGetTarget(out var l) ? l.Outlets : new List<(string, NSObject)>()).ToList();
+			lock (loads) return loads.SelectMany(r => r.TryGetTarget(out var l) && !(l.Owner?.IsDisposed ?? false) ? l.Outlets : new List<(string, NSObject)>()).ToList();
 		}
 	}
 }

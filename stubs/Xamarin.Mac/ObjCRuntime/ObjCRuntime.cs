@@ -84,7 +84,7 @@ namespace ObjCRuntime
 				return to.IsValueType ? Activator.CreateInstance(to) : null;
 			if (to.IsInstanceOfType(v))
 				return v;
-			double d = v is nint n ? n : v is nuint u ? u : v is nfloat f ? f : v is NSNumber num ? num.DoubleValue : v is IConvertible ? System.Convert.ToDouble(v) : 0;
+			double d = v is nint n ? (long)n : v is nuint u ? (ulong)u : v is nfloat f ? f : v is NSNumber num ? num.DoubleValue : v is IConvertible ? System.Convert.ToDouble(v) : 0;
 			if (to == typeof(nint)) return (nint)(long)d;
 			if (to == typeof(nuint)) return (nuint)(ulong)d;
 			if (to == typeof(nfloat)) return (nfloat)d;

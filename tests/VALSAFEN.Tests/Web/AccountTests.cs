@@ -26,11 +26,11 @@ namespace VALSAFEN.Tests.Web
             var e = Assert.Throws<MfaAuthException>(() => MfaAuthException.ThrowIfNotSuccess(MfaAuthStateEnum.NeedPin));
 
             // The login window opens the wizard on MfaPinCodeExpired, which shows the send-code
-            // page for AuthenticationRequired; a TOTP account opens on its own page.
+            // page for AuthenticationRequired; a TOTP account opens on its own page (NeedTotpPin).
             Assert.Equal(MfaAuthStateEnum.MfaPinCodeExpired, e.AuthState);
             Assert.Equal(MfaAuthStateEnum.AuthenticationRequired, e.AuthState);
             Assert.Equal(MfaAuthStateEnum.NeedPin.Description(), e.Message);
-            Assert.Equal(MfaAuthStateEnum.PinTypeChoiceRequired, Assert.Throws<MfaAuthException>(
+            Assert.Equal(MfaAuthStateEnum.NeedTotpPin, Assert.Throws<MfaAuthException>(
                 () => MfaAuthException.ThrowIfNotSuccess(MfaAuthStateEnum.NeedTotpPin)).AuthState);
             Assert.Throws<MfaAuthException>(() => MfaAuthException.ThrowIfNotSuccess(MfaAuthStateEnum.Unknown));
         }

@@ -26,6 +26,14 @@ namespace DorbeVex.Client.Mac
 			return NSDate.FromTimeIntervalSinceReferenceDate ((TimeZoneInfo.ConvertTimeToUtc (date, TimeZoneInfo.Local) - referenceDate).TotalSeconds);
 		}
 
+		/// <summary>
+		/// Converts an NSDate back to local time, the inverse of ToNSDate.
+		/// </summary>
+		public static DateTime ToDateTime (this NSDate date)
+		{
+			return TimeZoneInfo.ConvertTimeFromUtc (referenceDate.AddSeconds (date.SecondsSinceReferenceDate), TimeZoneInfo.Local);
+		}
+
 		#endregion
 	}
 }

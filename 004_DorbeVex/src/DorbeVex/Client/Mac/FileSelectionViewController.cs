@@ -26,10 +26,9 @@ using VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa;
 using VALSAFEN.Client.Core.Exceptions;
 using VALSAFEN.Client.Core.EmailReport;
 using VALSAFEN.Client.Core.Schedule;
-using VALSAFEN.Client.Core.DB.Repositories.Fingerprint;
-using VALSAFEN.Client.Core.DB.Repositories.Fingerprint.Interfaces;
 using VALSAFEN.Client.Core.Upload;
 using Communication;
+using Receiver = VALSAFEN.Client.Mac.Communication.Receiver;
 using VALSAFEN.Client.Core.Internet;
 using DorbeVex.ValleLin.Mac;
 using VALSAFEN.Client.Core.Monitoring;
@@ -203,7 +202,7 @@ namespace DorbeVex.Client.Mac
 			ShowSpaceUsageNotification(ai);
 			ReloadEmailReportBottomLabel();
 			EmailSendOption.SelectItem((int)UserSession.Instance.UserConfig.SendEmailReports);
-			EmailsBox.Enabled = UserSession.Instance.UserConfig.SendEmailReports != EmailReportOptions.OptionOff;
+			EmailsBox.Enabled = UserSession.Instance.UserConfig.SendEmailReports != EmailReportOptions.DoNotSend;
 			selectedFilesFolders = FileFolderContainer.LoadFromDatabase();
 			selectedFilesFolders.DataUpdated += DataUpdatedHandler;
 			selectedFilesFolders.DataSizeUpdated += DataSizeUpdatedHandler;
@@ -457,7 +456,7 @@ namespace DorbeVex.Client.Mac
 		private string GetWeekdaysFullString(Weekday weekday)
 		{
 			var result = new List<string>();
-			if (weekday == Weekday.NotSet) { return Properties.Resources.ScheduleWindow_NotSet; }
+			if (weekday == Weekday.None) { return Properties.Resources.ScheduleWindow_NotSet; }
 			if (weekday == Weekday.Weekends) { return Properties.Resources.ScheduleWindow_Weekends; }
 			if (weekday == Weekday.Workdays) { return Properties.Resources.ScheduleWindow_Workdays; }
 			if (weekday.HasFlag(Weekday.Workdays))
@@ -474,7 +473,7 @@ namespace DorbeVex.Client.Mac
 			{
 				// Combined members such as Workdays still match HasFlag here if all their days are
 				// set, but those were subtracted above.
-				if (day != Weekday.NotSet && weekday.HasFlag(day))
+				if (day != Weekday.None && weekday.HasFlag(day))
 				{
 					result.Add(SingleWeekdayToString(day));
 				}
@@ -493,7 +492,7 @@ namespace DorbeVex.Client.Mac
 				case Weekday.Thursday:	return Properties.Resources.ScheduleWindow_pdi_VW_pWA;
 				case Weekday.Tuesday:	return Properties.Resources.ScheduleWindow_WT7_Fg_pA1;
 				case Weekday.Wednesday:	return Properties.Resources.ScheduleWindow_yQW_ly_JR0;
-				case Weekday.NotSet:	return Properties.Resources.ScheduleWindow_NotSet;
+				case Weekday.None:	return Properties.Resources.ScheduleWindow_NotSet;
 				case Weekday.Weekends:	return Properties.Resources.ScheduleWindow_Weekends;
 				case Weekday.Workdays:	return Properties.Resources.ScheduleWindow_Workdays;
 				default:
@@ -513,7 +512,7 @@ namespace DorbeVex.Client.Mac
 			var emailReportOption = UserSession.Instance.UserConfig.SendEmailReports;
 			var emailToAddress = UserSession.Instance.UserConfig.SendEmailTo;
 
-			EmailsBox.Enabled = emailReportOption != EmailReportOptions.OptionOff;
+			EmailsBox.Enabled = emailReportOption != EmailReportOptions.DoNotSend;
 			EmailSendOption.SelectItem((int)emailReportOption);
 
 			if (!string.IsNullOrEmpty(emailToAddress))
@@ -623,7 +622,7 @@ namespace DorbeVex.Client.Mac
 			// Trim throws if SendEmailTo is null. When reports are off both the label and the box
 			// are cleared.
 			var reportEmailTo = UserSession.Instance.UserConfig.SendEmailTo.Trim();
-			if (UserSession.Instance.UserConfig.SendEmailReports == EmailReportOptions.OptionOff)
+			if (UserSession.Instance.UserConfig.SendEmailReports == EmailReportOptions.DoNotSend)
 			{
 				emailReportBottomLabel.StringValue = "";
 				EmailsBox.StringValue = string.Empty;
@@ -850,7 +849,7 @@ namespace DorbeVex.Client.Mac
 
 			if (
 				isUserInitiated &&
-				UserSession.Instance.UserConfig.SendEmailReports != EmailReportOptions.OptionOff &&
+				UserSession.Instance.UserConfig.SendEmailReports != EmailReportOptions.DoNotSend &&
 				!emailMatch.Matches(UserSession.Instance.UserConfig.SendEmailTo))
 			{
 				ShowAlert(NSAlertStyle.Warning, Properties.Resources.FileSelectionViewController_ChekcBackupPrerequisites);
@@ -1544,7 +1543,7 @@ namespace DorbeVex.Client.Mac
 			// straight to the enum.
 			var reportOption = (EmailReportOptions)(byte)select;
 			UserSession.Instance.UserConfig.SendEmailReports = reportOption;
-			var emailsEnabled = reportOption != EmailReportOptions.OptionOff;
+			var emailsEnabled = reportOption != EmailReportOptions.DoNotSend;
 			EmailsBox.Enabled = emailsEnabled;
 			if (!emailsEnabled)
 			{

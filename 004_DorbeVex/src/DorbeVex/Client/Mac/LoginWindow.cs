@@ -281,7 +281,7 @@ namespace DorbeVex.Client.Mac
                         {
 	                        var mfaException = ex.InnerExceptions.OfType<VALSAFEN.Client.Core.Web.Impl.MfaAuthException>()
 		                        .FirstOrDefault(it => it.AuthState.In(VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa.MfaAuthStateEnum.MfaPinCodeExpired,
-			                        VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa.MfaAuthStateEnum.PhonePinResendLimitExceeded));
+			                        VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa.MfaAuthStateEnum.NeedTotpPin));
 	                        if (mfaException != null)
 	                        {
 		                        var handler = PinIsNeeded;

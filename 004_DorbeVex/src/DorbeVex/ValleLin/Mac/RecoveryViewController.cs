@@ -218,14 +218,14 @@ namespace DorbeVex.ValleLin.Mac
 
         /// <summary>
         /// Returns null when the user cancels the passphrase prompt or no interaction object was
-        /// supplied, and callers then abort quietly. UltraSafe accounts use a locally held,
+        /// supplied, and callers then abort quietly. UltraSafeMAX accounts use a locally held,
         /// encrypted passphrase; all other types let the backup server supply the key.
         /// </summary>
         private async Task<IEncKey> GetEncKey()
         {
             switch (UserSession.Instance.AccountInfo.SecurityType)
             {
-                case SecurityType.UltraSafe:
+                case SecurityType.UltraSafeMAX:
                     if (umaxInteraction == null)
                     {
                         log.Error("UltraSafeMAX user interaction object is not provided");

@@ -100,7 +100,7 @@ namespace VALSAFEN.Client.Mac {
 			
 			// All four UltraSafeMAX helpers must exist before the view controllers below are
 			// built, since those receive the keychain and interaction objects.
-			ultraMaxController = new VALSAFEN.Client.Mac.UI.UltraSafeMAX.UltraSafeMaxWindowController(DorbeVex.Client.Mac.UserSession.Instance.PelnotiaServer);
+			ultraMaxController = new VALSAFEN.Client.Mac.UI.UltraSafeMAX.UltraSafeMaxWindowController(DorbeVex.Client.Mac.UserSession.Instance.InfiniscaleServer);
 			umaxKeychain = new VALSAFEN.Client.Mac.UI.UltraSafeMAX.UltraSafeMAXKeychain(DorbeVex.Client.Mac.UserSession.Instance.AccountInfo.Login);
 			
 			fileSelectionViewController = new DorbeVex.Client.Mac.FileSelectionViewController(umaxKeychain, umaxInteraction);

@@ -22,9 +22,12 @@ namespace VALSAFEN.Client.Mac
 		const string ForgetPassUrlKey = "ForgetPassUrl";
 		const string SupportUrlKey = "SupportUrl";
 		const string UpgradeUrlKey = "UpgradeUrl";
+		const string RecoveryBatchSizeKey = "RecoveryBatchSize";
+		const string SendEmailReportsFromKey = "SendEmailReportsFrom";
 
 		const string DefaultForgetPassUrl = "https://secure.storage-service.example/account/forgot-password";
 		const string DefaultSupportUrl = "https://www.storage-service.example/support";
+		const string DefaultSendEmailReportsFrom = "reports@storage-service.example";
 		const string DefaultUpgradeUrl = "https://secure.storage-service.example/account/upgrade?login={0}";
 
 		static NSUserDefaults Defaults => NSUserDefaults.StandardUserDefaults;
@@ -71,6 +74,16 @@ namespace VALSAFEN.Client.Mac
 			get { return GetBool (CanUpgradeKey, true); }
 		}
 
+		/// <summary>How many entries one page of a recovery list (deleted files) asks the service for.</summary>
+		public int RecoveryBatchSize {
+			get { var n = (int)Defaults.IntForKey (RecoveryBatchSizeKey); return n > 0 ? n : 1000; }
+		}
+
+		/// <summary>The sender of the e-mail backup reports.</summary>
+		public string SendEmailReportsFrom {
+			get { return Defaults.StringForKey (SendEmailReportsFromKey) ?? DefaultSendEmailReportsFrom; }
+		}
+
 		/// <summary>
 		/// Set at start from the arguments, never saved: a new device id on every request.
 		/// </summary>
@@ -88,6 +101,16 @@ namespace VALSAFEN.Client.Mac
 				SetString (ComputerNameKey, name);
 			}
 			return name;
+		}
+
+		/// <summary>Recovered versions of this many bytes or more are decrypted straight into their place.</summary>
+		public long StreamRecoverThreshold {
+			get { return 10L * 1024 * 1024; }
+		}
+
+		/// <summary>Files that programs read as soon as they appear: recovered whole in the temp folder first.</summary>
+		public string[] NonStreamRecoverExtensions {
+			get { return new[] { "db", "sqlite", "plist" }; }
 		}
 
 		public string GetForgetPassUrl ()

@@ -134,7 +134,7 @@ namespace VALSAFEN.Client.Mac
 				case MfaAuthStateEnum.AuthenticationRequired:
 					_mfaWindowController.ShowNeedPinView();
 					break;
-				case MfaAuthStateEnum.PinTypeChoiceRequired:
+				case MfaAuthStateEnum.NeedTotpPin:
 					_mfaWindowController.ShowNeedTotpPinView();
 					break;
 			}

@@ -23,6 +23,7 @@ using DorbeVex.ValleLin.Mac;
 using Operations.Logger;
 using VALSAFEN.Client.Mac.Properties;
 using Caliburn.Micro;
+using ILog = Operations.Logger.ILog;
 
 namespace VALSAFEN.Client.Mac.UI.Progress
 {		
@@ -279,6 +280,12 @@ namespace VALSAFEN.Client.Mac.UI.Progress
                     tasksTableView.ReloadData();
                 }
             });
+        }
+
+        Task IHandle<ConnectionStateChangedMessage>.HandleAsync(ConnectionStateChangedMessage message, CancellationToken cancellationToken)
+        {
+            Handle(message);
+            return Task.CompletedTask;
         }
 
         public void ResetProgressWindow()
@@ -664,7 +671,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
 					var entry = EntryAtRow (tasksTableView, idx).Item1;
 					// Cancel is enabled if at least one selected row has not started or is still
 					// running.
-					if (entry.OperationStatus == OperationStatus.None || entry.OperationStatus == OperationStatus.InProgress) 
+					if (entry.OperationStatus == OperationStatus.Waiting || entry.OperationStatus == OperationStatus.InProgress) 
 					{
 						return true;
 					}
@@ -749,7 +756,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
 				return new NSString (Resources.ProgressWindowController_StatusStringForEntry_Waiting_for_internet_connection);
 			}
 
-            if (e.OperationStatus == OperationStatus.None)
+            if (e.OperationStatus == OperationStatus.Waiting)
             {
                 return new NSString (Resources.ProgressWindowController_StatusStringForEntry_Waiting);
             }
@@ -1079,7 +1086,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
         }
 
         /// <summary>
-        /// Allowed moves: any status to itself, anything out of None, and InProgress to Done,
+        /// Allowed moves: any status to itself, anything out of Waiting, and InProgress to Done,
         /// Failed or Cancelled. Finished states are final.
         /// </summary>
         bool CanChangeStatus(ProgressStatusEntry e, OperationStatus status)
@@ -1089,7 +1096,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
                 return true;
             }
 
-            if (e.OperationStatus == OperationStatus.None)
+            if (e.OperationStatus == OperationStatus.Waiting)
             {
                 return true;
             }

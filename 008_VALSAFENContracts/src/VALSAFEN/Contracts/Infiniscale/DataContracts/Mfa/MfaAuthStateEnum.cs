@@ -7,10 +7,9 @@ namespace VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa
     /// and names of the service's own list, so a wire value converts by name onto its member.
     /// The client names some states after what it does with them; those names are further names
     /// of the same numbers:
-    /// NeedPin (the device is not authorised, a security code is needed) is AuthenticationRequired,
-    /// MfaPinCodeExpired, PinExpired (a code was sent but is no longer accepted) and NotAvailable;
-    /// NeedTotpPin (a code from the authenticator app is needed) is PinTypeChoiceRequired and
-    /// PhonePinResendLimitExceeded; NeedValidPin (the code given is wrong) is Mfa_InvalidTotpCode.
+    /// NeedPin (the device is not, or no longer, authorised: a new security code is needed; the
+    /// service also answers it for an expired code) is AuthenticationRequired, MfaPinCodeExpired,
+    /// PinExpired and NotAvailable; NeedValidPin (the code given is wrong) is Mfa_InvalidTotpCode.
     /// </summary>
     [DataContract]
     public enum MfaAuthStateEnum
@@ -34,8 +33,6 @@ namespace VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa
         MfaPinCodeExpired = NeedPin,
         PinExpired = NeedPin,
         NotAvailable = NeedPin,
-        PinTypeChoiceRequired = NeedTotpPin,
-        PhonePinResendLimitExceeded = NeedTotpPin,
         Mfa_InvalidTotpCode = NeedValidPin,
     }
 }

@@ -37,5 +37,11 @@ namespace VALSAFEN.Client.Core.DB.Repositories.Mac
 			var sql = string.Format ("INSERT INTO {0} ({1}, {2}, {3}, {4}) VALUES (?, ?, ?, ?)", S.Table, S.UserName, S.FullPath, S.IsDirectory, S.Added);
 			DB.Config ().ExecuteNonQuery (sql, userName, record.FullPath, record.IsDirectory ? 1 : 0, DateTime.UtcNow);
 		}
+
+		public void Remove (string fullPath)
+		{
+			var sql = string.Format ("DELETE FROM {0} WHERE {1} = ? AND {2} = ?", S.Table, S.UserName, S.FullPath);
+			DB.Config ().ExecuteNonQuery (sql, userName, fullPath);
+		}
 	}
 }
