@@ -2,7 +2,7 @@
 // imports resolve. Types that join later go to their part (007) under the same names.
 namespace VALSAFEN.SharedContext { }
 namespace VALSAFEN.Lib.Util { }
-namespace VALSAFEN.Lib.IO { }
+namespace VALSAFEN.Lib.IO.Take { }
 namespace VALSAFEN.Client.Core.Log { }
 namespace DorbeVex.SAgent.Contracts { }
 namespace DorbeVex.Shared { }

@@ -269,13 +269,14 @@ namespace AppKit
 			var el = cc.Child("datePickerElements");
 			ShowsDate = el == null || el.GetAttribute("year") == "YES" || el.GetAttribute("day") == "YES";
 			ShowsTime = el == null || el.GetAttribute("hour") == "YES";
+			ShowsSeconds = el != null && el.GetAttribute("second") == "YES";
 		}
-		internal bool ShowsDate = true, ShowsTime = true;
+		internal bool ShowsDate = true, ShowsTime = true, ShowsSeconds;
 		public NSDate DateValue { get; set; } = NSDate.Now;
 		public NSDate MinDate { get; set; }
 		public NSDate MaxDate { get; set; }
 		public override NSObject ObjectValue { get => DateValue; set => DateValue = value as NSDate ?? DateValue; }
-		public override string StringValue { get => ((DateTime)DateValue).ToLocalTime().ToString((ShowsDate ? "yyyy-MM-dd " : "") + (ShowsTime ? "HH:mm" : "")).Trim(); set { } }
+		public override string StringValue { get => ((DateTime)DateValue).ToLocalTime().ToString((ShowsDate ? "yyyy-MM-dd " : "") + (ShowsTime ? (ShowsSeconds ? "HH:mm:ss" : "HH:mm") : "")).Trim(); set { } }
 		internal void UserPicks(DateTime local)
 		{
 			var d = (NSDate)local;

@@ -66,7 +66,7 @@ namespace MacHost
   click <control> [link text]    click a button or toolbar item, or the link text in a label
   pick <list> <item>             choose a popup/combo item, table row (#n or text) [column], segment, tab, radio, browser path a/b/c
   doubleclick <table> <row>      double-click a table row
-  date <picker> <yyyy-MM-dd> [HH:mm]   choose a date
+  date <picker> <yyyy-MM-dd> [HH:mm[:ss]]   choose a date
   alert [button]                 answer the alert (its first button when none is named)
   open <path>[|<path>] | open cancel   answer the open panel
   close [window]                 the window's close button
@@ -164,8 +164,8 @@ namespace MacHost
 
 		static DateTime Date(string text, NSDatePicker d)
 		{
-			if (!DateTime.TryParseExact(text.Trim(), new[] { "yyyy-MM-dd HH:mm", "yyyy-MM-dd", "HH:mm" }, CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault, out var dt))
-				throw new UserError("dates are yyyy-MM-dd [HH:mm] or HH:mm");
+			if (!DateTime.TryParseExact(text.Trim(), new[] { "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd HH:mm", "yyyy-MM-dd", "HH:mm:ss", "HH:mm" }, CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault, out var dt))
+				throw new UserError("dates are yyyy-MM-dd [HH:mm[:ss]] or HH:mm[:ss]");
 			var now = ((DateTime)d.DateValue).ToLocalTime();
 			return DateTime.SpecifyKind(dt.Year == 1 ? now.Date + dt.TimeOfDay : text.Contains(":") ? dt : dt.Date + now.TimeOfDay, DateTimeKind.Local);
 		}
@@ -208,6 +208,7 @@ namespace MacHost
 			case NSBrowser b: {
 					var col = 0;
 					foreach (var part in spec.Split('/').Where(x => x.Length > 0)) {
+						if (col > 0 && b.Rows(col) == 0) MainLoop.WaitIdle(30); // the column fills in when the delegate has its items
 						var items = Enumerable.Range(0, b.Rows(col)).Select(r => b.Text(r, col)).ToList();
 						b.UserSelects(col, new List<long> { Index(items, part) });
 						col++;

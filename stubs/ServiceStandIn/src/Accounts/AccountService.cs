@@ -76,6 +76,7 @@ namespace ServiceStandIn.Accounts
                         account.PlanEndDate = today.AddDays(account.TrialDays);
                         break;
                     case "quota": account.AccountSizeMB = long.Parse(value, CultureInfo.InvariantCulture); break;
+                    case "delete": account.DeleteBackupDataEnabled = Pick(value, "yes", "no") == "yes"; break;
                     case "": break;
                     default: throw new ArgumentException("Unknown account option " + option);
                 }

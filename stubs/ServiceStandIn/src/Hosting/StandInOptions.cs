@@ -8,6 +8,7 @@
 //        status=active|cancelled|expired|inactive|locked|suspended
 //        trial=<days>            a trial whose plan ends that many days from today (negative: already ended)
 //        quota=<MB>              account size
+//        delete=yes|no           whether the user may delete backed-up data (default yes)
 //   --trial-days <n>      plan length of an account made by sign-up (default 30)
 //   --quota-mb <n>        account size of an account made by sign-up or --account (default 5120)
 //   --pin-minutes <n>     how long a sent PIN stays valid (default 10)

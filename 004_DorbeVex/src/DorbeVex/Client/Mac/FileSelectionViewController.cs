@@ -312,6 +312,13 @@ namespace DorbeVex.Client.Mac
 			}
 		}
 
+		// The 30-second retry that a scheduled run without network queues in RunBackupBtnClicked.
+		[Export("onSchedulerTriggered:")]
+		private void OnSchedulerTriggered(NSString login)
+		{
+			OnMessageReceived(this, new Receiver.MessageReceivedArgs(CommunicationMessages.SchedulerTriggered, login.ToString()));
+		}
+
 		private void UpdateScheduleLabelInfo(string info)
 		{
 			WhenScheduledLabel.StringValue = info ?? string.Empty;

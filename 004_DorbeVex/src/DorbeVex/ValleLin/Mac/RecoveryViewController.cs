@@ -17,7 +17,7 @@ using VALSAFEN.Client.Mac.UI.MainWindow.Recovery;
 using VALSAFEN.Client.Mac.UI.Progress;
 using VALSAFEN.Contracts;
 using VALSAFEN.Contracts.Infiniscale;
-using VALSAFEN.Integration.Log4Net;
+using VALSAFEN.Integration.Log4net;
 using VALSAFEN.SharedEverywhere;
 using DorbeVex.Client.Mac;
 using DorbeVex.Client.Mac.Misc;

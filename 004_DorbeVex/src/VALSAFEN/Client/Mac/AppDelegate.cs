@@ -16,6 +16,7 @@ namespace VALSAFEN.Client.Mac
 	public class AppDelegate : NSApplicationDelegate
 	{
 		WindowsManager windowsManager;
+		MainWindowController mainWindowController;
 		readonly MainMenuValidator menuValidator = new MainMenuValidator ();
 
 		/// <summary>
@@ -51,8 +52,21 @@ namespace VALSAFEN.Client.Mac
 		{
 			if (isLoggedIn) {
 				windowsManager.CloseLoginWindow ();
-				// The main window (MainWindowController) opens here.
+				windowsManager.CloseMfaWizard ();
+				mainWindowController = new MainWindowController ();
+				if (ThisApp.IsScheduledAndNoVisibleWindows)
+					mainWindowController.Window.OrderOut (this); // loads the backup tab, not shown
+				else
+					mainWindowController.ShowWindow (this);
+				mainWindowController.OnAccountLoggedIn ();
+				// A scheduled start backs up at once with no window; the backup tab quits when the
+				// run and its report are done.
+				if (ThisApp.IsScheduledAndNoVisibleWindows)
+					mainWindowController.RunBackup ();
 			} else {
+				mainWindowController?.Close ();
+				mainWindowController?.Dispose ();
+				mainWindowController = null;
 				windowsManager.CreateOrShowLoginWindow (true);
 			}
 		}

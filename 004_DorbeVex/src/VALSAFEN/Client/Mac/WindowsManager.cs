@@ -61,7 +61,7 @@ namespace VALSAFEN.Client.Mac
 			// stored password exists and AutoLogin or a scheduled run allows it.
 			CreateOrShowLoginWindow (false);
 
-			string username = ThisApp.Config.LastLogin;
+			string username = ThisApp.Arguments.UserName ?? ThisApp.Config.LastLogin; // a scheduled run logs in its own user
 			string password = null;
 
 			if (!string.IsNullOrWhiteSpace(username))

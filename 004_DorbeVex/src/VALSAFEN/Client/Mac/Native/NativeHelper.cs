@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using Mono.Unix;
 using Mono.Unix.Native;
 
 namespace VALSAFEN.Client.Mac.Native
