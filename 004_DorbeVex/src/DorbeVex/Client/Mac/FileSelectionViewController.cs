@@ -1138,7 +1138,9 @@ namespace DorbeVex.Client.Mac
 					AddRemoveSegmentedControl.Enabled = true;
 				}
 
-				ShowSpaceUsageNotification(UserSession.Instance.AccountInfo);
+				// A run cancelled by a logout ends after the session has no account left.
+				if (UserSession.Instance.IsLoggedIn)
+					ShowSpaceUsageNotification(UserSession.Instance.AccountInfo);
 			});
 		}
 		

@@ -3,6 +3,8 @@ using AppKit;
 using Foundation;
 using DorbeVex.Client.Mac;
 using DorbeVex.Client.Mac.Misc;
+using VALSAFEN.Client.Mac.UI.Progress;
+using VALSAFEN.UpgradeMac;
 
 namespace VALSAFEN.Client.Mac
 {
@@ -31,6 +33,14 @@ namespace VALSAFEN.Client.Mac
 
 		public override void DidFinishLaunching (NSNotification notification)
 		{
+			// Upgrades the databases of every profile folder before anyone logs in; a failed step
+			// is logged and leaves that folder at its version.
+			try {
+				new Migration (ThisApp.AppWorkingFolder).Run ();
+			} catch (Exception e) {
+				System.Context.I.LogManager.GetLog<AppDelegate> ().Error (e, "Data upgrade");
+			}
+
 			windowsManager = new WindowsManager (this);
 			UserSession.Instance.LoginStateChanged += OnLoginStateChanged;
 
@@ -67,6 +77,9 @@ namespace VALSAFEN.Client.Mac
 				mainWindowController?.Close ();
 				mainWindowController?.Dispose ();
 				mainWindowController = null;
+				// Rows (and any work still running) belong to the user who left.
+				ProgressWindowController.DefaultProgressWindowController.ResetProgressWindow ();
+				ProgressWindowController.DefaultProgressWindowController.Close ();
 				windowsManager.CreateOrShowLoginWindow (true);
 			}
 		}
@@ -99,6 +112,12 @@ namespace VALSAFEN.Client.Mac
 
 			// LoginStateChanged then brings the login window back.
 			UserSession.Instance.Logout ();
+		}
+
+		[Action ("runBackupMenuItemClicked:")]
+		void RunBackupMenuItemClicked (NSObject sender)
+		{
+			mainWindowController?.RunBackup ();
 		}
 
 		[Action ("showAboutBox:")]

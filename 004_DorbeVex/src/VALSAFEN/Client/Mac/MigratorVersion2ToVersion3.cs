@@ -35,7 +35,7 @@ namespace VALSAFEN.Client.Mac
 				// data can be migrated at most once.
 				if (upToDateDb && oldDbExists)
 				{
-					var oldDatabase = new Database(new MonoDbAdapter(oldDatabasePath, MonoDbAdapter.JournalModes.Memory));
+					var oldDatabase = new Database(new MonoDbAdapter(oldDatabasePath, MonoDbAdapter.JournalModes.JournalDelete));
 				 
 					foreach (var accountRow in oldDatabase.ExecuteQuery("SELECT ZUSERNAME, Z_PK, ZSCHEDULE, ZSENDSEMAILREPORTS, ZREPORTSEMAIL FROM ZACCOUNT")) 
 					{

@@ -59,7 +59,13 @@ namespace VALSAFEN.Client.Core.Helpers
                 Cancel.ThrowIfCancellationRequested();
                 try
                 {
-                    var result = call();
+                    // Mono's HttpWebRequest resumes its own awaits on the caller's
+                    // SynchronizationContext: a UI thread blocked in this call would wait for
+                    // itself until the timeout. The call runs with none.
+                    var context = SynchronizationContext.Current;
+                    SynchronizationContext.SetSynchronizationContext(null);
+                    TResult result;
+                    try { result = call(); } finally { SynchronizationContext.SetSynchronizationContext(context); }
                     Internet.ConnectionManager.I.Connected(url);
                     return result;
                 }
