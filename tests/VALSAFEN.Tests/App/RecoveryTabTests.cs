@@ -86,7 +86,7 @@ namespace VALSAFEN.Tests.App
             bool Printed(int start, string text) { lock (output) return output.ToString(start, output.Length - start).Contains(text); }
 
             public string LogInAndBackUp(string user, string data) => Do(string.Format("set LoginNameCombo {0}@example.com\nset PasswordTextField Secret123\nclick btnSubmit\nwait\n"
-                + "pick AddRemoveSegmentedControl +\nopen {1}\nwait\n", user, data) + BackUp(1) + Do("click Recovery\n"));
+                + "pick AddRemoveSegmentedControl +\nopen {1}\nwait\n", user, data)) + BackUp(1) + Do("click Recovery\n");
 
             /// <summary>Runs a backup and waits until the progress window shows the n-th one done.</summary>
             public string BackUp(int n) => Do("click RunBackupBtn\n") + Until(@"\| Backup \|[^\n]*Done", n);
