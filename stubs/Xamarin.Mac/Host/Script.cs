@@ -29,13 +29,16 @@ namespace MacHost
 				if (!string.IsNullOrEmpty(file)) foreach (var l in File.ReadAllLines(file)) Add(l, true);
 				string s;
 				while ((s = Console.In.ReadLine()) != null) Add(s, Console.IsInputRedirected);
+				// An empty input (launchd starts a scheduled run with /dev/null) leaves the program running until it quits itself.
+				if (read == 0) return;
 				eof = true;
 				lines.Add(null);
 				MainLoop.Post(() => { });
 			}) { IsBackground = true }.Start();
 		}
 
-		static void Add(string s, bool echo) { lines.Add((s, echo)); MainLoop.Post(() => { }); }
+		static int read;
+		static void Add(string s, bool echo) { read++; lines.Add((s, echo)); MainLoop.Post(() => { }); }
 
 		public static bool TryTake(out object cmd) { cmd = null; if (started == 0 || !lines.TryTake(out var l)) return false; cmd = l ?? (object)"\0eof"; return true; }
 

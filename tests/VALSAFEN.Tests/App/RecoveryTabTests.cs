@@ -11,97 +11,93 @@ using Xunit;
 namespace VALSAFEN.Tests.App
 {
     /// <summary>
-    /// The recovery tab as a user runs it: DorbeVex.exe on the host stand-in, logged in against the
-    /// service stand-in, a folder backed up, then the tab's browser, search, date, recover and delete.
+    /// The recovery tab as a user runs it: DorbeVex.exe on the host stand-in against the service
+    /// stand-in; log in, back up a folder, then browse, search, date, recover and delete.
     /// </summary>
     public class RecoveryTabTests
     {
-        static readonly Lazy<StandIn> Service = new Lazy<StandIn>(() => StartService("browse", "date", "recover", "delete", "keep:delete=no", "mfa:mfa=pin"));
+        static readonly Lazy<StandIn> Service = new Lazy<StandIn>(() => StartService("browse@", "date@", "recover@", "delete@", "keep@:delete=no", "mfa@:mfa=pin"));
 
         static StandIn StartService(params string[] accounts)
         {
             var options = new StandInOptions { Port = StandInOptions.FreePort(), DataFolder = NewFolder() };
-            foreach (var a in accounts)
-                options.Accounts.Add(a.Split(':')[0] + "@example.com:Secret123" + (a.Contains(":") ? ":" + a.Split(':')[1] : ""));
+            options.Accounts.AddRange(accounts.Select(a => a.Replace("@", "@example.com:Secret123")));
             return StandIn.Start(options, TextWriter.Null);
         }
 
-        static string NewFolder()
-        {
-            var folder = Path.Combine(Path.GetTempPath(), "rec-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            return folder;
-        }
+        static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "rec-" + Guid.NewGuid().ToString("N"))).FullName;
 
         /// <summary>A folder to back up: docs/a.txt and b.txt.</summary>
         static string NewData()
         {
-            var data = Path.Combine(NewFolder(), "data");
-            Directory.CreateDirectory(Path.Combine(data, "docs"));
+            var data = Directory.CreateDirectory(Path.Combine(NewFolder(), "data", "docs")).Parent.FullName;
             File.WriteAllText(Path.Combine(data, "docs", "a.txt"), "one");
             File.WriteAllText(Path.Combine(data, "b.txt"), "bee");
             return data;
         }
 
-        /// <summary>The program, fed typed actions one batch at a time.</summary>
+        static string Tree(string path) => "pick browserView #0" + path + "\nwait\nshow\n";
+
+        const string RecoverDone = @"\| Recover \|[^\n]*Done";
+
+        /// <summary>The program, fed typed actions a batch at a time.</summary>
         sealed class App : IDisposable
         {
             readonly Process process;
             readonly StringBuilder output = new StringBuilder();
             int batches;
 
-            public App(string url, params string[] args)
+            public App(string url, string args = "")
             {
                 var exe = Enumerable.Range(0, 8).Select(i => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, string.Concat(Enumerable.Repeat("../", i)), "004_DorbeVex/bin/Debug/DorbeVex.exe")).First(File.Exists);
-                var info = new ProcessStartInfo("mono", string.Format("\"{0}\" --infiniscaleServer {1} --backupServer {1} --uploadServer {1} --centralMngmtServer {1} --emailServer {1} {2}", exe, url, string.Join(" ", args)))
+                var info = new ProcessStartInfo("mono", string.Format("\"{0}\" --infiniscaleServer {1} --backupServer {1} --uploadServer {1} --centralMngmtServer {1} --emailServer {1} {2}", exe, url, args))
                 {
-                    UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, StandardOutputEncoding = Encoding.UTF8,
+                    UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
                 };
                 info.EnvironmentVariables["HOME"] = NewFolder();
                 process = Process.Start(info);
                 process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
-                process.ErrorDataReceived += (s, e) => { };
                 process.BeginOutputReadLine();
                 process.BeginErrorReadLine();
             }
 
-            /// <summary>
-            /// Runs the actions and a wait (or, given a text, until the program prints it); returns
-            /// what the program printed meanwhile.
-            /// </summary>
+            /// <summary>Runs the actions and a wait (or until the program prints the text); returns what it printed.</summary>
             public string Do(string actions, string until = null)
             {
-                // An unknown action ends the batch: the host answers it when the actions before it are done.
+                // The host answers an unknown action when the actions before it are done.
                 var batch = "batch" + ++batches;
-                var mark = "(unknown action " + batch;
                 int start;
                 lock (output) start = output.Length;
                 process.StandardInput.Write(actions + (until == null ? "wait\n" : "") + batch + "\n");
                 process.StandardInput.Flush();
-                for (var i = 0; i < 1800 && !(Printed(start, mark) && Printed(start, until ?? mark)); i++)
+                string text;
+                do
+                {
                     Thread.Sleep(100);
-                lock (output) return output.ToString(start, output.Length - start);
+                    lock (output) text = output.ToString(start, output.Length - start);
+                } while (!process.HasExited && !(text.Contains("(unknown action " + batch) && text.Contains(until ?? "")));
+                return text;
             }
 
-            bool Printed(int start, string text) { lock (output) return output.ToString(start, output.Length - start).Contains(text); }
-
-            public string LogInAndBackUp(string user, string data) => Do(string.Format("set LoginNameCombo {0}@example.com\nset PasswordTextField Secret123\nclick btnSubmit\nwait\n"
-                + "pick AddRemoveSegmentedControl +\nopen {1}\nwait\n", user, data)) + BackUp(1) + Do("click Recovery\n");
-
-            /// <summary>Runs a backup and waits until the progress window shows the n-th one done.</summary>
-            public string BackUp(int n) => Do("click RunBackupBtn\n") + Until(@"\| Backup \|[^\n]*Done", n);
-
-            public string Until(string row, int n)
+            public string LogInAndBackUp(string user, string data)
             {
-                var text = "";
-                for (var i = 0; i < 60 && Regex.Matches(text = Do("show Progress\n"), row).Count < n; i++)
-                    Thread.Sleep(500);
+                Do("set LoginNameCombo " + user + "@example.com\nset PasswordTextField Secret123\nclick btnSubmit\nwait\npick AddRemoveSegmentedControl +\nopen " + data + "\nwait\n");
+                BackUp(1);
+                return Do("click Recovery\nshow\n");
+            }
+
+            /// <summary>Runs a backup until the progress window shows the n-th one done.</summary>
+            public void BackUp(int n) => Until(@"\| Backup \|[^\n]*Done", n, Do("click RunBackupBtn\n"));
+
+            public string Until(string row, int n, string text = "")
+            {
+                for (var i = 0; i < 60 && Regex.Matches(text, row).Count < n; i++)
+                    text += Do("wait 0.5\nshow Progress\n");
                 return text;
             }
 
             public void Dispose()
             {
-                lock (output) File.WriteAllText("/tmp/dbg-" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".log", output.ToString()); // DEBUG
                 process.StandardInput.Close();
                 if (!process.WaitForExit(60000))
                     process.Kill();
@@ -109,15 +105,13 @@ namespace VALSAFEN.Tests.App
             }
         }
 
-        static string Tree(string path) => "pick browserView #0" + path + "\nwait\nshow\n";
-
         [Fact]
         public void BrowseShowsTheComputerFoldersFileAndVersionsAndRefreshReloads()
         {
             var data = NewData();
             using (var app = new App(Service.Value.BaseUrl))
             {
-                Assert.Contains("column 0: " + Environment.MachineName + " >", app.LogInAndBackUp("browse", data) + app.Do("show\n"));
+                Assert.Contains("column 0: " + Environment.MachineName + " >", app.LogInAndBackUp("browse", data));
                 var shown = app.Do(Tree(data + "/docs/a.txt"));
                 Assert.Contains("*docs > | b.txt", shown);
                 Assert.Matches("label filenameLabel: \"a.txt\"\n *popup versionsPopup: \"[^\"]+\"  \\[[^|]*\\]", shown);
@@ -133,7 +127,7 @@ namespace VALSAFEN.Tests.App
         public void SearchFindsTheFileByNameAndAFailingSearchAlerts()
         {
             var data = NewData();
-            using (var service = StartService("search"))
+            using (var service = StartService("search@"))
             using (var app = new App(service.BaseUrl))
             {
                 app.LogInAndBackUp("search", data);
@@ -160,11 +154,9 @@ namespace VALSAFEN.Tests.App
                 app.Do("click Backup\n");
                 app.BackUp(2);
 
-                app.Do("click Recovery\n" + Tree(data + "/docs/a.txt") + "click selectRecoveryDateButton\ndate datePicker " + between.ToString("yyyy-MM-dd HH:mm:ss")
-                    + "\nclick Recover\nopen " + first + "\n");
-                app.Until(@"\| Recover \|[^\n]*Done", 1);
-                app.Do("click selectRecoveryDateButton\nclick \"Last file versions\"\nclick Recover\nopen " + latest + "\n");
-                app.Until(@"\| Recover \|[^\n]*Done", 2);
+                app.Until(RecoverDone, 1, app.Do("click Recovery\n" + Tree(data + "/docs/a.txt") + "click selectRecoveryDateButton\ndate datePicker "
+                    + between.ToString("yyyy-MM-dd HH:mm:ss") + "\nclick Recover\nopen " + first + "\n"));
+                app.Until(RecoverDone, 2, app.Do("click selectRecoveryDateButton\nclick \"Last file versions\"\nclick Recover\nopen " + latest + "\n"));
             }
             Assert.Equal("one", File.ReadAllText(Path.Combine(first, "a.txt")));
             Assert.Equal("two", File.ReadAllText(Path.Combine(latest, "a.txt")));
@@ -181,17 +173,15 @@ namespace VALSAFEN.Tests.App
             using (var app = new App(Service.Value.BaseUrl))
             {
                 app.LogInAndBackUp("recover", data);
-                var busy = app.Do(Tree(data) + "click Recover\nopen " + to + "\nwait 0.5\nclick Recover\n");
-                Assert.Contains("[alert] A recovery session is still in progress.", busy);
-                app.Do("alert\n");
-                app.Until(@"\| Recover \|[^\n]*Done", 1);
+                // The second Recover comes while the big file is being recovered.
+                Assert.Contains("[alert] A recovery session is still in progress.", app.Do(Tree(data) + "click Recover\nopen " + to + "\nwait 0.5\nclick Recover\n"));
+                app.Until(RecoverDone, 1, app.Do("alert\n"));
                 Assert.Equal("one", File.ReadAllText(Path.Combine(to, "data", "docs", "a.txt")));
                 Assert.Equal(big, File.ReadAllBytes(Path.Combine(to, "data", "big.bin")));
 
                 File.WriteAllText(Path.Combine(to, "data", "b.txt"), "changed here");
                 var asked = app.Do("click Recover\nopen " + to + "\n", "[ ] Apply to all\n        buttons: [Skip] [Stop] [Replace]");
-                Assert.Contains("already exists in", asked);
-                asked += app.Do("check \"Apply to all\"\nalert Replace\n") + app.Until(@"\| Recover \|[^\n]*Done", 2);
+                asked = app.Until(RecoverDone, 2, asked + app.Do("check \"Apply to all\"\nalert Replace\n"));
                 Assert.Single(Regex.Matches(asked, "already exists in"));
             }
             Assert.Equal("bee", File.ReadAllText(Path.Combine(to, "data", "b.txt")));
@@ -204,8 +194,7 @@ namespace VALSAFEN.Tests.App
             using (var app = new App(Service.Value.BaseUrl))
             {
                 app.LogInAndBackUp("delete", data);
-                var asked = app.Do(Tree(data + "/docs") + "click deleteButton\n");
-                Assert.Contains("[alert (critical)] Do you want to permanently delete the selected items?", asked);
+                Assert.Contains("[alert (critical)] Do you want to permanently delete the selected items?", app.Do(Tree(data + "/docs") + "click deleteButton\n"));
                 Assert.DoesNotContain("docs >", app.Do("alert \"Delete Items\"\nwait\nclick Refresh\nwait\n" + Tree(data)));
                 Assert.DoesNotContain(Service.Value.Files.Load("delete@example.com", Environment.MachineName).Files, f => f.FullPath.Contains("/docs/"));
             }
