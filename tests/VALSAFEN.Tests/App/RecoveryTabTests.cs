@@ -49,8 +49,8 @@ namespace VALSAFEN.Tests.App
 
             public App(string url, string args = "")
             {
-                var exe = Enumerable.Range(0, 8).Select(i => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, string.Concat(Enumerable.Repeat("../", i)), "004_DorbeVex/bin/Debug/DorbeVex.exe")).First(File.Exists);
-                var info = new ProcessStartInfo("mono", string.Format("\"{0}\" --infiniscaleServer {1} --backupServer {1} --uploadServer {1} --centralMngmtServer {1} --emailServer {1} {2}", exe, url, args))
+                var exe = Enumerable.Range(0, 8).Select(i => Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, string.Concat(Enumerable.Repeat("../", i)), "004_DorbeVex/bin/Debug/DorbeVex.exe"))).First(File.Exists);
+                var info = new ProcessStartInfo("mono", $"\"{exe}\" --infiniscaleServer {url} --backupServer {url} --uploadServer {url} --centralMngmtServer {url} --emailServer {url} {args}")
                 {
                     UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
                 };
@@ -83,7 +83,7 @@ namespace VALSAFEN.Tests.App
             {
                 Do("set LoginNameCombo " + user + "@example.com\nset PasswordTextField Secret123\nclick btnSubmit\nwait\npick AddRemoveSegmentedControl +\nopen " + data + "\nwait\n");
                 BackUp(1);
-                return Do("click Recovery\nshow\n");
+                return Do("click Recovery\nwait\nshow\n");
             }
 
             /// <summary>Runs a backup until the progress window shows the n-th one done.</summary>
