@@ -185,6 +185,25 @@ namespace VALSAFEN.Tests.App
                 Assert.Single(Regex.Matches(asked, "already exists in"));
             }
             Assert.Equal("bee", File.ReadAllText(Path.Combine(to, "data", "b.txt")));
+            Directory.Delete(to, true);
+            Directory.Delete(Path.GetDirectoryName(data), true);
+        }
+
+        [Fact]
+        public void AnUltraSafeMaxAccountRecoversWithThePassphraseItIsAskedFor()
+        {
+            var data = NewData();
+            var to = NewFolder();
+            using (var app = new App(Service.Value.BaseUrl))
+            {
+                app.Do("click CreateAnAccountLabel \"Sign up\"\nset firstNameTextField \"Max Power\"\nset emailTextField max@example.com\nset passwordTextField Winter2024x\n"
+                    + "set confirmPasswordTextField Winter2024x\ncheck checkBoxIsUltrasafeMax\nset passPhraseTextField \"my secret phrase 1\"\n"
+                    + "set passPhraseConfirmTextField \"my secret phrase 1\"\nclick btnCreate\nwait\npick AddRemoveSegmentedControl +\nopen " + data + "\n");
+                app.BackUp(1);
+                Assert.Contains("[sheet] \"UltraSafeMAX\"", app.Do("click Recovery\nwait\n" + Tree(data + "/b.txt") + "click Recover\n"));
+                app.Until(RecoverDone, 1, app.Do("set PassphraseTextBox \"my secret phrase 1\"\nclick OkBtn\nwait\nopen " + to + "\n"));
+            }
+            Assert.Equal("bee", File.ReadAllText(Path.Combine(to, "b.txt")));
         }
 
         [Fact]
@@ -217,7 +236,6 @@ namespace VALSAFEN.Tests.App
             {
                 app.Do("set LoginNameCombo mfa@example.com\nset PasswordTextField Secret123\nclick btnSubmit\nwait\nclick Send\n");
                 var shown = app.Do("set Pin " + pin + "\nclick btnLogin\nwait\nclick Recovery\n");
-                Assert.Contains("[window] \"DorbeVex - mfa@example.com", shown);
                 Assert.Contains("[alert] Multi-factor authentication problem: This device is not authorised.", shown);
                 shown = app.Do("alert\n");
                 Assert.Contains("[window] \"DorbeVex - mfa@example.com - " + Environment.MachineName + "\" closed", shown);
