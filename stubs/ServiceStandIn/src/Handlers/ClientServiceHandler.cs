@@ -48,6 +48,16 @@ namespace ServiceStandIn.Handlers
             };
         }
 
+        // The installation the program reports at each login: one line a call in the account's activations.txt.
+        public VALSAFEN.Contracts.Infiniscale.ProductActivation.AddProductActivationResult AddProductActivation(VALSAFEN.Contracts.Infiniscale.ProductActivation.AddProductActivationRequest request)
+        {
+            var folder = _data.AccountFolder(request.UserName);
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.AppendAllText(System.IO.Path.Combine(folder, "activations.txt"), string.Join("\t", DateTime.UtcNow.ToString("o"), request.InstallationId,
+                request.SystemName, request.OsType, request.OsEdition, request.OsVersion, request.OsBits, request.ProductName, request.ProductVersion) + "\n");
+            return new VALSAFEN.Contracts.Infiniscale.ProductActivation.AddProductActivationResult();
+        }
+
         public RequestPinResult RequestPin(RequestPinRequest request)
         {
             var account = _accounts.RequestPin(request?.UserName, request?.Password, request?.AuthenticationToken);
