@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -11,22 +10,12 @@ using Xunit;
 
 namespace VALSAFEN.Tests.App
 {
-    /// <summary>
-    /// The main window's backup tab as a user drives it: DorbeVex.exe under Mono on the host
-    /// stand-in (HOME in a scratch folder) against the service stand-in, one account per test.
-    /// </summary>
+    /// <summary>The main window's backup tab as a user drives it, one account per test.</summary>
     public class BackupTabTests
     {
-        static readonly StandInOptions Options = new StandInOptions { Port = StandInOptions.FreePort(), DataFolder = NewFolder() };
-        static readonly Lazy<StandIn> Service = new Lazy<StandIn>(() =>
-        {
-            foreach (var a in new[] { "ann", "bea", "cat", "max" })
-                Options.Accounts.Add(a + "@example.com:Secret123");
-            Options.Accounts.Add("tom@example.com:Secret123:trial=10,quota=1");
-            return StandIn.Start(Options, TextWriter.Null);
-        });
+        static readonly Lazy<StandIn> Service = new Lazy<StandIn>(() => ProgramRun.StartService(null, "ann@", "bea@", "cat@", "max@", "tom@:trial=10,quota=1"));
 
-        readonly string home = NewFolder();
+        readonly string home = ProgramRun.NewFolder();
         readonly string data;
 
         public BackupTabTests()
@@ -38,39 +27,8 @@ namespace VALSAFEN.Tests.App
             File.WriteAllText(Path.Combine(data, "one.txt"), "single\n");
         }
 
-        static string NewFolder()
-        {
-            var folder = Path.Combine(Path.GetTempPath(), "tab-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            return folder;
-        }
-
-        string Run(string user, string actions)
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "004_DorbeVex", "bin", "Debug", "DorbeVex.exe")))
-                dir = dir.Parent;
-            var program = Path.Combine(dir.FullName, "004_DorbeVex", "bin", "Debug", "DorbeVex.exe");
-            var url = Service.Value.BaseUrl;
-            var info = new ProcessStartInfo("mono", string.Format("\"{0}\" --infiniscaleServer {1} --backupServer {1} --uploadServer {1} --centralMngmtServer {1} --emailServer {1}", program, url))
-            {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            info.EnvironmentVariables["HOME"] = home;
-            using (var process = Process.Start(info))
-            {
-                process.ErrorDataReceived += (s, e) => { };
-                process.BeginErrorReadLine();
-                process.StandardInput.Write("set LoginNameCombo " + user + "@example.com\nset PasswordTextField Secret123\nclick btnSubmit\nwait\n" + actions.Replace("$", data));
-                process.StandardInput.Close();
-                var output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(120000), "the program did not end");
-                return output;
-            }
-        }
+        string Run(string user, string actions) => ProgramRun.Run(Service.Value.BaseUrl, home,
+            "set LoginNameCombo " + user + "@example.com\nset PasswordTextField Secret123\nclick btnSubmit\nwait\n" + actions.Replace("$", data));
 
         const string Add = "pick AddRemoveSegmentedControl +\nopen {0}\nwait\n";
 
@@ -133,7 +91,7 @@ namespace VALSAFEN.Tests.App
             Assert.Contains("label UnsuccessNotificationLabel: \"2 file(s) unchanged\"", output);
             Assert.Contains("=== \"Statistics\" (key) ===", output);
             Assert.Contains("| 2 file(s) unchanged", output);
-            Assert.Equal(3, Directory.GetFiles(Path.Combine(Options.DataFolder, "accounts", "cat@example.com", "reports")).Length);
+            Assert.Equal(3, Directory.GetFiles(Path.Combine(Service.Value.Data.AccountFolder("cat@example.com"), "reports")).Length);
         }
 
         [Fact]

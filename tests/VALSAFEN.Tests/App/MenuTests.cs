@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using ServiceStandIn.Hosting;
 using VALSAFEN.Client.Core.DB.Schemas;
@@ -8,43 +7,16 @@ using Xunit;
 
 namespace VALSAFEN.Tests.App
 {
-    /// <summary>
-    /// The application menu, language choice and the data upgrade at start, run as a user runs the
-    /// program: DorbeVex.exe on the host stand-in (HOME in a scratch folder) against the service stand-in.
-    /// </summary>
+    /// <summary>The application menu, language choice and the data upgrade at start, run as a user runs the program.</summary>
     public class MenuTests
     {
-        static readonly Lazy<StandIn> Service = new Lazy<StandIn>(() =>
-        {
-            var options = new StandInOptions { Port = StandInOptions.FreePort(), DataFolder = DatabaseTests.NewFolder() };
-            options.Accounts.Add("menu@example.com:Secret123");
-            options.Accounts.Add("busy@example.com:Secret123");
-            return StandIn.Start(options, TextWriter.Null);
-        });
+        static readonly Lazy<StandIn> Service = new Lazy<StandIn>(() => ProgramRun.StartService(null, "menu@", "busy@"));
 
         const string Login = "set LoginNameCombo {0}@example.com\nset PasswordTextField Secret123\nclick btnSubmit\nwait\n";
 
-        readonly string home = DatabaseTests.NewFolder();
+        readonly string home = ProgramRun.NewFolder();
 
-        string Run(string actions)
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "004_DorbeVex/bin/Debug/DorbeVex.exe")))
-                dir = dir.Parent;
-            var info = new ProcessStartInfo("mono", string.Format("\"{0}/004_DorbeVex/bin/Debug/DorbeVex.exe\" --infiniscaleServer {1} --backupServer {1} --uploadServer {1} --centralMngmtServer {1} --emailServer {1}",
-                dir.FullName, Service.Value.BaseUrl)) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-            info.EnvironmentVariables["HOME"] = home;
-            using (var process = Process.Start(info))
-            {
-                process.ErrorDataReceived += (s, e) => { };
-                process.BeginErrorReadLine();
-                process.StandardInput.Write(actions);
-                process.StandardInput.Close();
-                var output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(120000), "the program did not end");
-                return output;
-            }
-        }
+        string Run(string actions) => ProgramRun.Run(Service.Value.BaseUrl, home, actions);
 
         [Fact]
         public void MenuItemsFollowTheLoginState()
@@ -68,10 +40,15 @@ namespace VALSAFEN.Tests.App
             File.WriteAllBytes(Path.Combine(data, "big.bin"), big);
             var to = Directory.CreateDirectory(Path.Combine(home, "to")).FullName;
 
-            var output = Run(string.Format(Login, "busy") + "pick AddRemoveSegmentedControl +\nopen " + data + "\nwait\n"
-                + "menu DorbeVex > Run Backup\nmenu DorbeVex > Log Out\nalert No\nshow\nmenu DorbeVex > Log Out\nalert Yes\n"
-                + string.Format(Login, "busy") + "click RunBackupBtn\nwait\nclick Recovery\nwait\npick browserView #0" + data + "\nwait\nclick Recover\nopen " + to
-                + "\nwait 0.5\nquit\nalert No\nquit\nalert Yes\n");
+            string output;
+            using (var app = new ProgramRun(Service.Value.BaseUrl, home))
+            {
+                app.Do(string.Format(Login, "busy") + "pick AddRemoveSegmentedControl +\nopen " + data + "\nwait\n"
+                    + "menu DorbeVex > Run Backup\nmenu DorbeVex > Log Out\nalert No\nshow\nmenu DorbeVex > Log Out\nalert Yes\n"
+                    + string.Format(Login, "busy") + "click RunBackupBtn\nwait\nclick Recovery\nwait\npick browserView #0" + data + "\nwait\nclick Recover\nopen " + to + "\n", "> open");
+                app.ShowUntil("Progress", RecoveryTabTests.RecoverBusy);
+                output = app.End("quit\nalert No\nquit\nalert Yes\n");
+            }
 
             Assert.Contains("[alert (critical)] Attention: backup is in progress!\n        Would you like to stop the backup and logout?", output);
             Assert.Contains("> alert No\n> show\n", output);
@@ -101,7 +78,7 @@ namespace VALSAFEN.Tests.App
             new DbSchemaConfig().Generate(DatabaseTests.Open(profile, "config.db"), new Version("3.5.1"));
             new DbSchemaProtect().Generate(DatabaseTests.Open(profile, "protect.db"), new Version("3.5.1"));
 
-            Run("");
+            Run("wait\nquit\n");
 
             foreach (var file in new[] { "config.db", "protect.db" })
                 Assert.Equal("3.5.2", DatabaseTests.Open(profile, file).ExecuteScalar<string>("SELECT version FROM dbversion"));

@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using ServiceStandIn.Hosting;
 using Xunit;
@@ -10,53 +8,22 @@ using Xunit;
 namespace VALSAFEN.Tests.App
 {
     /// <summary>
-    /// The sign-up window and the MFA wizard as a user drives them: DorbeVex.exe under Mono with
-    /// typed actions, HOME in a scratch folder, its own service stand-in (the codes it "sends" are
-    /// read from its log).
+    /// The sign-up window and the MFA wizard as a user drives them, with their own service stand-in
+    /// (the codes it "sends" are read from its log).
     /// </summary>
-    public class SignUpAndMfaTests
+    public class SignUpAndMfaTests : IDisposable
     {
-        static readonly StandInOptions Options = new StandInOptions { Port = StandInOptions.FreePort(), DataFolder = NewHome() };
-        static readonly Lazy<StandIn> Service = new Lazy<StandIn>(() =>
-        {
-            Options.Accounts.Add("pin@example.com:Secret123:mfa=pin");
-            Options.Accounts.Add("totp@example.com:Secret123:mfa=totp");
-            return StandIn.Start(Options, TextWriter.Null);
-        });
+        static readonly StandInOptions Options = new StandInOptions();
+        static readonly Lazy<StandIn> Service = new Lazy<StandIn>(() => ProgramRun.StartService(Options, "pin@:mfa=pin", "totp@:mfa=totp"));
 
-        readonly string home = NewHome();
-        readonly StringBuilder output = new StringBuilder();
-        Process program;
+        readonly string home = ProgramRun.NewFolder();
+        ProgramRun program;
 
-        static string NewHome() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"))).FullName;
+        void Do(string actions) => (program = program ?? new ProgramRun(Service.Value.BaseUrl, home)).Type(actions.Replace("|", "\n") + "\n");
 
-        void Do(string actions)
-        {
-            if (program == null)
-            {
-                var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DorbeVex.exe");
-                var info = new ProcessStartInfo("mono", string.Format("\"{0}\" --infiniscaleServer {1} --backupServer {1} --uploadServer {1} --centralMngmtServer {1} --emailServer {1}", exe, Service.Value.BaseUrl))
-                {
-                    UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-                };
-                info.EnvironmentVariables["HOME"] = home;
-                program = Process.Start(info);
-                program.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
-                program.ErrorDataReceived += (s, e) => { };
-                program.BeginOutputReadLine();
-                program.BeginErrorReadLine();
-            }
-            program.StandardInput.Write(actions.Replace("|", "\n") + "\n");
-            program.StandardInput.Flush();
-        }
+        string End() => program.End();
 
-        string End()
-        {
-            program.StandardInput.Close();
-            Assert.True(program.WaitForExit(90000), "the program did not end");
-            program.WaitForExit();
-            lock (output) return output.ToString();
-        }
+        public void Dispose() => program?.Dispose();
 
         /// <summary>The next line of the stand-in's log that ends with a code, after running actions.</summary>
         static string CodeAfter(string prefix, Action actions)

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using ServiceStandIn.Hosting;
@@ -7,23 +6,12 @@ using Xunit;
 
 namespace VALSAFEN.Tests.App
 {
-    /// <summary>
-    /// The program started as a user starts it: DorbeVex.exe under Mono on the host stand-in, with
-    /// HOME in a scratch folder, the service stand-in on 127.0.0.1 and typed actions.
-    /// </summary>
+    /// <summary>Start, single instance and the login window, run as a user runs the program.</summary>
     public class StartAndLoginTests : IDisposable
     {
-        static readonly Lazy<StandIn> Service = new Lazy<StandIn>(() =>
-        {
-            var options = new StandInOptions { Port = StandInOptions.FreePort(), DataFolder = NewHome() };
-            options.Accounts.Add("alice@example.com:Secret123");
-            options.Accounts.Add("pin@example.com:Secret123:mfa=pin");
-            return StandIn.Start(options, TextWriter.Null);
-        });
+        static readonly Lazy<StandIn> Service = new Lazy<StandIn>(() => ProgramRun.StartService(null, "alice@", "pin@:mfa=pin"));
 
-        static readonly string Program = FindProgram();
-
-        readonly string home = NewHome();
+        readonly string home = ProgramRun.NewFolder();
 
         public void Dispose()
         {
@@ -32,57 +20,7 @@ namespace VALSAFEN.Tests.App
 
         string WorkingFolder => Path.Combine(home, "Library", "Application Support", "DorbeVex");
 
-        static string NewHome()
-        {
-            var home = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(home);
-            return home;
-        }
-
-        static string FindProgram()
-        {
-            for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-            {
-                var exe = Path.Combine(dir.FullName, "004_DorbeVex", "bin", "Debug", "DorbeVex.exe");
-                if (File.Exists(exe))
-                    return exe;
-            }
-            throw new FileNotFoundException("DorbeVex.exe is not built");
-        }
-
-        Process Start(string actions, params string[] args)
-        {
-            var url = Service.Value.BaseUrl;
-            var info = new ProcessStartInfo("mono", string.Format("\"{0}\" --infiniscaleServer {1} --backupServer {1} --uploadServer {1} --centralMngmtServer {1} --emailServer {1} {2}",
-                Program, url, string.Join(" ", args)))
-            {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            info.EnvironmentVariables["HOME"] = home;
-            info.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(home, ".local", "share");
-            var process = Process.Start(info);
-            process.ErrorDataReceived += (s, e) => { };
-            process.BeginErrorReadLine();
-            if (actions != null)
-            {
-                process.StandardInput.Write(actions);
-                process.StandardInput.Close();
-            }
-            return process;
-        }
-
-        string Run(string actions, params string[] args)
-        {
-            using (var process = Start(actions, args))
-            {
-                var output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(60000), "the program did not end");
-                return output;
-            }
-        }
+        string Run(string actions, params string[] args) => ProgramRun.Run(Service.Value.BaseUrl, home, actions, args);
 
         const string Login = "set LoginNameCombo {0}\nset PasswordTextField {1}\nclick btnSubmit\nwait\n";
 
@@ -107,7 +45,7 @@ namespace VALSAFEN.Tests.App
         {
             Directory.CreateDirectory(WorkingFolder);
             File.WriteAllText(Path.Combine(WorkingFolder, "app.config"), "<configuration><appSettings><add key=\"DebugMode\" value=\"true\"/></appSettings></configuration>");
-            using (var first = Start(null))
+            using (var first = new ProgramRun(Service.Value.BaseUrl, home))
             {
                 // The running instance listens once it holds the single-instance lock.
                 for (int i = 0; i < 300 && !File.Exists(Path.Combine(WorkingFolder, ".messages")); i++)
@@ -115,9 +53,7 @@ namespace VALSAFEN.Tests.App
 
                 Assert.Equal("", Run(""));
                 Assert.Equal("", Run("", "--scheduled", "--userName", "bob@example.com"));
-                first.StandardInput.Close();
-                Assert.Contains("[window] \"DorbeVex Login\" opened", first.StandardOutput.ReadToEnd());
-                Assert.True(first.WaitForExit(60000));
+                Assert.Contains("[window] \"DorbeVex Login\" opened", first.End("wait\nquit\n"));
             }
 
             var log = Path.Combine(home, ".local", "share", "DorbeVex", "logs", "DorbeVex.log");

@@ -77,6 +77,13 @@ namespace VALSAFEN.Tests.Backup
         public static string Sorted(ConcurrentBag<string> names) => string.Join(",", names.OrderBy(n => n, StringComparer.Ordinal));
     }
 
+    /// <summary>Files named locked.txt cannot be read.</summary>
+    public sealed class LockedFileSystem : DotNetFileSystem
+    {
+        public override Stream OpenRead(string path) =>
+            path.EndsWith("locked.txt") ? throw new UnauthorizedAccessException("Permission denied") : base.OpenRead(path);
+    }
+
     public class BackupTests : IClassFixture<StandInFixture>
     {
         private readonly StandInFixture service;
@@ -154,12 +161,6 @@ namespace VALSAFEN.Tests.Backup
             Assert.Equal("y.txt", Heard.Sorted(again.Unchanged));
         }
 
-        private sealed class LockedFileSystem : DotNetFileSystem
-        {
-            public override Stream OpenRead(string path) =>
-                path.EndsWith("locked.txt") ? throw new UnauthorizedAccessException("Permission denied") : base.OpenRead(path);
-        }
-
         [Fact]
         public void UnreadableFileFailsAloneAndCancelStopsTheRun()
         {
@@ -181,24 +182,12 @@ namespace VALSAFEN.Tests.Backup
             service.Backup(set, "cleanup-db");
             service.StandIn.Files.DeleteFiles(StandInFixture.Login, StandInFixture.System, f => f.FileName == "gone.txt");
 
-            var cleaner = new ProtectRepositoryCleaner(new RecoverServer(service, service.Binding), new AppInfo(), service.Repository("cleanup-db"), 1, CancellationToken.None);
+            var cleaner = new ProtectRepositoryCleaner(new RecoverServer(service, service.Binding), new Report.App(), service.Repository("cleanup-db"), 1, CancellationToken.None);
             Assert.Equal(1, cleaner.Cleanup());
             Assert.Equal(0, cleaner.Cleanup());
             var again = service.Backup(set, "cleanup-db");
             Assert.Equal("gone.txt", Heard.Sorted(again.Protected));
             Assert.Equal("kept.txt", Heard.Sorted(again.Unchanged));
-        }
-
-        private sealed class AppInfo : IAppInfo
-        {
-            public string ComputerName => StandInFixture.System;
-            public Guid InstallationId => Guid.Empty;
-            public string InstallationDir => null; public int EntityID => 0; public OsPlatform OsPlatform => OsPlatform.OSX;
-            public string OsVersion => null; public string OperatingSystem => null; public bool OsIs64Bits => true;
-            public string OsServicePack => null; public string OsCulture => null; public long OsWinProductType => 0;
-            public long OsWinSuiteMask => 0; public string ProductName => null; public string ProductVersion => null;
-            public string ProductBuildType => null; public int ProductBuildForEntityId => 0; public string ClrVersion => null;
-            public string PowerShellVersion => null;
         }
 
         [Fact]

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using DorbeVex.Client.Policies.FileFolderPolicy;
-using ServiceStandIn.Hosting;
 using VALSAFEN.Client.Core.DB.Repositories.Protect;
 using VALSAFEN.Client.Core.Domain.FileSet.Mac;
 using VALSAFEN.Client.Core.EmailReport;
@@ -18,46 +17,24 @@ using VALSAFEN.Client.Core.Web.Impl;
 using VALSAFEN.Contracts.Infiniscale.UserAccount;
 using VALSAFEN.Contracts.Infiniscale.WebAPI.ClientService;
 using VALSAFEN.Integration.SQLite.Mono;
-using VALSAFEN.SoapReferences;
+using VALSAFEN.Tests.Backup;
 using Xunit;
 
 namespace VALSAFEN.Tests.Report
 {
-    public sealed class ReportFixture : IDisposable
-    {
-        public const string Password = "Secret#123";
-        public readonly string Root = Path.Combine(Path.GetTempPath(), "valsafen-report-" + Guid.NewGuid().ToString("N"));
-        public readonly StandIn StandIn;
-        public readonly IWebBinding Binding;
-
-        public ReportFixture()
-        {
-            var options = new StandInOptions { Port = StandInOptions.FreePort(), DataFolder = Path.Combine(Root, "service") };
-            foreach (var login in new[] { "counters", "mail", "quota", "cleanup" })
-                options.Accounts.Add(login + "@example.com:" + Password + (login == "quota" ? ":quota=1" : ""));
-            StandIn = StandIn.Start(options, TextWriter.Null);
-            Binding = new SoapWebBinding(StandIn.BaseUrl, StandIn.BaseUrl, StandIn.BaseUrl, StandIn.BaseUrl, StandIn.BaseUrl, false);
-        }
-
-        public void Dispose()
-        {
-            StandIn.Dispose();
-            try { Directory.Delete(Root, true); } catch (IOException) { }
-        }
-    }
-
     /// <summary>A signed-in user as UserSession holds one, with the backup run as PerformBackup builds it.</summary>
     public sealed class Session : ICredentialsProvider, IRetentionPolicySession
     {
-        private readonly ReportFixture service;
+        private readonly StandInFixture service;
         public readonly string Login, Folder;
         public readonly InfiniscaleServer Infiniscale;
         public readonly IProtectRepositoryDatabase Database;
 
-        public Session(ReportFixture service, string name)
+        public Session(StandInFixture service, string name, string options = "")
         {
             this.service = service;
             Login = name + "@example.com";
+            service.StandIn.Accounts.AddFromStartOption(Login + ":" + StandInFixture.Password + options);
             Folder = Path.Combine(service.Root, name);
             Directory.CreateDirectory(Folder);
             Infiniscale = new InfiniscaleServer(GetCredentials(), service.Binding);
@@ -70,7 +47,7 @@ namespace VALSAFEN.Tests.Report
         public IInfiniscaleAccount AccountInfo { get; }
         public bool RemoveDeletedFilesEnabled { get; set; }
         public int RemoveDeletedFilesAfterDays { get; set; }
-        public Credentials GetCredentials() => new Credentials { Login = Login, Password = ReportFixture.Password };
+        public Credentials GetCredentials() => new Credentials { Login = Login, Password = StandInFixture.Password };
 
         public string Files(params string[] files)
         {
@@ -128,19 +105,13 @@ namespace VALSAFEN.Tests.Report
         public string PowerShellVersion => null;
     }
 
-    public class ReportTests : IClassFixture<ReportFixture>
+    public class ReportTests : IClassFixture<StandInFixture>
     {
-        private readonly ReportFixture service;
+        private readonly StandInFixture service;
 
-        public ReportTests(ReportFixture service)
+        public ReportTests(StandInFixture service)
         {
             this.service = service;
-        }
-
-        private sealed class LockedFileSystem : DotNetFileSystem
-        {
-            public override Stream OpenRead(string path) =>
-                path.EndsWith("locked.txt") ? throw new UnauthorizedAccessException("Permission denied") : base.OpenRead(path);
         }
 
         [Fact]
@@ -198,7 +169,7 @@ namespace VALSAFEN.Tests.Report
         [Fact]
         public void ARunThatWouldPassTheQuotaStopsOverTheLimit()
         {
-            var s = new Session(service, "quota");
+            var s = new Session(service, "quota", ":quota=1");
             var set = s.Files("1.bin");
             var data = new byte[400 * 1024];
             foreach (var name in new[] { "1.bin", "2.bin", "3.bin" })

@@ -1,10 +1,7 @@
-using System;
-using VALSAFEN.Client.Core.Domain;
 using VALSAFEN.Client.Core.Web.Impl;
 using VALSAFEN.Contracts.Infiniscale;
 using VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa;
 using VALSAFEN.Contracts.Infiniscale.UserAccount;
-using VALSAFEN.Contracts.Infiniscale.WebAPI.ClientService;
 using Xunit;
 
 namespace VALSAFEN.Tests.Web
@@ -41,31 +38,6 @@ namespace VALSAFEN.Tests.Web
             Assert.True(UserAccountStatus.Active.IsActive());
             foreach (var status in new[] { UserAccountStatus.Expired, UserAccountStatus.Locked, UserAccountStatus.Suspended, UserAccountStatus.Cancelled, UserAccountStatus.Inactive })
                 Assert.False(status.IsActive());
-        }
-
-        [Fact]
-        public void AccountQuotaIsInBytesAndTheLimitFollowsTheOverQuotaRatio()
-        {
-            var result = new GetAccountInfoResult
-            {
-                MfaResult = MfaAuthStateEnum.Disabled,
-                AccountInfo = new AccountInfo
-                {
-                    UserName = "Service@Example.com",
-                    AccountType = UserAccountType.Trial,
-                    AccountSizeInMB = 1024,
-                    AccountOverQuotaRatio = 1.5,
-                    AccountSecurityType = AccountSecurityType.UltraSafeMax,
-                },
-            };
-
-            var account = new InfiniscaleAccount("user@example.com", result);
-
-            Assert.Equal("user@example.com", account.Login);
-            Assert.True(account.IsTrial);
-            Assert.Equal(1024L * 1024 * 1024, account.AccountSize);
-            Assert.Equal(1536L * 1024 * 1024, account.AccountLimit);
-            Assert.Equal(SecurityType.UltraSafeMAX, account.SecurityType);
         }
     }
 }

@@ -12,28 +12,6 @@ namespace VALSAFEN.Tests.Web
 {
     public class WebAccessTests
     {
-        private class AppInfo : IAppInfo
-        {
-            public Guid InstallationId { get; } = Guid.NewGuid();
-            public string InstallationDir => "/Applications";
-            public int EntityID => 0;
-            public string ComputerName => "test-mac";
-            public OsPlatform OsPlatform => OsPlatform.OSX;
-            public string OsVersion => "OS X 10.15";
-            public string OperatingSystem => "OS X 10.15";
-            public bool OsIs64Bits => true;
-            public string OsServicePack => "";
-            public string OsCulture => "en_US";
-            public long OsWinProductType => 0;
-            public long OsWinSuiteMask => 0;
-            public string ProductName => "Test";
-            public string ProductVersion => "1.0 (1)";
-            public string ProductBuildType => null;
-            public int ProductBuildForEntityId => 0;
-            public string ClrVersion => Environment.Version.ToString();
-            public string PowerShellVersion => null;
-        }
-
         /// <summary>A binding to a port on which nothing listens.</summary>
         private static WebAccess Unreachable()
         {
@@ -49,7 +27,7 @@ namespace VALSAFEN.Tests.Web
         [Fact]
         public void SignInOverSoapEndsInATransportErrorWhenTheServiceIsDown()
         {
-            var e = Record.Exception(() => Unreachable().GetAccountInfo(User, new AppInfo(), null, CancellationToken.None));
+            var e = Record.Exception(() => Unreachable().GetAccountInfo(User, new Report.App(), null, CancellationToken.None));
 
             Assert.True(WebExecutor.IsTransportError(e), e.ToString());
         }
@@ -68,7 +46,7 @@ namespace VALSAFEN.Tests.Web
             using (var cancel = new CancellationTokenSource())
             {
                 cancel.Cancel();
-                Assert.ThrowsAny<OperationCanceledException>(() => Unreachable().GetAccountInfo(User, new AppInfo(), null, cancel.Token));
+                Assert.ThrowsAny<OperationCanceledException>(() => Unreachable().GetAccountInfo(User, new Report.App(), null, cancel.Token));
             }
         }
     }
