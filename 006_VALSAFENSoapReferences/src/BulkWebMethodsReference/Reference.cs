@@ -22,10 +22,6 @@ namespace VALSAFEN.SoapReferences.BulkWebMethodsReference {
         public BulkWebMethods(string url) {
             this.Url = url;
         }
-        
-        public new void CancelAsync(object userState) {
-            base.CancelAsync(userState);
-        }
     }
 }
 

@@ -22,10 +22,6 @@ namespace VALSAFEN.SoapReferences.ProtectServiceReference {
         public ProtectService(string url) {
             this.Url = url;
         }
-        
-        public new void CancelAsync(object userState) {
-            base.CancelAsync(userState);
-        }
     }
 }
 

@@ -33,15 +33,12 @@ namespace AppKit
 		readonly string name;
 		NSColor(string n) { name = n; }
 		public static NSColor FromCalibratedWhite(nfloat white, nfloat alpha) => new NSColor($"white {white:0.##}");
-		public static NSColor FromCalibratedRgba(nfloat r, nfloat g, nfloat b, nfloat a) => new NSColor($"rgb {r:0.##} {g:0.##} {b:0.##}");
 		public static NSColor White => new NSColor("white");
-		public static NSColor Black => new NSColor("black");
 		public static NSColor Red => new NSColor("red");
 		public static NSColor Clear => new NSColor("clear");
 		public static NSColor ControlText => new NSColor("control text");
 		public static NSColor DisabledControlText => new NSColor("disabled control text");
 		public static NSColor Knob => new NSColor("knob");
-		public static NSColor WindowBackground => new NSColor("window background");
 		public NSColor ColorWithAlphaComponent(nfloat alpha) => new NSColor(name);
 		public void Set() { }
 		public void SetFill() { }
@@ -58,7 +55,6 @@ namespace AppKit
 		public static nfloat SystemFontSize => 13;
 		public static nfloat SmallSystemFontSize => 11;
 		public static NSFont SystemFontOfSize(nfloat size) => new NSFont("System", size);
-		public static NSFont BoldSystemFontOfSize(nfloat size) => new NSFont("System Bold", size);
 		public static NSFont FromFontName(string name, nfloat size) => new NSFont(name, size);
 	}
 

@@ -67,7 +67,6 @@ namespace AppKit
 		public bool Editable { get => base.Cell.Editable; set => base.Cell.Editable = value; }
 		public bool Selectable { get => base.Cell.Selectable; set => base.Cell.Selectable = value; }
 		public bool Bordered { get; set; }
-		public bool Bezeled { get; set; }
 		public bool DrawsBackground { get; set; }
 		public bool AllowsEditingTextAttributes { get; set; }
 		public NSColor TextColor { get; set; }
@@ -187,7 +186,6 @@ namespace AppKit
 		public override string StringValue { get => Title; set => Title = value; }
 		public NSMenu Menu { get => menu; set { menu = value; SelectItem(0); } }
 		public void AddItem(string title) => menu.AddItem(new NSMenuItem(title));
-		public void AddItems(string[] titles) { foreach (var t in titles) AddItem(t); }
 		public void RemoveAllItems() { menu.RemoveAllItems(); IndexOfSelectedItem = -1; }
 		public void SelectItem(nint i)
 		{
@@ -222,12 +220,9 @@ namespace AppKit
 				segments.Add((e.HasAttribute("label") ? e.GetAttribute("label") : e.GetAttribute("image"), e.GetAttribute("enabled") != "NO"));
 			}
 		}
-		public nint SegmentCount => segments.Count;
 		public nint SelectedSegment { get; set; } = -1;
 		public void SetEnabled(bool enabled, nint i) => segments[(int)i] = (segments[(int)i].Label, enabled);
 		public bool IsEnabled(nint i) => segments[(int)i].Enabled;
-		public string GetLabel(nint i) => segments[(int)i].Label;
-		public void SetLabel(string label, nint i) => segments[(int)i] = (label, segments[(int)i].Enabled);
 		internal void UserClicks(int i) { SelectedSegment = i; SendAction(Action, Target); }
 	}
 
@@ -367,7 +362,6 @@ namespace AppKit
 			Show(item);
 			Dispatch.TrySend(WeakDelegate, "tabView:didSelectTabViewItem:", out _, this, item);
 		}
-		public void SelectAt(nint i) => Select(items[(int)i]);
 	}
 
 	public class NSMatrix : NSControl

@@ -28,9 +28,7 @@ namespace AppKit
 		public string Title { get; set; } = "";
 		public nint Count => items.Count;
 		public NSMenuItem[] ItemArray() => items.ToArray();
-		public NSMenuItem ItemWithTag(nint tag) => items.FirstOrDefault(i => i.Tag == tag);
 		public void AddItem(NSMenuItem item) { items.Add(item); item.Menu = this; }
-		public void RemoveItem(NSMenuItem item) => items.Remove(item);
 		public void RemoveAllItems() => items.Clear();
 	}
 
@@ -66,8 +64,6 @@ namespace AppKit
 		public bool HasSubmenu => Submenu != null;
 		public NSMenu Menu { get; internal set; }
 		public event EventHandler Activated;
-		internal bool HasHandler => Activated != null;
-
 		// AppKit's auto-enabling: something must answer the action; its validateMenuItem: may say no.
 		internal bool Validate()
 		{
@@ -113,11 +109,7 @@ namespace AppKit
 			Identifier = c.Attr("identifier") ?? "";
 			HeaderCell = c.Object("headerCell") as NSTextFieldCell ?? HeaderCell;
 			DataCell = c.Object("dataCell") as NSCell ?? DataCell;
-			prototype = c.ValueElements("prototypeCellViews").FirstOrDefault();
-			coder = c;
 		}
-		internal XmlElement prototype;
-		internal NibCoder coder;
 		public string Identifier { get; set; } = "";
 		public string Title { get => HeaderCell.Title; set => HeaderCell.Title = value; }
 		public NSTextFieldCell HeaderCell { get; set; } = new NSTextFieldCell();
@@ -166,16 +158,7 @@ namespace AppKit
 		public void ScrollRowToVisible(nint row) { }
 		public CGRect RectForRow(nint row) => new CGRect(0, 17.0 * row, Frame.Width, 17);
 		public NSScrollView EnclosingScrollView => Superview?.Superview as NSScrollView;
-		public void DeselectAll(NSObject sender) { if (selection.Count > 0) { selection.Clear(); Changed(); } }
 		void Changed() => Dispatch.TrySend(WeakDelegate, this is NSOutlineView ? "outlineViewSelectionDidChange:" : "tableViewSelectionDidChange:", out _, new NSNotification("NSTableViewSelectionDidChangeNotification", this));
-		public NSView MakeView(string identifier, NSObject owner)
-		{
-			var proto = columns.Select(c => (c, e: c.prototype?.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => identifier == null || x.GetAttribute("identifier") == identifier))).FirstOrDefault(x => x.e != null);
-			if (proto.e != null) return proto.c.coder.Instantiate(proto.e, owner) as NSView;
-			var v = new NSTableCellView { Identifier = identifier, TextField = new NSTextField() };
-			v.AddSubview(v.TextField);
-			return v;
-		}
 
 		// A click on a row: the selection changes, then the action goes out with ClickedRow/Column set.
 		internal void UserClicks(nint row, nint column, bool extend, bool twice)
@@ -229,9 +212,6 @@ namespace AppKit
 		internal int LevelOf(nint row) => Rows()[(int)row].Level;
 		public bool IsExpandable(NSObject item) => Dispatch.Bool(WeakDataSource, "outlineView:isItemExpandable:", false, this, item);
 		public bool IsItemExpanded(NSObject item) => item != null && expanded.Contains(item);
-		public void ExpandItem(NSObject item) { if (item != null && IsExpandable(item)) expanded.Add(item); }
-		public void CollapseItem(NSObject item) => expanded.Remove(item);
-		public void ReloadItem(NSObject item) { }
 		internal override object Item(nint row) => ItemAtRow(row);
 		internal override NSObject ValueFor(NSTableColumn c, nint row) => Dispatch.TrySend(WeakDataSource, "outlineView:objectValueForTableColumn:byItem:", out var v, this, c, ItemAtRow(row)) ? NSObject.FromObject(v) : null;
 		internal override NSView ViewFor(NSTableColumn c, nint row) => Dispatch.TrySend(WeakDelegate, "outlineView:viewForTableColumn:item:", out var v, this, c, ItemAtRow(row)) ? v as NSView : null;
@@ -333,7 +313,6 @@ namespace AppKit
 		public NSToolbarItem[] Items => items.ToArray();
 		public NSToolbarItem[] VisibleItems => items.ToArray();
 		public string SelectedItemIdentifier { get; set; }
-		public bool Visible { get; set; } = true;
 		public void ValidateVisibleItems() { foreach (var i in items) i.Validate(); }
 	}
 

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using CoreAnimation;
 using CoreGraphics;
 using Foundation;
 using MacHost;
@@ -26,7 +25,6 @@ namespace AppKit
 	public class NSEvent : NSObject
 	{
 		public NSEventType Type { get; internal set; }
-		public CGPoint LocationInWindow { get; internal set; }
 		public NSWindow Window { get; internal set; }
 	}
 
@@ -58,9 +56,6 @@ namespace AppKit
 		public string ToolTip { get; set; }
 		public virtual NSViewResizingMask AutoresizingMask { get; set; }
 		public virtual bool IsFlipped => false;
-		public bool WantsLayer { get; set; }
-		public CALayer Layer { get; set; }
-		public bool NeedsDisplay { get; set; }
 		public NSView Superview { get; private set; }
 		public NSView[] Subviews => subviews.ToArray();
 		public NSWindow Window => windowOfContent ?? Superview?.Window;
@@ -93,8 +88,6 @@ namespace AppKit
 		public CGRect ConvertRectFromView(CGRect r, NSView from) => from != null ? from.ConvertRectToView(r, this) : new CGRect(r.X - Origin().X, r.Y - Origin().Y, r.Width, r.Height);
 		public bool ScrollRectToVisible(CGRect r) => true;
 		public CGRect VisibleRect() => Bounds;
-		public CGPoint ConvertPointToView(CGPoint p, NSView to) => ConvertRectToView(new CGRect(p, CGSize.Empty), to).Location;
-		public CGPoint ConvertPointFromView(CGPoint p, NSView from) => ConvertRectFromView(new CGRect(p, CGSize.Empty), from).Location;
 	}
 
 	public class NSScrollView : NSView
@@ -106,7 +99,6 @@ namespace AppKit
 			base.DecodeNib(c);
 			if (c.Object("contentView") is NSView clip) AddSubview(clip);
 		}
-		public NSView DocumentView => subviews.FirstOrDefault()?.subviews.FirstOrDefault();
 	}
 
 	public class NSCell : NSObject

@@ -55,7 +55,6 @@ namespace AppKit
 		}
 
 		public void MakeKeyAndOrderFront(NSObject sender) { Show(); NSApplication.SharedApplication.SetKey(this); }
-		public void OrderFront(NSObject sender) => Show();
 		public void MakeKeyWindow() => NSApplication.SharedApplication.SetKey(this);
 		public virtual void ResignKeyWindow() { }
 		internal void Show() { if (!IsVisible && !IsDisposed) { IsVisible = true; HostScreen.Shown(this); } }
@@ -178,8 +177,6 @@ namespace AppKit
 		[Export("delegate")] public NSObject Delegate { get; set; }
 		public NSPopoverBehavior Behavior { get; set; }
 		public bool Shown => panel != null && panel.IsVisible;
-		public bool Animates { get; set; }
-		public CGSize ContentSize { get; set; }
 		public void Show(CGRect relativeTo, NSView positioningView, NSRectEdge edge)
 		{
 			panel = panel ?? new NSPanel { Title = "popover", popover = this };
@@ -218,7 +215,6 @@ namespace AppKit
 		// Makes the calling thread the main thread, with the host's SynchronizationContext.
 		public static void Init() { MainLoop.Install(); if (shared == null) shared = new NSApplication(); }
 		public static NSApplication SharedApplication { get { if (shared == null) Init(); return shared; } }
-		public static void EnsureUIThread() { if (!MainLoop.IsMainThread) throw new InvalidOperationException("AppKit Consistency error: you are calling a method that can only be invoked from the UI thread."); }
 		public static void Main(string[] args) { Init(); Driver.Run(SharedApplication); }
 
 		[Export("delegate")] public NSObject WeakDelegate { get; set; }
@@ -320,7 +316,6 @@ namespace AppKit
 		// The alert waits for the user's answer; the first button gives 1000 (NSAlertFirstButtonReturn).
 		public nint RunModal() => Prompts.Alert(this, null);
 		public nint RunSheetModal(NSWindow window) => Prompts.Alert(this, window);
-		public void BeginSheetForResponse(NSWindow window, Action<nint> handler) => Prompts.Alert(this, window, handler);
 	}
 
 	public class NSOpenPanel : NSPanel

@@ -32,12 +32,6 @@ namespace CoreGraphics
 		public nfloat Height { get; set; }
 		public CGPoint Location { get => new CGPoint(X, Y); set { X = value.X; Y = value.Y; } }
 		public CGSize Size { get => new CGSize(Width, Height); set { Width = value.Width; Height = value.Height; } }
-		public nfloat GetMinX() => X;
-		public nfloat GetMinY() => Y;
-		public nfloat GetMaxX() => X + Width;
-		public nfloat GetMaxY() => Y + Height;
-		public nfloat GetMidX() => X + Width / 2;
-		public nfloat GetMidY() => Y + Height / 2;
 		public bool Contains(CGPoint p) => p.X >= X && p.X < X + Width && p.Y >= Y && p.Y < Y + Height;
 		public bool IntersectsWith(CGRect r) => r.X < X + Width && X < r.X + r.Width && r.Y < Y + Height && Y < r.Y + r.Height;
 		public override string ToString() => $"{{X={X},Y={Y},Width={Width},Height={Height}}}";

@@ -13,7 +13,6 @@ namespace Foundation
 		public nuint Count => (nuint)items.Count;
 		public T GetItem<T>(nuint i) where T : class => items[(int)i] as T;
 		public static NSArray FromStrings(params string[] s) { var a = new NSArray(); a.items.AddRange(s.Select(x => new NSString(x))); return a; }
-		public static NSArray FromNSObjects(params NSObject[] o) { var a = new NSArray(); a.items.AddRange(o); return a; }
 		public IEnumerator<NSObject> GetEnumerator() => items.ToList().GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
@@ -35,7 +34,6 @@ namespace Foundation
 				throw new Exception("Could not initialize an instance of the type 'Foundation.NSDictionary': the native 'initWithContentsOfFile:' method returned nil.");
 			entries.AddRange(d.entries);
 		}
-		public static NSDictionary FromFile(string path) => MacHost.Plist.ReadFile(path) as NSDictionary;
 		public nuint Count => (nuint)entries.Count;
 		public NSObject[] Keys => entries.Select(e => e.Key).ToArray();
 		public NSObject[] Values => entries.Select(e => e.Value).ToArray();

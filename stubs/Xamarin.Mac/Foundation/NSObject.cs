@@ -61,9 +61,7 @@ namespace Foundation
 		public virtual void AwakeFromNib() { }
 		public virtual string Description => GetType().Name;
 		public override string ToString() => Description;
-		public virtual bool IsEqual(NSObject other) => Equals(other);
 		public virtual NSObject Copy() => (NSObject)MemberwiseClone();
-		public virtual bool RespondsToSelector(Selector sel) => sel != null && Dispatch.RespondsTo(this, sel.Name);
 
 		public virtual void SetValueForKey(NSObject value, NSString key)
 		{

@@ -44,7 +44,6 @@ namespace Foundation
 		public void RemoveObject(string key) => SetValueForKey(null, new NSString(key));
 		public void SetString(string value, string key) => SetValueForKey(value == null ? null : new NSString(value), new NSString(key));
 		public void SetBool(bool value, string key) => SetValueForKey(new NSNumber(value), new NSString(key));
-		public void SetInt(nint value, string key) => SetValueForKey(new NSNumber((long)value), new NSString(key));
 		public string StringForKey(string key) { var v = ObjectForKey(key); return v is NSString || v is NSNumber ? v.ToString() : null; }
 		public bool BoolForKey(string key) { var v = ObjectForKey(key); return v is NSNumber n ? n.BoolValue : v is NSString s && (s == "YES" || s == "1" || string.Equals(s, "true", StringComparison.OrdinalIgnoreCase)); }
 		public nint IntForKey(string key) { var v = ObjectForKey(key); return v is NSNumber n ? n.NIntValue : v is NSString s && long.TryParse(s, out var l) ? (nint)l : 0; }
@@ -60,7 +59,6 @@ namespace Foundation
 		NSDictionary info;
 		public static NSBundle MainBundle => main ?? (main = new NSBundle());
 		public string BundlePath => HostPaths.ProgramFolder;
-		public string ResourcePath => HostPaths.ProgramFolder;
 		public NSDictionary InfoDictionary => info ?? (info = Plist.ReadFile(Path.Combine(BundlePath, "Info.plist")) as NSDictionary ?? new NSDictionary());
 		public NSObject ObjectForInfoDictionary(string key) => InfoDictionary[key];
 		public string BundleIdentifier => ObjectForInfoDictionary("CFBundleIdentifier")?.ToString();
@@ -144,8 +142,6 @@ namespace Foundation
 			try { process = Process.Start(psi); } catch (System.ComponentModel.Win32Exception e) { throw new ObjCRuntime.ObjCException("NSInvalidArgumentException: launch path not accessible: " + LaunchPath + " (" + e.Message + ")"); }
 		}
 		public void WaitUntilExit() => process?.WaitForExit();
-		public int TerminationStatus => process != null && process.HasExited ? process.ExitCode : 0;
-		public bool IsRunning => process != null && !process.HasExited;
 		protected override void Dispose(bool disposing) { process?.Dispose(); base.Dispose(disposing); }
 	}
 
@@ -177,26 +173,6 @@ namespace Foundation
 		public NSNotification(string name, NSObject obj) { Name = name; Object = obj; }
 		public string Name { get; }
 		public NSObject Object { get; }
-	}
-
-	public class NSNotificationCenter : NSObject
-	{
-		readonly List<(string Name, Action<NSNotification> Handler, NSObject Token)> observers = new List<(string, Action<NSNotification>, NSObject)>();
-		public static NSNotificationCenter DefaultCenter { get; } = new NSNotificationCenter();
-		public NSObject AddObserver(NSString name, Action<NSNotification> notify)
-		{
-			var token = new NSObject();
-			lock (observers) observers.Add((name, notify, token));
-			return token;
-		}
-		public void RemoveObserver(NSObject token) { lock (observers) observers.RemoveAll(o => o.Token == token); }
-		public void PostNotificationName(string name, NSObject obj) => PostNotification(new NSNotification(name, obj));
-		public void PostNotification(NSNotification n)
-		{
-			List<Action<NSNotification>> hs;
-			lock (observers) hs = observers.Where(o => o.Name == null || o.Name == n.Name).Select(o => o.Handler).ToList();
-			foreach (var h in hs) h(n);
-		}
 	}
 
 	// A number field's formatter: typed text becomes an NSNumber; text that is no number is refused.

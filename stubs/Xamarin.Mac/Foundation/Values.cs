@@ -86,7 +86,6 @@ namespace Foundation
 		public NSNumber(float v) { value = (double)v; }
 		public static NSNumber FromBoolean(bool v) => new NSNumber(v);
 		public static NSNumber FromInt32(int v) => new NSNumber(v);
-		public static NSNumber FromDouble(double v) => new NSNumber(v);
 		internal bool IsBool => value is bool;
 		internal bool IsReal => value is double;
 		public bool BoolValue => DoubleValue != 0;
@@ -94,7 +93,6 @@ namespace Foundation
 		public long Int64Value => value is bool b ? (b ? 1 : 0) : value is double d ? (long)d : (long)value;
 		public nint NIntValue => (nint)Int64Value;
 		public double DoubleValue => value is double d ? d : Int64Value;
-		public float FloatValue => (float)DoubleValue;
 		public string StringValue => Description;
 		public override string Description => value is bool b ? (b ? "1" : "0") : value is double d ? d.ToString("R", CultureInfo.InvariantCulture) : value.ToString();
 		public override bool Equals(object o) => o is NSNumber n && n.DoubleValue == DoubleValue;
@@ -148,7 +146,6 @@ namespace Foundation
 		public NSError(NSString domain, nint code) { Domain = domain; Code = code; }
 		public string Domain { get; }
 		public nint Code { get; }
-		public string LocalizedDescription => Description;
 		internal string Message;
 		public override string Description => Message ?? $"The operation couldn't be completed. ({Domain} error {Code}.)";
 	}

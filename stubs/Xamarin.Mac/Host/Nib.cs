@@ -22,7 +22,6 @@ namespace MacHost
 	{
 		public string Name;
 		public NSObject Owner;
-		public NibLoad Parent;
 		public readonly Dictionary<string, XmlElement> Elements = new Dictionary<string, XmlElement>();
 		public readonly Dictionary<string, NSObject> Objects = new Dictionary<string, NSObject>();
 		public readonly List<NSObject> Created = new List<NSObject>();
@@ -35,7 +34,7 @@ namespace MacHost
 			if (id == null) return null;
 			if (Objects.TryGetValue(id, out var o)) return o;
 			if (Elements.TryGetValue(id, out var e) && !busy.Contains(id)) return Decode(e);
-			return Parent?.Lookup(id);
+			return null;
 		}
 
 		public NSObject Decode(XmlElement e)
@@ -111,7 +110,6 @@ namespace MacHost
 		public NSObject Lookup(string id) => load.Lookup(id);
 		public IEnumerable<XmlElement> ValueElements(string container) => element == null ? Enumerable.Empty<XmlElement>() : element.ChildNodes.OfType<XmlElement>().Where(x => x.Name == container).SelectMany(x => x.ChildNodes.OfType<XmlElement>()).ToList();
 		public IEnumerable<NSObject> Objects(string container) => ValueElements(container).Select(load.Decode).Where(o => o != null).ToList();
-		public NSObject Instantiate(XmlElement e, NSObject owner) => NibLoader.Instantiate(load, e);
 	}
 
 	static class NibLoader
@@ -199,17 +197,6 @@ namespace MacHost
 			foreach (var w in top.OfType<NSWindow>().Where(w => w.visibleAtLaunch)) w.MakeKeyAndOrderFront(null);
 			lock (loads) { loads.RemoveAll(r => !r.TryGetTarget(out _)); loads.Add(new WeakReference<NibLoad>(load)); if (owner != null) kept.GetOrCreateValue(owner).Add(load); }
 			return top;
-		}
-
-		// A fresh copy of a prototype element (a table cell view) with ids outside it shared with the nib.
-		public static NSObject Instantiate(NibLoad parent, XmlElement e)
-		{
-			var load = new NibLoad { Name = parent.Name, Parent = parent };
-			foreach (XmlElement x in e.SelectNodes("descendant-or-self::*[@id]")) load.Elements[x.GetAttribute("id")] = x;
-			var o = load.Decode(e);
-			Connect(load);
-			foreach (var x in load.Created) x.AwakeFromNib();
-			return o;
 		}
 
 		static void Connect(NibLoad load)

@@ -82,14 +82,6 @@ namespace ServiceStandIn.Accounts
         }
 
         /// <summary>The account whose current auth token this is.</summary>
-        public string LoginByToken(string token)
-        {
-            if (string.IsNullOrEmpty(token))
-                return null;
-            lock (_sync)
-                return _accounts.FirstOrDefault(a => a.AuthToken == token && a.AuthTokenExpiresUtc > DateTime.UtcNow)?.Login;
-        }
-
         private StandInAccount Find(string login)
         {
             if (string.IsNullOrEmpty(login))

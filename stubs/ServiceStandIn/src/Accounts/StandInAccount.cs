@@ -72,8 +72,6 @@ namespace ServiceStandIn.Accounts
             return Status;
         }
 
-        public bool IsActiveAt(DateTime now) => StatusAt(now) == "Active";
-
         internal StandInAccount MemberwiseCloneForCopy()
         {
             var copy = (StandInAccount)MemberwiseClone();

@@ -26,8 +26,6 @@ namespace VALSAFEN.Client.Mac
 		/// </summary>
 		public event AppClosingEventHandler AppClosing;
 
-		public WindowsManager WindowsManager => windowsManager;
-
 		[Outlet]
 		NSMenuItem LanguageMenuItem { get; set; }
 

@@ -1,6 +1,7 @@
 using System;
 using AppKit;
 using Foundation;
+using DorbeVex.Client.Mac;
 using DorbeVex.Client.Mac.Misc;
 
 namespace DorbeVex.ValleLin.Mac.Recovery
@@ -38,7 +39,7 @@ namespace DorbeVex.ValleLin.Mac.Recovery
 		[Action("dateAction:")]
 		void DateAction(NSObject sender)
 		{
-			Select(((DateTime)datePicker.DateValue).ToLocalTime());
+			Select(datePicker.DateValue.ToDateTime());
 		}
 
 		[Action("latestAction:")]

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Mono.Unix;
 using Mono.Unix.Native;
@@ -17,14 +16,10 @@ namespace VALSAFEN.Client.Mac.Native
 		[DllImport ("libc", SetLastError = true)]
 		static extern int flock (int fd, int operation);
 
-		// Descriptors whose locks this process holds; they stay open until the process ends,
-		// which releases the locks.
-		static readonly List<int> lockedDescriptors = new List<int> ();
-
 		/// <summary>
 		/// Takes an exclusive advisory lock (flock) on the file, creating it when missing, without
 		/// waiting. True when this process now holds the lock; false when another process holds
-		/// it. The lock is held until the process ends.
+		/// it. The descriptor stays open, so the lock is held until the process ends.
 		/// </summary>
 		public static bool TakeExclusiveLockOnPath (string path)
 		{
@@ -41,8 +36,6 @@ namespace VALSAFEN.Client.Mac.Native
 				return false;
 			}
 
-			lock (lockedDescriptors)
-				lockedDescriptors.Add (fd);
 			return true;
 		}
 	}

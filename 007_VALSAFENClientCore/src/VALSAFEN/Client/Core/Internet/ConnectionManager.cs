@@ -8,7 +8,7 @@ namespace VALSAFEN.Client.Core.Internet
     /// Knows which servers the program reaches: the web calls report each answer and each failure
     /// on the way to a server, and a change of a server's state is published as a
     /// <see cref="ConnectionStateChangedMessage"/> on Context.I.LogManager.EventAggregator.
-    /// <see cref="Reset"/> forgets the states and last successful connections (after a backup).
+    /// <see cref="Reset"/> forgets the states (after a backup).
     /// </summary>
     public class ConnectionManager
     {
@@ -19,7 +19,6 @@ namespace VALSAFEN.Client.Core.Internet
         private readonly IEventAggregator events;
         private readonly object sync = new object();
         private readonly Dictionary<string, ConnectionStates> states = new Dictionary<string, ConnectionStates>(StringComparer.OrdinalIgnoreCase);
-        private readonly Dictionary<string, DateTime> lastSuccess = new Dictionary<string, DateTime>(StringComparer.OrdinalIgnoreCase);
 
         public ConnectionManager(IEventAggregator events)
         {
@@ -37,7 +36,6 @@ namespace VALSAFEN.Client.Core.Internet
             lock (sync)
             {
                 states.Clear();
-                lastSuccess.Clear();
             }
         }
 
@@ -48,14 +46,11 @@ namespace VALSAFEN.Client.Core.Internet
             ConnectionStateChangedMessage message;
             lock (sync)
             {
-                if (state == ConnectionStates.Connected)
-                    lastSuccess[server] = DateTime.UtcNow;
                 ConnectionStates old;
                 if (states.TryGetValue(server, out old) && old == state)
                     return;
                 states[server] = state;
-                DateTime last;
-                message = new ConnectionStateChangedMessage(server, state, lastSuccess.TryGetValue(server, out last) ? last : (DateTime?)null);
+                message = new ConnectionStateChangedMessage(server, state);
             }
 
             log.Info("Connection state: {0}", message);

@@ -1,5 +1,3 @@
-using System;
-
 namespace VALSAFEN.Client.Core.Internet
 {
     public enum ConnectionStates
@@ -10,18 +8,15 @@ namespace VALSAFEN.Client.Core.Internet
 
     public class ConnectionStateChangedMessage
     {
-        public ConnectionStateChangedMessage(string serverAddress, ConnectionStates connectionState, DateTime? lastSuccessfulConnect)
+        public ConnectionStateChangedMessage(string serverAddress, ConnectionStates connectionState)
         {
             ServerAddress = serverAddress;
             ConnectionState = connectionState;
-            LastSuccessfulConnect = lastSuccessfulConnect;
         }
 
         /// <summary>Scheme, host and port.</summary>
         public string ServerAddress { get; }
         public ConnectionStates ConnectionState { get; }
-        /// <summary>UTC; null when no call to the server succeeded since the last reset.</summary>
-        public DateTime? LastSuccessfulConnect { get; }
 
         public override string ToString() => ServerAddress + ": " + ConnectionState;
     }

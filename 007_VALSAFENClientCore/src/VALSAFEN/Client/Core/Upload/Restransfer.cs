@@ -26,8 +26,7 @@ namespace VALSAFEN.Client.Core.Upload
         {
             if (string.IsNullOrEmpty(uploadServerName)) throw new ArgumentNullException(nameof(uploadServerName));
             Login = login ?? throw new ArgumentNullException(nameof(login));
-            // A server name given with its scheme (http://127.0.0.1:8080) is taken as it is.
-            baseUrl = (uploadServerName.Contains("://") ? uploadServerName : (useSsl ? "https://" : "http://") + uploadServerName).TrimEnd('/') + "/restransfer/";
+            baseUrl = Web.WebBinding.ToUrl(uploadServerName, useSsl) + "/restransfer/";
         }
 
         public string Login { get; }

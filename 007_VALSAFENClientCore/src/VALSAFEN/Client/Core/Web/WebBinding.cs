@@ -93,7 +93,7 @@ namespace VALSAFEN.Client.Core.Web
             return new WebService<T>(wp.Url, MessageVersion.Soap12, wp.TimeoutSec);
         }
 
-        private static string ToUrl(string server, bool ssl)
+        internal static string ToUrl(string server, bool ssl)
         {
             // A name given with its scheme (http://127.0.0.1:8080) is taken as it is.
             var url = server.Contains("://") ? server : (ssl ? "https://" : "http://") + server;
