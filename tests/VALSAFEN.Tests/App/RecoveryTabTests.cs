@@ -61,9 +61,12 @@ namespace VALSAFEN.Tests.App
                 Assert.Matches("label filenameLabel: \"a.txt\"\n *popup versionsPopup: \"[^\"]+\"  \\[[^|]*\\]", shown);
 
                 File.WriteAllText(Path.Combine(data, "docs", "a.txt"), "two");
+                File.WriteAllText(Path.Combine(data, "docs", "c.txt"), "new");
                 app.Do("click Backup\n");
                 BackUp(app, 2);
-                Assert.Matches("popup versionsPopup: \"[^\"]+\"  \\[[^|]+\\|[^|]+\\]", app.Do("click Recovery\nclick Refresh\nwait\n" + Tree(data + "/docs/a.txt")));
+                shown = app.Do("click Recovery\nclick Refresh\nwait\n" + Tree(data + "/docs/a.txt"));
+                Assert.Contains("*a.txt | c.txt", shown);
+                Assert.Matches("popup versionsPopup: \"[^\"]+\"  \\[[^|]+\\|[^|]+\\]", shown);
             }
         }
 
@@ -92,14 +95,15 @@ namespace VALSAFEN.Tests.App
             using (var app = Start(Service.Value))
             {
                 LogInAndBackUp(app, "date", data);
-                var between = DateTime.Now.AddSeconds(1);
+                // The time of the first version as the versions list shows it, to the second.
+                var shown = DateTime.Parse(Regex.Match(app.Do(Tree(data + "/docs/a.txt")), "popup versionsPopup: \"([^,]+),").Groups[1].Value);
                 Thread.Sleep(2000);
                 File.WriteAllText(Path.Combine(data, "docs", "a.txt"), "two");
                 app.Do("click Backup\n");
                 BackUp(app, 2);
 
                 Until(app, RecoverDone, 1, app.Do("click Recovery\n" + Tree(data + "/docs/a.txt") + "click selectRecoveryDateButton\ndate datePicker "
-                    + between.ToString("yyyy-MM-dd HH:mm:ss") + "\nclick Recover\nopen " + first + "\n"));
+                    + shown.ToString("yyyy-MM-dd HH:mm:ss") + "\nclick Recover\nopen " + first + "\n"));
                 Until(app, RecoverDone, 2, app.Do("click selectRecoveryDateButton\nclick \"Last file versions\"\nclick Recover\nopen " + latest + "\n"));
             }
             Assert.Equal("one", File.ReadAllText(Path.Combine(first, "a.txt")));

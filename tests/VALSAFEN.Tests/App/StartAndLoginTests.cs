@@ -91,14 +91,19 @@ namespace VALSAFEN.Tests.App
         }
 
         [Fact]
-        public void WithAutoLoginTheNextStartLogsInWithTheKeychainPassword()
+        public void WithAutoLoginTheNextStartLogsInWithTheKeychainPasswordUntilLogOut()
         {
             Run("check AutoLogonBtn\n" + string.Format(Login, "alice@example.com", "Secret123"));
 
-            var output = Run("wait\n");
+            var output = Run("wait\nmenu \"Log Out\"\nwait\n");
 
             Assert.Contains("[window] \"DorbeVex Login\" closed", output);
             Assert.Contains("[window] \"DorbeVex - alice@example.com", output);
+            Assert.DoesNotContain("alice@example.com", File.ReadAllText(Path.Combine(home, "Library", "Keychains", "login.keychain.plist")));
+
+            output = Run("wait\n");
+            Assert.Contains("[window] \"DorbeVex Login\" opened", output);
+            Assert.DoesNotContain("[window] \"DorbeVex - alice@example.com", output);
         }
 
         [Fact]

@@ -25,6 +25,8 @@ namespace VALSAFEN.Tests.Recovery
         public RecoveryFixture()
         {
             Docs = Backup("rec", "rec-db", "docs/a.txt", "docs/sub/b.txt") + "/docs";
+            // Versions are told apart to the second.
+            Thread.Sleep(1000);
             File.WriteAllText(Docs + "/sub/b.txt", "second b");
             Service.Backup(Set(Path.GetDirectoryName(Docs)), "rec-db");
         }
@@ -78,7 +80,8 @@ namespace VALSAFEN.Tests.Recovery
         /// <summary>The folder at the client path, its children read, as the browser opens it column by column.</summary>
         private RecoveryFolderNode Open(string path)
         {
-            tree.RefreshRootNodes().Wait();
+            if (tree.NumberOfRootNodes == 0)
+                tree.RefreshRootNodes().Wait();
             var node = (RecoveryFolderNode)Enumerable.Range(0, tree.NumberOfRootNodes).Select(tree.RootNodeAtIndex).Single(n => n.RecoveryName == StandInFixture.System);
             foreach (var name in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Concat(new string[] { null }))
             {

@@ -68,7 +68,7 @@ namespace ServiceStandIn.Accounts
                 {
                     case "mfa": account.Mfa = (MfaMode)Enum.Parse(typeof(MfaMode), value, true); break;
                     case "sms": account.PinTransport = "Sms"; account.PhoneNumber = value; break;
-                    case "security": account.SecurityType = Pick(value, "Regular", "UltraSafe", "UltraSafeMax"); break;
+                    case "security": account.SecurityType = Pick(value, "Regular", "UltraSafe"); break;
                     case "status": account.Status = Pick(value, "Active", "Cancelled", "Expired", "Inactive", "Locked", "Suspended"); break;
                     case "trial":
                         account.IsTrial = true;

@@ -4,7 +4,7 @@
 //   --account <login>:<password>[:<option>,<option>...]   an account made at start (repeatable); options:
 //        mfa=pin | mfa=totp      sign-in needs a security code (PIN "sent" to the log, or an authenticator code)
 //        sms=<phone>             the PIN goes by SMS to that phone instead of by e-mail
-//        security=regular|ultrasafe|ultrasafemax
+//        security=regular|ultrasafe
 //        status=active|cancelled|expired|inactive|locked|suspended
 //        trial=<days>            a trial whose plan ends that many days from today (negative: already ended)
 //        quota=<MB>              account size

@@ -84,9 +84,7 @@ namespace DorbeVex.Client.Mac
         {
             string serviceName = string.Format ("{0} ({1})", namePrefix, username);
 
-            // Built as an InternetPassword record with only Service and Account, which differs
-            // from the GenericPassword records that Set and Get use.
-            var result = SecKeyChain.Remove (new SecRecord (SecKind.InternetPassword) {
+            var result = SecKeyChain.Remove (new SecRecord (SecKind.GenericPassword) {
                 Service = serviceName,
                 Account = username
             });

@@ -12,8 +12,8 @@ namespace VALSAFEN.Client.Core.Recovery.Tree
     /// <summary>
     /// Recovers one node: each file under it (read from the service) goes to the same place under
     /// SavePath, below a folder of the node's name. Of each file it takes the version chosen for it,
-    /// else the newest one backed up by the date (files backed up later are left out), else the
-    /// newest. A file that fails is counted and the others go on.
+    /// else the newest one backed up by the date, to the second (files backed up later are left
+    /// out), else the newest. A file that fails is counted and the others go on.
     /// </summary>
     internal class RecoverOperation : BaseRecoverOperation
     {
@@ -83,7 +83,7 @@ namespace VALSAFEN.Client.Core.Recovery.Tree
             if (chosenVersions.TryGetValue(fileId, out chosen) && versions.Any(v => v.FileVersionID == chosen))
                 return versions.First(v => v.FileVersionID == chosen);
             return versions
-                .Where(v => !date.HasValue || v.BackupDate.ToUniversalTime() <= date.Value.ToUniversalTime())
+                .Where(v => !date.HasValue || v.BackupDate.ToUniversalTime().AddTicks(-(v.BackupDate.Ticks % TimeSpan.TicksPerSecond)) <= date.Value.ToUniversalTime())
                 .OrderByDescending(v => v.BackupDate.ToUniversalTime())
                 .FirstOrDefault();
         }

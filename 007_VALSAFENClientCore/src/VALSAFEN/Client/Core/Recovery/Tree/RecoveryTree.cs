@@ -16,7 +16,8 @@ namespace VALSAFEN.Client.Core.Recovery.Tree
     /// The account's backed-up data as a tree: computers, their folders and files, the versions of
     /// a file. Each refresh reads from the service in the background and changes the tree on the
     /// given context (the main thread), then raises NodeDidRefresh with the node whose children or
-    /// versions changed (null for the top level). Known nodes are kept by name across refreshes.
+    /// versions changed (null for the top level). Known nodes are kept by name across refreshes;
+    /// a refresh of the roots drops what was loaded below them, so it is fetched anew.
     /// </summary>
     public class RecoveryTree
     {
@@ -56,6 +57,12 @@ namespace VALSAFEN.Client.Core.Recovery.Tree
 
         public Task RefreshRootNodes()
         {
+            var loaded = roots.OfType<RecoveryFolderNode>().Where(r => r.InfoLoaded).ToList();
+            foreach (var root in loaded)
+            {
+                root.Children.Clear();
+                root.InfoLoaded = false;
+            }
             return Fetch(token =>
             {
                 var systems = recoverServer.GetSystems(token).Select(s => new FileInfo { Type = FileItemType.Folder, Name = s }).ToList();
@@ -64,6 +71,8 @@ namespace VALSAFEN.Client.Core.Recovery.Tree
                     Merge(roots, null, systems);
                     SystemsRefreshed = true;
                     NodeDidRefresh?.Invoke(null);
+                    foreach (var root in loaded.Where(roots.Contains))
+                        RefreshChildrenForRecoveryFolderNode(root);
                 };
             });
         }
