@@ -38,9 +38,10 @@ namespace VALSAFEN.Client.Core.Web.Impl
 		{
 			FileVersion[] versions = null;
 			Call ("GetFileVersions2", token, (s, c) => s.GetFileVersions2 (c.Login, c.Password, fileId, out versions, c.AuthToken, null));
-			foreach (var version in versions ?? new FileVersion[0])
+			versions = versions ?? new FileVersion[0];
+			foreach (var version in versions)
 				version.BackupDate = version.BackupDate.ToLocalTime ();
-			return versions ?? new FileVersion[0];
+			return versions;
 		}
 
 		public string[] GetRecoveryData (long fileListId, long deltaId, CancellationToken token)
