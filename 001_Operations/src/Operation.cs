@@ -304,14 +304,14 @@ namespace Operations {
 
         /// <summary>
         /// Precision drops as the time grows. 12.3456 s gives "12.345", 5 min 7.25 s gives
-        /// "05:07.2", and 2 h 3 min 4 s gives "2:03:04".
+        /// "05:07.2", 2 h 3 min 4 s gives "2:03:04", and 1 day 2 h gives "26:00:00".
         /// </summary>
         private string GetElapsedString(TimeSpan elapsed) {
             if(elapsed.TotalMinutes < 1)
                 return elapsed.ToString("ss\\.fff");
             if(elapsed.TotalHours < 1)
                 return elapsed.ToString("mm\\:ss\\.f");
-            return elapsed.ToString("h\\:mm\\:ss");
+            return (int)elapsed.TotalHours + elapsed.ToString("\\:mm\\:ss");
         }
 
         private long GetNextId()
@@ -344,7 +344,7 @@ namespace Operations {
             if(IsFatalEnabled) {
                 PublishIfNotPublished();
                 var text = ex == null ? message.ToStringOrEmpty() : ex.GetAllMessages() ;
-                var textOut = GetPublishLogMessage(text);
+                var textOut = GetPublishLogMessage("{0}", text);
                 Report(FatalReportMessage, textOut);
                 this.Log.Fatal(textOut);
             }
@@ -384,7 +384,7 @@ namespace Operations {
           if (IsFatalEnabled)
           {
             PublishIfNotPublished();
-            format = GetPublishLogMessage($"{format}: {exception.GetAllMessages()}", args);
+            format = GetPublishLogMessage("{0}: {1}", format.F(args), exception.GetAllMessages());
             Report(FatalReportMessage, format);
             this.Log.Fatal(exception, format);
           }
@@ -397,7 +397,7 @@ namespace Operations {
             if(IsErrorEnabled) {
                 PublishIfNotPublished();
                 var text = ex == null ? message.ToStringOrEmpty() : ex.GetAllMessages();
-                var textOut = GetPublishLogMessage(text);
+                var textOut = GetPublishLogMessage("{0}", text);
                 Report(ErrorReportMessage, textOut);
                 this.Log.Error(textOut);
             }
@@ -433,7 +433,7 @@ namespace Operations {
         public void Error(Exception exception, string format, params object[] args) {
             if(IsErrorEnabled) {
                 PublishIfNotPublished();
-                format = GetPublishLogMessage($"{format}: {exception.GetAllMessages()}", args);
+                format = GetPublishLogMessage("{0}: {1}", format.F(args), exception.GetAllMessages());
                 Report(ErrorReportMessage, format);
                 Log.Error(exception, format);
             }
@@ -446,7 +446,7 @@ namespace Operations {
                 PublishIfNotPublished();
                 Exception ex = message as Exception;
                 var text = ex == null ? message.ToStringOrEmpty() : ex.GetAllMessages();
-                var textOut = GetPublishLogMessage(text);
+                var textOut = GetPublishLogMessage("{0}", text);
                 Report(DebugReportMessage, textOut);
                 Log.Debug(textOut);
             }
@@ -473,7 +473,7 @@ namespace Operations {
         public void Debug(Exception exception, string format, params object[] args) {
             if(IsDebugEnabled) {
                 PublishIfNotPublished();
-                format = GetPublishLogMessage($"{format}: {exception.GetAllMessages()}", args);
+                format = GetPublishLogMessage("{0}: {1}", format.F(args), exception.GetAllMessages());
                 Report(DebugReportMessage, format);
                 Log.Debug(exception, format);
             }
@@ -484,7 +484,7 @@ namespace Operations {
                 PublishIfNotPublished();
                 Exception ex = message as Exception;
                 var text = ex == null ? message.ToStringOrEmpty() : ex.GetAllMessages();
-                var textOut = GetPublishLogMessage(text);
+                var textOut = GetPublishLogMessage("{0}", text);
                 Report(WarnReportMessage, textOut);
                 Log.Warn(textOut);
             }
@@ -511,7 +511,7 @@ namespace Operations {
         public void Warn(Exception exception, string format, params object[] args) {
             if(IsWarnEnabled) {
                 PublishIfNotPublished();
-                format = GetPublishLogMessage($"{format}: {exception.GetAllMessages()}", args);
+                format = GetPublishLogMessage("{0}: {1}", format.F(args), exception.GetAllMessages());
                 Report(WarnReportMessage, format);
                 Log.Warn(exception, format);
             }
@@ -522,7 +522,7 @@ namespace Operations {
                 PublishIfNotPublished();
                 Exception ex = message as Exception;
                 var text = ex == null ? message.ToStringOrEmpty() : ex.GetAllMessages();
-                var textOut = GetPublishLogMessage(text);
+                var textOut = GetPublishLogMessage("{0}", text);
                 Report(InfoReportMessage, textOut);
                 Log.Info(textOut);
             }
@@ -549,7 +549,7 @@ namespace Operations {
         public void Info(Exception exception, string format, params object[] args) {
             if(IsInfoEnabled) {
                 PublishIfNotPublished();
-                format = GetPublishLogMessage($"{format}: {exception.GetAllMessages()}", args);
+                format = GetPublishLogMessage("{0}: {1}", format.F(args), exception.GetAllMessages());
                 Report(InfoReportMessage, format);
                 Log.Info(exception, format);
             }

@@ -242,8 +242,9 @@ namespace VALSAFEN.Integration.Log4net
                 lock(declaringType)
                 {
                     // If no frame outside this type is found, the interface type stays the
-                    // boundary.
-                    callerStackBoundaryType = typeof(ILog);
+                    // boundary. The walk works on a local, so other threads see the field only
+                    // once it holds the result.
+                    Type boundaryType = typeof(ILog);
                     System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace();
                     // Frame 0 is this method. The first frame not declared in this type or its
                     // bases marks the caller, and the frame just above it becomes the boundary.
@@ -251,10 +252,11 @@ namespace VALSAFEN.Integration.Log4net
                     {
                         if(!IsInTypeHierarchy(declaringType, stackTrace.GetFrame(i).GetMethod().DeclaringType))
                         {
-                            callerStackBoundaryType = stackTrace.GetFrame(i - 1).GetMethod().DeclaringType;
+                            boundaryType = stackTrace.GetFrame(i - 1).GetMethod().DeclaringType;
                             break;
                         }
                     }
+                    callerStackBoundaryType = boundaryType;
                 }
             }
 

@@ -1222,7 +1222,7 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
                 FileSize = info.FileSize,
                 FileVersionID = info.FileVersionID,
                 Message = info.Message,
-                Path = info.Message,
+                Path = info.Path,
                 ShareDate = info.ShareDate
             };
         }

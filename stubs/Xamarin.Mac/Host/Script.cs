@@ -213,7 +213,7 @@ namespace MacHost
 					foreach (var part in spec.Split('/').Where(x => x.Length > 0)) {
 						if (col > 0 && b.Rows(col) == 0) MainLoop.WaitIdle(30); // the column fills in when the delegate has its items
 						var items = Enumerable.Range(0, b.Rows(col)).Select(r => b.Text(r, col)).ToList();
-						b.UserSelects(col, new List<long> { Index(items, part) });
+						b.UserSelects(col, part.Split('|').Select(x => (long)Index(items, x)).ToList());
 						col++;
 					}
 					break;

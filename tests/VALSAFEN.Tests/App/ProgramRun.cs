@@ -65,6 +65,9 @@ namespace VALSAFEN.Tests.App
 
         public string Output { get { lock (output) return output.ToString(); } }
 
+        /// <summary>What the program printed on standard error, the host's warnings among it.</summary>
+        public string Errors { get { lock (errors) return errors.ToString(); } }
+
         public void Type(string actions)
         {
             process.StandardInput.Write(actions);

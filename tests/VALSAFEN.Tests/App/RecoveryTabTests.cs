@@ -56,6 +56,9 @@ namespace VALSAFEN.Tests.App
             using (var app = Start(Service.Value))
             {
                 Assert.Contains("column 0: " + Environment.MachineName + " >", LogInAndBackUp(app, "browse", data));
+                // A folder and a file picked together, before any file was shown alone: no details to show yet.
+                Assert.Contains("*docs > | *b.txt", app.Do(Tree(data + "/docs|b.txt")));
+                Assert.DoesNotContain("NullReferenceException", app.Errors);
                 var shown = app.Do(Tree(data + "/docs/a.txt"));
                 Assert.Contains("*docs > | b.txt", shown);
                 Assert.Matches("label filenameLabel: \"a.txt\"\n *popup versionsPopup: \"[^\"]+\"  \\[[^|]*\\]", shown);

@@ -60,6 +60,7 @@ namespace VALSAFEN.Tests.Operations
                 using (op = new Operation(name, 0, ReportLogModes.Start, delayedPublish: true))
                 {
                     op.Error(new IOException("disk {gone}"));
+                    op.Error(new IOException("bad {json}"), "Reading {0}", "settings");
                     op.Fatal(new IOException("again"));
                 }
             });
@@ -68,9 +69,10 @@ namespace VALSAFEN.Tests.Operations
             Assert.True(start >= 0, output);
             Assert.True(output.IndexOf("ERROR    : --- disk ") > start, output);
             Assert.Contains($"ERROR Operations.Operation - --- disk {{gone}} [{op.Id}]", File.ReadAllText(LogSetup.LogFile));
+            Assert.Contains($"ERROR Operations.Operation - --- Reading settings: bad {{json}} [{op.Id}]", File.ReadAllText(LogSetup.LogFile));
             Assert.Contains("FATAL    : --- again", output);
             Assert.DoesNotContain("<<< " + name, output);
-            Assert.Equal(2, op.StatisticsItem.ErrorsCount);
+            Assert.Equal(3, op.StatisticsItem.ErrorsCount);
         }
     }
 }

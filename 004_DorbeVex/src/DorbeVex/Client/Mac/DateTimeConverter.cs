@@ -21,9 +21,10 @@ namespace DorbeVex.Client.Mac
 		/// </summary>
 		public static NSDate ToNSDate (this DateTime date)
 		{
-			// Treats the input as local time, converts it to UTC, and measures seconds from the
-			// reference date, e.g. 2001-01-02 00:00 UTC gives 86400.
-			return NSDate.FromTimeIntervalSinceReferenceDate ((TimeZoneInfo.ConvertTimeToUtc (date, TimeZoneInfo.Local) - referenceDate).TotalSeconds);
+			// Treats an input of unspecified kind as local time, converts it to UTC (a UTC input
+			// stays as it is), and measures seconds from the reference date, e.g. 2001-01-02 00:00
+			// UTC gives 86400.
+			return NSDate.FromTimeIntervalSinceReferenceDate ((date.ToUniversalTime () - referenceDate).TotalSeconds);
 		}
 
 		/// <summary>

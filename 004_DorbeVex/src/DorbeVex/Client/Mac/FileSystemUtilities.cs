@@ -64,8 +64,9 @@ namespace DorbeVex.Client.Mac
             int statResult = Syscall.stat(path, out filestat);
             if (statResult == 0)
             {
+                // The whole type field is compared: a socket's type shares the regular-file bit.
                 const FilePermissions permissions = FilePermissions.S_IFREG;
-                retval = (filestat.st_mode & permissions) == permissions;
+                retval = (filestat.st_mode & FilePermissions.S_IFMT) == permissions;
             }
 
             return retval;

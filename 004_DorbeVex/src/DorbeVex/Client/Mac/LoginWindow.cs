@@ -143,6 +143,8 @@ namespace DorbeVex.Client.Mac
 			ForgotPasswordLabel.Linkify(Resources.LoginWindowController_WindowDidLoad_Forgot_your_password,
 				ThisApp.Config.GetForgetPassUrl());
 
+			// The users are listed first, so the last login is selected among them.
+			LoginNameCombo.Add(ArrayConvertor.AsNSObjectsArray(ThisApp.Config.Users));
 			var lastLogin = ThisApp.Config.LastLogin;
 			if (!string.IsNullOrWhiteSpace(lastLogin))
 			{
@@ -150,7 +152,6 @@ namespace DorbeVex.Client.Mac
 			}
 
 			AutoLogonBtn.State = ThisApp.Config.AutoLogin ? NSCellStateValue.On : NSCellStateValue.Off;
-			LoginNameCombo.Add(ArrayConvertor.AsNSObjectsArray(ThisApp.Config.Users));
 		}
 
 		private void SetLogin(string loginName)

@@ -397,8 +397,8 @@ namespace DorbeVex.Client.Mac
 		//
 		void Progress (bool start)
 		{
-			// Toggles every input together; on stop, all secret fields are cleared whether or not
-			// sign-up succeeded.
+			// Toggles every input together, the passphrase fields only while UltraSafeMAX is ticked;
+			// on stop, all secret fields are cleared whether or not sign-up succeeded.
 			if (start)
 				progressIndicator.StartAnimation (this);
 			else
@@ -412,8 +412,8 @@ namespace DorbeVex.Client.Mac
 			checkBoxIsUltrasafeMax.Enabled = !start;
 			helpUltrasafe.Enabled = !start;
 			helpUltrasafeMax.Enabled = !start;
-			passPhraseTextField.Enabled = !start;
-			passPhraseConfirmTextField.Enabled = !start;
+			passPhraseTextField.Enabled = !start && checkBoxIsUltrasafeMax.State == NSCellStateValue.On;
+			passPhraseConfirmTextField.Enabled = !start && checkBoxIsUltrasafeMax.State == NSCellStateValue.On;
 			btnCancel.Enabled = !start;
 			btnCreate.Enabled = !start;
 			

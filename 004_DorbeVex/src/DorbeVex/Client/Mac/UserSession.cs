@@ -113,12 +113,14 @@ namespace DorbeVex.Client.Mac
 
 
         /// <summary>
-        /// Callers must hold cancelSourceSync or accept a racy read; SignUp and the other callers
-        /// check it outside the lock after cancellation.
+        /// The set is read under cancelSourceSync, since SignUp and the other callers check it
+        /// outside the lock after cancellation.
         /// </summary>
         private bool HasTimedOutForSource(CancellationTokenSource src)
         {
-            var item = servicesCancelSources.FirstOrDefault(i => i.Item1 == src);
+            Tuple<CancellationTokenSource, DateTime> item;
+            lock (cancelSourceSync)
+                item = servicesCancelSources.FirstOrDefault(i => i.Item1 == src);
             if (item != null)
             {
                 // A call registered at 12:00:00 times out once the clock passes 12:01:12.

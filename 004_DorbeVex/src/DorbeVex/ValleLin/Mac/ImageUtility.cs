@@ -13,9 +13,9 @@ namespace DorbeVex.ValleLin.Mac
 				filename = "";
 			}
 
-			// Path.GetExtension returns the extension without its dot, or an empty string when the
-			// name has none.
-			var ext = Path.GetExtension(filename);
+			// Path.GetExtension returns the extension with its dot, or an empty string when the
+			// name has none; the file type is the extension without the dot.
+			var ext = Path.GetExtension(filename).TrimStart('.');
 
 			return NSWorkspace.SharedWorkspace.IconForFileType(ext ?? "");
 		}

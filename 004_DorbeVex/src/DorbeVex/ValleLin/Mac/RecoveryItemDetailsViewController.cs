@@ -94,9 +94,8 @@ namespace DorbeVex.ValleLin.Mac
 
 		public void UpdateUI()
 		{
-			// This dereferences RecoveryFileNode before the null checks below, so it needs a
-			// wrapper whose node is a MacRecoveryFileNode.
-			View.ToolTip = RecoveryFileNode.FullPath;
+			// With no node yet (the view loads before one is assigned) the view is left empty.
+			View.ToolTip = RecoveryFileNode == null ? null : RecoveryFileNode.FullPath;
 
 			if(fileIconView != null)
 			{

@@ -39,6 +39,7 @@ namespace DorbeVex.ValleLin.Mac
         private OperationQueue recoveryQueue;
         private OverrideAction lastUserOverrideAction = OverrideAction.Skip;
         private bool applyToAllOverrideAction;
+        private readonly object resolveFileSync = new object();
         private IUltraSafeMAXUserInteraction umaxInteraction;
         private bool registeredForEvents;
         private bool logoutInProgress;
@@ -329,7 +330,7 @@ namespace DorbeVex.ValleLin.Mac
 
             // The alert must run on the main thread because AppKit UI may only be touched there.
             // Off the main thread, InvokeOnMainThread blocks the recovery worker until the user
-            // answers, so one file is resolved at a time.
+            // answers, and the workers ask one at a time.
             Action action = () =>
             {
                 using (var confirmationAlert = new NSAlert {AlertStyle = NSAlertStyle.Critical})
@@ -376,7 +377,15 @@ namespace DorbeVex.ValleLin.Mac
             }
             else
             {
-                InvokeOnMainThread(action);
+                // A worker that waited for another's dialog reads the "Apply to All" answer again.
+                lock (resolveFileSync)
+                {
+                    if (applyToAllOverrideAction)
+                    {
+                        return lastUserOverrideAction;
+                    }
+                    InvokeOnMainThread(action);
+                }
             }
 
             return resObj[0];
@@ -862,9 +871,17 @@ namespace DorbeVex.ValleLin.Mac
                         AlertError(ExceptionHumanizer.Instance.Humanize(exception));
                         return;
                     }
+                    // Copied to locals because a logout while the dialog or the secret fetch was
+                    // pending nulls the fields; then there is nothing to recover with.
+                    var tree = recoveryTree;
+                    var queue = recoveryQueue;
+                    if (tree == null || queue == null)
+                    {
+                        return;
+                    }
                     // The remembered conflict answer is reset only when no operations are running,
                     // so a choice is not carried over between sessions.
-                    if (recoveryQueue.IsIdle())
+                    if (queue.IsIdle())
                     {
                         applyToAllOverrideAction = false;
                         lastUserOverrideAction = OverrideAction.Skip;
@@ -875,7 +892,7 @@ namespace DorbeVex.ValleLin.Mac
                     // A null date means the latest version of each file is restored.
                     DateTime? selected = _selectDateViewController?.SelectedDate;
 
-                    foreach (var operationTuple in recoveryTree.CreateRecoverOperationsForNodes(nodesToRecover,
+                    foreach (var operationTuple in tree.CreateRecoverOperationsForNodes(nodesToRecover,
                         panel.Url.Path, selected))
                     {
                         // Each operation shares the one secret, processor and conflict resolver.
@@ -885,7 +902,7 @@ namespace DorbeVex.ValleLin.Mac
                         operationTuple.Item1.RecoveryProcessor = recoveryProcessor;
                         operationTuple.Item1.OverrideFileResolver = resolveHelper;
                         progressWindowController.WatchOnRecoverOperation(operationTuple.Item1, operationTuple.Item2);
-                        recoveryQueue.AddOperation(operationTuple.Item1);
+                        queue.AddOperation(operationTuple.Item1);
                     }
                     progressWindowController.RemoveAllDetailEntries();
                     progressWindowController.ShowWindow(this);

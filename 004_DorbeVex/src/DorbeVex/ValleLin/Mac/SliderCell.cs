@@ -145,10 +145,10 @@ namespace DorbeVex.ValleLin.Mac
 			var w = barFrame.Size.Width;
 			var h = barFrame.Size.Height;
 			var r = 0.5f * h;
-			// Width is raised to at least the radius, so the end caps don't cross when the fill is
+			// Width is raised to at least the diameter, so the end caps don't cross when the fill is
 			// very short.
-			if (w < r)
-				w = r;
+			if (w < 2 * r)
+				w = 2 * r;
 			// The path is a pill shape: a left half circle, the bottom edge, a right half circle,
 			// then closed across the top.
 			b.MoveTo(new CGPoint(x1 + r, y1 + h));

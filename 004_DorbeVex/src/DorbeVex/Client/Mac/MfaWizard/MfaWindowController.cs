@@ -193,6 +193,12 @@ namespace DorbeVex.Client.Mac.MfaWizard
 				_securityCodeVerificationViewController.Dispose ();
 				_securityCodeVerificationViewController = null;
 			}
+			if (_totpCodeVerificationViewController != null)
+			{
+				_totpCodeVerificationViewController.BackClicked -= TotpCodeVerificationViewController_BackClicked;
+				_totpCodeVerificationViewController.Dispose ();
+				_totpCodeVerificationViewController = null;
+			}
 
 			base.Dispose (disposing);
 		}

@@ -383,7 +383,7 @@ namespace DorbeVex.Client.Mac.Misc
             // GetType() is called on it.
             var localizeValue = Get($"{value.GetType().Name}_{value}");
 
-            var result = localizeValue.F(args)
+            var result = localizeValue
                 ?? value.ToString();
 
             if (args?.Any() == true)

@@ -383,7 +383,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
             {
                 entry.OperationStatus = OperationStatus.Cancelled;
             }
-            else if (statistics.Error != null)
+            else if (statistics != null && statistics.Error != null)
             {
                 entry.OperationStatus = OperationStatus.Failed;
                 entry.Exception = statistics.Error;
@@ -771,7 +771,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
                     }
                     return AddIconToText(OkIconString, Resources.ProgressWindowController_StatusStringForEntry_Done);
                 }
-                return new NSString (Resources.ProgressWindowController_StatusStringForEntry);
+                return new NSString (Resources.ProgressWindowController_StatusStringForEntry_Done);
             }
 
             if (e.OperationStatus == OperationStatus.InProgress)
@@ -893,8 +893,12 @@ namespace VALSAFEN.Client.Mac.UI.Progress
 		[Export ("tableView:willDisplayCell:forTableColumn:row:")]
 		void WillDisplayCell (NSTableView table, NSCell cell, NSTableColumn column, nint row)
 		{
-            // The details lookup can return null here, in which case this line throws.
-            var entry = EntryAtRow(table, (int)row).Item1;
+            // The details lookup returns null for a row past a cleared list; such a row shows nothing.
+            var entry = EntryAtRow(table, (int)row)?.Item1;
+            if (entry == null)
+            {
+                return;
+            }
             if (string.Equals(column.Identifier, "Progress"))
             {
                 var progressCell = (cell as SliderCell);
