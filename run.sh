@@ -34,7 +34,7 @@ home="$(cd "$home" && pwd)"
 
 if [ "$build" = 1 ]; then
   dotnet build stubs/ServiceStandIn/ServiceStandIn.csproj -nologo -v q 1>&2
-  dotnet build 004_DorbeVex/DorbeVex.csproj -nologo -v q 1>&2
+  dotnet build DorbeVex/DorbeVex.csproj -nologo -v q 1>&2
 fi
 
 server="http://127.0.0.1:$port"
@@ -49,6 +49,6 @@ for _ in $(seq 1 100); do
 done
 echo "service stand-in on $server (log: $log)" >&2
 
-HOME="$home" mono 004_DorbeVex/bin/Debug/DorbeVex.exe \
+HOME="$home" mono DorbeVex/bin/Debug/DorbeVex.exe \
   --infiniscaleServer "$server" --backupServer "$server" --uploadServer "$server" \
   --centralMngmtServer "$server" --emailServer "$server" "$@"

@@ -19,7 +19,7 @@ namespace VALSAFEN.Tests.App
     {
         const int Seconds = 240;
         static readonly string Exe = Enumerable.Range(0, 8).Select(i => Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
-            string.Concat(Enumerable.Repeat("../", i)), "004_DorbeVex/bin/Debug/DorbeVex.exe"))).First(File.Exists);
+            string.Concat(Enumerable.Repeat("../", i)), "DorbeVex/bin/Debug/DorbeVex.exe"))).First(File.Exists);
 
         readonly Process process;
         readonly StringBuilder output = new StringBuilder(), errors = new StringBuilder();

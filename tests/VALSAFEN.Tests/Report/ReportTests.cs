@@ -148,9 +148,9 @@ namespace VALSAFEN.Tests.Report
             s.Files("a.txt", "locked.txt");
             var statistics = s.Backup(fileSystem: new LockedFileSystem());
             var dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "004_DorbeVex/backupReportEmailTemplate.html")))
+            while (!File.Exists(Path.Combine(dir, "DorbeVex/backupReportEmailTemplate.html")))
                 dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            var report = new EmailReport(statistics, File.ReadAllText(Path.Combine(dir, "004_DorbeVex/backupReportEmailTemplate.html")))
+            var report = new EmailReport(statistics, File.ReadAllText(Path.Combine(dir, "DorbeVex/backupReportEmailTemplate.html")))
             {
                 Username = s.Login, AppName = "Online Backup", MachineName = App.Computer, BackupName = "Online Backup"
             };
