@@ -2,7 +2,6 @@ using System;
 using System.Security.AccessControl;
 using Mono.Unix;
 using Mono.Unix.Native;
-using VALSAFEN.Lib.Util;
 using VALSAFEN.Client.Core;
 
 namespace DorbeVex.Client.Mac

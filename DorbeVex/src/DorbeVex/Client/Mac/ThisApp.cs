@@ -10,7 +10,6 @@ using VALSAFEN.Client.Core;
 using VALSAFEN.Client.Core.Web;
 using VALSAFEN.Client.Mac;
 using VALSAFEN.Integration.Log4net;
-using VALSAFEN.SharedContext;
 using VALSAFEN.SoapReferences;
 
 namespace DorbeVex.Client.Mac

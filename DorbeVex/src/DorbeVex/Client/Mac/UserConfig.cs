@@ -2,7 +2,6 @@ using System;
 using VALSAFEN.Client.Core;
 using Operations.Logger;
 using VALSAFEN.Client.Core.DB;
-using VALSAFEN.SharedContext;
 
 namespace DorbeVex.Client.Mac
 {

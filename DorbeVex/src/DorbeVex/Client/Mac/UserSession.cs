@@ -15,7 +15,6 @@ using VALSAFEN.Client.Core.DB.Repositories.Mac.Schemes;
 using VALSAFEN.Client.Core.Domain.FileSet.Mac;
 using VALSAFEN.Client.Core.Engine;
 using VALSAFEN.Client.Core.Engine.Filters;
-using VALSAFEN.Client.Core.Log;
 using VALSAFEN.Client.Core.Upload;
 using VALSAFEN.Client.Core.Web;
 using VALSAFEN.Client.Core.Web.Impl;
@@ -26,8 +25,6 @@ using VALSAFEN.Client.Mac.Properties;
 using VALSAFEN.Client.Mac.UI.UltraSafeMAX;
 using VALSAFEN.Contracts.Infiniscale;
 using DorbeVex.Client.Mac;
-using DorbeVex.SAgent.Contracts;
-using DorbeVex.Shared;
 
 namespace DorbeVex.Client.Mac
 {

@@ -8,7 +8,6 @@ using DorbeVex.ValleLin.Mac;
 using System.Collections.Generic;
 using VALSAFEN.Integration.SQLite.Mono;
 using Operations.Logger;
-using VALSAFEN.SharedContext;
 using Foundation;
 
 namespace VALSAFEN.Client.Mac

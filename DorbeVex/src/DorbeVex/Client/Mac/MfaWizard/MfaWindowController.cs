@@ -10,7 +10,6 @@ using VALSAFEN.Client.Core.Web;
 using VALSAFEN.Contracts.BackupServer;
 using VALSAFEN.SharedEverywhere;
 using DorbeVex.Client.Mac.Misc;
-using DorbeVex.SAgent.Contracts;
 using Operations.Logger;
 using VALSAFEN.Client.Core.Web.Impl;
 

@@ -13,7 +13,6 @@ using VALSAFEN.Contracts.Infiniscale;
 using VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa;
 using VALSAFEN.SharedEverywhere;
 using DorbeVex.Client.Mac.Misc;
-using DorbeVex.SAgent.Contracts;
 
 namespace DorbeVex.Client.Mac.MfaWizard
 {

@@ -3,8 +3,6 @@ using System.Linq;
 using AppKit;
 using Foundation;
 using DorbeVex.Client.Mac;
-using VALSAFEN.Lib.IO.Take;
-using VALSAFEN.Lib.Util;
 using VALSAFEN.Client.Core.Web;
 using VALSAFEN.Contracts.Infiniscale;
 using VALSAFEN.Client.Core.Web.Impl;

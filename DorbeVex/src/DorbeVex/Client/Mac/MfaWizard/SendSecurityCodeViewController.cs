@@ -14,7 +14,6 @@ using VALSAFEN.Contracts.BackupServer;
 using VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa;
 using VALSAFEN.SharedEverywhere;
 using DorbeVex.Client.Mac.Misc;
-using DorbeVex.SAgent.Contracts;
 
 namespace DorbeVex.Client.Mac.MfaWizard {
 	

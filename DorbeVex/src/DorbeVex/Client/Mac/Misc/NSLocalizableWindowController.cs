@@ -3,7 +3,6 @@ using System;
 using Foundation;
 using AppKit;
 
-using VALSAFEN.Lib.Util;
 
 namespace DorbeVex.Client.Mac.Misc
 {
