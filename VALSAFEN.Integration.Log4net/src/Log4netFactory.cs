@@ -44,7 +44,7 @@ namespace VALSAFEN.Integration.Log4net
 
             // The default configuration is expected beside this adapter's own assembly, not beside
             // the application.
-            FileInfo defaultLog4NetConfigurationFile =
+            FileInfo defaultLog4netConfigurationFile =
                 new FileInfo(Path.Combine(Path.GetDirectoryName(
                               Assembly.GetExecutingAssembly().Location), "log4net.config"));
 
@@ -59,14 +59,14 @@ namespace VALSAFEN.Integration.Log4net
                     // restarts.
                     if (!debugLog4netConfigurationFile.Exists)
                     {
-                        using (StreamReader sr = defaultLog4NetConfigurationFile.OpenText())
+                        using (StreamReader sr = defaultLog4netConfigurationFile.OpenText())
                         {
                             using (StreamWriter sw = debugLog4netConfigurationFile.CreateText())
                             {
                                 // Only exact value="ERROR" attributes are raised to DEBUG; other
                                 // levels in the file stay as they are.
-                                string nextLine = sr.ReadToEnd().Replace("value=\"ERROR\"", "value=\"DEBUG\"");
-                                sw.Write(nextLine);
+                                string configText = sr.ReadToEnd().Replace("value=\"ERROR\"", "value=\"DEBUG\"");
+                                sw.Write(configText);
                             }
                         }
                     }
@@ -75,14 +75,14 @@ namespace VALSAFEN.Integration.Log4net
                 }
                 else
                 {
-                    log4net.Config.XmlConfigurator.ConfigureAndWatch(defaultLog4NetConfigurationFile);
+                    log4net.Config.XmlConfigurator.ConfigureAndWatch(defaultLog4netConfigurationFile);
                 }
             }
             catch
             {
                 // Any failure while creating or loading the debug copy falls back to the default
                 // file.
-                log4net.Config.XmlConfigurator.ConfigureAndWatch(defaultLog4NetConfigurationFile);
+                log4net.Config.XmlConfigurator.ConfigureAndWatch(defaultLog4netConfigurationFile);
             }
         }
 

@@ -37,7 +37,7 @@ namespace VALSAFEN.UpgradeMac
         {
             // A failing script rethrows, so later scripts and any remaining folders are left
             // unupgraded for this run.
-            foreach (string subDir in Directory.GetDirectories(_appWorkingFolder).Where(it => FileExist(it, ProtectDbName) && FileExist(it, ConfigDbName)))
+            foreach (string subDir in Directory.GetDirectories(_appWorkingFolder).Where(it => FileExists(it, ProtectDbName) && FileExists(it, ConfigDbName)))
             {
                 // Scripts run in ascending version order, because each one only runs while the
                 // stored config version is below its own.
@@ -56,7 +56,7 @@ namespace VALSAFEN.UpgradeMac
             }
         }
 
-        private static bool FileExist(string directory, string fileName)
+        private static bool FileExists(string directory, string fileName)
         {
             return File.Exists(Path.Combine(directory, fileName));
         }
