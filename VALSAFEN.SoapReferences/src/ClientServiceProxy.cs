@@ -84,7 +84,7 @@ namespace VALSAFEN.SoapReferences
                 IpProvidedByClient = wcfRequest.IpProvidedByClient,
                 Username = wcfRequest.Username,
                 Password = wcfRequest.Password,
-                AuthApps = wcfRequest.AuthApps.HasValue ? (ClientServiceReference.AuthApps?)wcfRequest.AuthApps.Value : null
+                AuthApps = (ClientServiceReference.AuthApps?)wcfRequest.AuthApps
             };
 
             // Only Result and Token are copied back. Any other field on the legacy result is
@@ -198,7 +198,7 @@ namespace VALSAFEN.SoapReferences
                 IpProvidedByClient = data.IpProvidedByClient,
                 Pin = data.Pin,
                 SuppressMfaChecks = data.SuppressMfaChecks,
-                AuthApp = data.AuthApp.HasValue ? (ClientServiceReference.AuthApps?)data.AuthApp.Value : null
+                AuthApp = (ClientServiceReference.AuthApps?)data.AuthApp
             };
         }
 
@@ -206,36 +206,36 @@ namespace VALSAFEN.SoapReferences
         /// Copies the client description field by field. A field added to one contract and not here
         /// is silently left unset.
         /// </summary>
-        private static ClientServiceReference.ClientInfo Convert(DataContractClientApplication.ClientInfo ci)
+        private static ClientServiceReference.ClientInfo Convert(DataContractClientApplication.ClientInfo clientInfo)
         {
-            if (ci == null)
+            if (clientInfo == null)
             {
                 return null;
             }
 
             return new ClientServiceReference.ClientInfo()
             {
-                UserName = ci.UserName,
-                ClrVersion = ci.ClrVersion,
-                EntityID = ci.EntityID,
-                InstallationDir = ci.InstallationDir,
-                SystemName = ci.SystemName,
-                InstallationId = ci.InstallationId,
-                IpAddress = ci.IpAddress,
-                OperatingSystem = ci.OperatingSystem,
-                OsCulture = ci.OsCulture,
-                OsServicePack = ci.OsServicePack,
-                OsVersion = ci.OsVersion,
-                OsWinProductType = ci.OsWinProductType,
-                OsWinSuiteMask = ci.OsWinSuiteMask,
-                PowerShellVersion = ci.PowerShellVersion,
-                ProductBuildForEntityId = ci.ProductBuildForEntityId,
-                ProductBuildType = ci.ProductBuildType,
-                ProductName = ci.ProductName,
-                ProductVersion = ci.ProductVersion,
-                OsBits = Utils.Helpers.EnumConverter<global::VALSAFEN.Contracts.Infiniscale.ClientApplication.OsBits, global::VALSAFEN.SoapReferences.ClientServiceReference.OsBits>(ci.OsBits),
-                OsType = Utils.Helpers.EnumConverter<global::VALSAFEN.Contracts.Infiniscale.ClientApplication.OsType, global::VALSAFEN.SoapReferences.ClientServiceReference.OsType>(ci.OsType),
-                ApplicationVersion = ci.ApplicationVersion,
+                UserName = clientInfo.UserName,
+                ClrVersion = clientInfo.ClrVersion,
+                EntityID = clientInfo.EntityID,
+                InstallationDir = clientInfo.InstallationDir,
+                SystemName = clientInfo.SystemName,
+                InstallationId = clientInfo.InstallationId,
+                IpAddress = clientInfo.IpAddress,
+                OperatingSystem = clientInfo.OperatingSystem,
+                OsCulture = clientInfo.OsCulture,
+                OsServicePack = clientInfo.OsServicePack,
+                OsVersion = clientInfo.OsVersion,
+                OsWinProductType = clientInfo.OsWinProductType,
+                OsWinSuiteMask = clientInfo.OsWinSuiteMask,
+                PowerShellVersion = clientInfo.PowerShellVersion,
+                ProductBuildForEntityId = clientInfo.ProductBuildForEntityId,
+                ProductBuildType = clientInfo.ProductBuildType,
+                ProductName = clientInfo.ProductName,
+                ProductVersion = clientInfo.ProductVersion,
+                OsBits = Utils.Helpers.EnumConverter<global::VALSAFEN.Contracts.Infiniscale.ClientApplication.OsBits, global::VALSAFEN.SoapReferences.ClientServiceReference.OsBits>(clientInfo.OsBits),
+                OsType = Utils.Helpers.EnumConverter<global::VALSAFEN.Contracts.Infiniscale.ClientApplication.OsType, global::VALSAFEN.SoapReferences.ClientServiceReference.OsType>(clientInfo.OsType),
+                ApplicationVersion = clientInfo.ApplicationVersion,
             };
         }
 
@@ -296,82 +296,82 @@ namespace VALSAFEN.SoapReferences
         /// Utils.Helpers.EnumConverter because the legacy and WCF enum types differ. Every other
         /// field is copied as is.
         /// </summary>
-        private static AccountInfo Convert(ClientServiceReference.AccountInfoContract ai)
+        private static AccountInfo Convert(ClientServiceReference.AccountInfoContract accountInfo)
         {
-            if (ai == null)
+            if (accountInfo == null)
             {
                 return null;
             }
 
             return new AccountInfo
             {
-                AccountSecurityType = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.AccountSecurityType, global::VALSAFEN.Contracts.Infiniscale.UserAccount.AccountSecurityType>(ai.AccountSecurityType),
-                AccountSizeInMB = ai.AccountSizeInMB,
-                AccountSizeText = ai.AccountSizeText,
-                AccountStatus = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.UserAccountStatus, global::VALSAFEN.Contracts.Infiniscale.UserAccount.UserAccountStatus>(ai.AccountStatus),
-                AccountType = Utils.Helpers.EnumConverter<ClientServiceReference.UserAccountType, global::VALSAFEN.Contracts.Infiniscale.UserAccount.UserAccountType>(ai.AccountType),
-                UserName = ai.UserName,
-                FirstName = ai.FirstName,
-                Email = ai.Email,
-                EntityID = ai.EntityID,
-                CustomerTypeCode = ai.CustomerTypeCode,
-                IsProfileAvailable = ai.IsProfileAvailable,
-                TrialType = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.TrialType, global::VALSAFEN.Contracts.Infiniscale.UserAccount.TrialType>(ai.TrialType),
-                SignupDate = ai.SignupDate,
-                SuspensionDate = ai.SuspensionDate,
-                TrialDays = ai.TrialDays,
-                PlanStartDate = ai.PlanStartDate,
-                PlanEndDate = ai.PlanEndDate,
-                CurrencyCode = ai.CurrencyCode,
-                Price = ai.Price,
-                PaymentFrequency = Utils.Helpers.EnumConverter<ClientServiceReference.PaymentFrequency, global::VALSAFEN.Contracts.Infiniscale.UserAccount.PaymentFrequency>(ai.PaymentFrequency),
-                PaymentStartDate = ai.PaymentStartDate,
-                BackupServerName = ai.BackupServerName,
-                LicenseKey = ai.LicenseKey,
-                ProductType = ai.ProductType,
-                PaymentPlanId = ai.PaymentPlanId,
-                EntityName = ai.EntityName,
-                IsMonitored = ai.IsMonitored,
-                AuthenticationToken = ai.AuthenticationToken,
-                AuthenticationTokenValidForTicks = ai.AuthenticationTokenValidForTicks,
-                IsEntityAdministrator = ai.IsEntityAdministrator,
-                AdministratedEntityId = ai.AdministratedEntityId,
-                AdministratedEntityName = ai.AdministratedEntityName,
-                UsedSpace = ai.UsedSpace,
-                IsSubaccount = ai.IsSubaccount,
-                UploadServerName = ai.UploadServerName,
-                AllowUploadOverAccountSize = ai.AllowUploadOverAccountSize,
-                AccountOverQuotaRatio = ai.AccountOverQuotaRatio,
-                ClientThreadsCount = ai.ClientThreadsCount,
-                ClientRecoveryThreadLimit = ai.ClientRecoveryThreadLimit,
-                EndGuardEnabled = ai.EndGuardEnabled,
-                DeleteBackupDataEnabled = ai.DeleteBackupDataEnabled,
-                LocaleID = ai.LocaleID,
-                ReplicateUploadedData = ai.ReplicateUploadedData,
-                AutoUpgradeClientApp = ai.AutoUpgradeClientApp,
-                PhoneNumber = ai.PhoneNumber,
-                IsBackupBlockedDueToAccountOverQuota = ai.IsBackupBlockedDueToAccountOverQuota,
-                DataCenterCountryCodeIsoA2 = ai.DataCenterCountryCodeIsoA2,
-                IsMfaRequired = ai.IsMfaRequired,
-                MfaPinTransport = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.PinTransport, global::VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa.PinTransport>(ai.MfaPinTransport)
+                AccountSecurityType = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.AccountSecurityType, global::VALSAFEN.Contracts.Infiniscale.UserAccount.AccountSecurityType>(accountInfo.AccountSecurityType),
+                AccountSizeInMB = accountInfo.AccountSizeInMB,
+                AccountSizeText = accountInfo.AccountSizeText,
+                AccountStatus = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.UserAccountStatus, global::VALSAFEN.Contracts.Infiniscale.UserAccount.UserAccountStatus>(accountInfo.AccountStatus),
+                AccountType = Utils.Helpers.EnumConverter<ClientServiceReference.UserAccountType, global::VALSAFEN.Contracts.Infiniscale.UserAccount.UserAccountType>(accountInfo.AccountType),
+                UserName = accountInfo.UserName,
+                FirstName = accountInfo.FirstName,
+                Email = accountInfo.Email,
+                EntityID = accountInfo.EntityID,
+                CustomerTypeCode = accountInfo.CustomerTypeCode,
+                IsProfileAvailable = accountInfo.IsProfileAvailable,
+                TrialType = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.TrialType, global::VALSAFEN.Contracts.Infiniscale.UserAccount.TrialType>(accountInfo.TrialType),
+                SignupDate = accountInfo.SignupDate,
+                SuspensionDate = accountInfo.SuspensionDate,
+                TrialDays = accountInfo.TrialDays,
+                PlanStartDate = accountInfo.PlanStartDate,
+                PlanEndDate = accountInfo.PlanEndDate,
+                CurrencyCode = accountInfo.CurrencyCode,
+                Price = accountInfo.Price,
+                PaymentFrequency = Utils.Helpers.EnumConverter<ClientServiceReference.PaymentFrequency, global::VALSAFEN.Contracts.Infiniscale.UserAccount.PaymentFrequency>(accountInfo.PaymentFrequency),
+                PaymentStartDate = accountInfo.PaymentStartDate,
+                BackupServerName = accountInfo.BackupServerName,
+                LicenseKey = accountInfo.LicenseKey,
+                ProductType = accountInfo.ProductType,
+                PaymentPlanId = accountInfo.PaymentPlanId,
+                EntityName = accountInfo.EntityName,
+                IsMonitored = accountInfo.IsMonitored,
+                AuthenticationToken = accountInfo.AuthenticationToken,
+                AuthenticationTokenValidForTicks = accountInfo.AuthenticationTokenValidForTicks,
+                IsEntityAdministrator = accountInfo.IsEntityAdministrator,
+                AdministratedEntityId = accountInfo.AdministratedEntityId,
+                AdministratedEntityName = accountInfo.AdministratedEntityName,
+                UsedSpace = accountInfo.UsedSpace,
+                IsSubaccount = accountInfo.IsSubaccount,
+                UploadServerName = accountInfo.UploadServerName,
+                AllowUploadOverAccountSize = accountInfo.AllowUploadOverAccountSize,
+                AccountOverQuotaRatio = accountInfo.AccountOverQuotaRatio,
+                ClientThreadsCount = accountInfo.ClientThreadsCount,
+                ClientRecoveryThreadLimit = accountInfo.ClientRecoveryThreadLimit,
+                EndGuardEnabled = accountInfo.EndGuardEnabled,
+                DeleteBackupDataEnabled = accountInfo.DeleteBackupDataEnabled,
+                LocaleID = accountInfo.LocaleID,
+                ReplicateUploadedData = accountInfo.ReplicateUploadedData,
+                AutoUpgradeClientApp = accountInfo.AutoUpgradeClientApp,
+                PhoneNumber = accountInfo.PhoneNumber,
+                IsBackupBlockedDueToAccountOverQuota = accountInfo.IsBackupBlockedDueToAccountOverQuota,
+                DataCenterCountryCodeIsoA2 = accountInfo.DataCenterCountryCodeIsoA2,
+                IsMfaRequired = accountInfo.IsMfaRequired,
+                MfaPinTransport = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.ClientServiceReference.PinTransport, global::VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa.PinTransport>(accountInfo.MfaPinTransport)
             };
         }
 
         /// <summary>
         /// Null in gives null out, so callers must handle a missing Result.
         /// </summary>
-        private static MethodResult Convert(ClientServiceReference.MethodResultContract responceResult)
+        private static MethodResult Convert(ClientServiceReference.MethodResultContract methodResult)
         {
-            if (responceResult == null)
+            if (methodResult == null)
             {
                 return null;
             }
 
             return new MethodResult
             {
-                Code = responceResult.Code,
-                Message = responceResult.Message,
-                Result = responceResult.Result
+                Code = methodResult.Code,
+                Message = methodResult.Message,
+                Result = methodResult.Result
             };
         }
         /// <summary>
@@ -385,8 +385,8 @@ namespace VALSAFEN.SoapReferences
 
             // This first instance is created only to learn the endpoint URL for the executor. It
             // is then reused for the first attempt rather than thrown away.
-            var forGettingOfUrl = _createWcfService();
-            string url = forGettingOfUrl.Address.ToString();
+            var firstService = _createWcfService();
+            string url = firstService.Address.ToString();
 
             // The executor may run WebFunc more than once. Every attempt goes through the local
             // function below, so each one gets its own service instance.
@@ -396,7 +396,7 @@ namespace VALSAFEN.SoapReferences
             {
                 // On the first attempt this picks up the instance created above. On every later
                 // attempt the field is null, so a new instance is created.
-                var service = forGettingOfUrl ?? _createWcfService();
+                var service = firstService ?? _createWcfService();
 
                 try
                 {
@@ -409,7 +409,7 @@ namespace VALSAFEN.SoapReferences
                         // Cleared before the call so a retry after a failure never reuses the
                         // instance that failed. That instance is disposed in the finally block
                         // below.
-                        forGettingOfUrl = null;
+                        firstService = null;
 
                         return call(service.Channel);
                     }
@@ -433,14 +433,14 @@ namespace VALSAFEN.SoapReferences
             var executor = _executorFactory.CreateExecutor();
 
             // Created only to read the URL, then reused as the instance for the first attempt.
-            var forGettingOfUrl = _createSoapService();
-            string url = forGettingOfUrl.Url;
+            var firstService = _createSoapService();
+            string url = firstService.Url;
 
             return executor.Execute(url, null, WebFunc, null);
 
             TResult WebFunc()
             {
-                var service = forGettingOfUrl ?? _createSoapService();
+                var service = firstService ?? _createSoapService();
 
                 try
                 {
@@ -448,7 +448,7 @@ namespace VALSAFEN.SoapReferences
                     {
                         // Cleared so each retry builds a new proxy instead of reusing the one that
                         // just failed.
-                        forGettingOfUrl = null;
+                        firstService = null;
 
                         return call(service);
                     }

@@ -6,10 +6,10 @@ using IWebService = VALSAFEN.Contracts.Shared.IWebService<VALSAFEN.Contracts.Inf
 
 namespace VALSAFEN.SoapReferences {
     public class ClientServiceWebServiceProxy : IWebService, IDisposable {
-        private readonly IClientService _soapHttpClientProtocol;
+        private readonly IClientService _channel;
         private readonly int _timeoutSec;
         private readonly string _url;
-        private CancellationTokenSource _cancelBackupSrc = new CancellationTokenSource();
+        private CancellationTokenSource _cancellationSource = new CancellationTokenSource();
 
         public ClientServiceWebServiceProxy(string url, int timeoutSec = 600) {
             _url = url;
@@ -17,8 +17,7 @@ namespace VALSAFEN.SoapReferences {
             // The factory gets the token of the source created at field init, so Abort cancels
             // every call made through the channel; the source is never replaced, so after Abort or
             // Dispose later calls see a cancelled or disposed token.
-            var f = new WebExecutorFactory(_cancelBackupSrc.Token);
-            _soapHttpClientProtocol = new ClientServiceProxy(CreateWcfService, CreateSoap, f);
+            _channel = new ClientServiceProxy(CreateWcfService, CreateSoap, new WebExecutorFactory(_cancellationSource.Token));
             Address = new Uri(url);
         }
 
@@ -32,9 +31,9 @@ namespace VALSAFEN.SoapReferences {
         public TimeSpan SendTimeout => TimeSpan.FromSeconds(_timeoutSec + 15);
         public TimeSpan OperationTimeout => TimeSpan.FromSeconds(_timeoutSec + 20);
         public Uri Address { get; }
-        public IClientService Channel => _soapHttpClientProtocol;
-        public void Abort() => _cancelBackupSrc.Cancel();
-        public void Dispose() => _cancelBackupSrc.Dispose();
+        public IClientService Channel => _channel;
+        public void Abort() => _cancellationSource.Cancel();
+        public void Dispose() => _cancellationSource.Dispose();
         private IWebService CreateWcfService()
             => new VALSAFEN.Contracts.Shared.WebService<IClientService>(_url, System.ServiceModel.Channels.MessageVersion.Soap12, _timeoutSec);
         private VALSAFEN.SoapReferences.ClientServiceReference.ClientService CreateSoap()

@@ -1056,12 +1056,11 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
 
             var result = GetAccountUsedSpaceBySystem(request);
 
-            var wcfResult = new VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.GetAccountUsedSpaceBySystemResult
+            return new VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.GetAccountUsedSpaceBySystemResult
             {
                 MethodResult = Convert(result.MethodResult),
                 AccountUsedSpaceBySystemItems = Utils.Helpers.Convert(result.AccountUsedSpaceBySystemItems, Convert)?.ToList(),
             };
-            return wcfResult;
         }
 
         VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.AuditLogs.AuditLogResponce IBackupDataService.GetAuditLogs(VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.AuditLogs.AuditLogRequest wcfRequest)
@@ -1129,7 +1128,7 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
 
             var result = GetReuploadFiles(request);
 
-            var returnObj = new VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.GetReuploadFilesResult
+            return new VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.GetReuploadFilesResult
             {
                 Result = Utils.Helpers.EnumConverter<global::VALSAFEN.SoapReferences.BackupDataServiceReference.GetReuploadFilesResultEnum, global::VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.GetReuploadFilesResultEnum>(result.Result),
                 Files = result?.Files?.Select(it => new VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.ReuploadFileInfo
@@ -1138,7 +1137,6 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
                             FileName = it.FileName,
                         })?.ToList() ?? new List<VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.ReuploadFileInfo>(),
             };
-            return returnObj;
         }
 
         VALSAFEN.Contracts.Shared.MethodResult IBackupDataService.GetVersionInfo(string userName, string password, long fileID, long fileVersionID, out VALSAFEN.Contracts.BackupServer.FMS.BackupDataService.FileInfo wcfFileInfo, string token,
@@ -1170,15 +1168,15 @@ namespace VALSAFEN.SoapReferences.BackupDataServiceReference {
             return Convert(result);
         }
 
-        private static VALSAFEN.Contracts.Shared.MethodResult Convert(MethodResultContract responceResult)
+        private static VALSAFEN.Contracts.Shared.MethodResult Convert(MethodResultContract methodResult)
         {
-            if (responceResult == null) return null;
+            if (methodResult == null) return null;
 
             return new VALSAFEN.Contracts.Shared.MethodResult
             {
-                Code = responceResult.Code,
-                Message = responceResult.Message,
-                Result = responceResult.Result
+                Code = methodResult.Code,
+                Message = methodResult.Message,
+                Result = methodResult.Result
             };
         }
 

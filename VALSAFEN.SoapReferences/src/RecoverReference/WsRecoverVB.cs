@@ -183,7 +183,7 @@ namespace VALSAFEN.SoapReferences.RecoverReference
 				throw new System.ArgumentNullException("wcfRequest");
 			}
 
-			var r = new GetDeletedFilesListPagedRequest
+			var request = new GetDeletedFilesListPagedRequest
 			{
 				LastDeletedDate = wcfRequest.LastDeletedDate,
 				LastIid = wcfRequest.LastIid,
@@ -194,15 +194,15 @@ namespace VALSAFEN.SoapReferences.RecoverReference
 				UserName = wcfRequest.UserName,
 			};
 
-			var responce = this.GetDeletedFilesListPaged(r);
+			var response = this.GetDeletedFilesListPaged(request);
 
 			return new VALSAFEN.Contracts.BackupServer.RDSS.GetDeletedFilesListPagedResult
 			{
-				LastIid = responce.LastIid,
-				LastDeletedDate = responce.LastDeletedDate,
-				IsLastPage = responce.IsLastPage,
-				DelitedFiles = GetDeletedFilesFromResponce(responce),
-				Result = GetResultFromResponce(responce.Result),
+				LastIid = response.LastIid,
+				LastDeletedDate = response.LastDeletedDate,
+				IsLastPage = response.IsLastPage,
+				DelitedFiles = GetDeletedFilesFromResponse(response),
+				Result = GetResultFromResponse(response.Result),
 			};
 		}
 
@@ -217,7 +217,7 @@ namespace VALSAFEN.SoapReferences.RecoverReference
 			{
 				throw new System.ArgumentNullException("wcfRequest");
 			}
-			var r = new GetDeletedListPagedRequest
+			var request = new GetDeletedListPagedRequest
 			{
 				DeletedFileDetailsStartId = wcfRequest.DeletedFileDetailsStartId,
 				PageSize = wcfRequest.PageSize,
@@ -226,17 +226,15 @@ namespace VALSAFEN.SoapReferences.RecoverReference
 				UserName = wcfRequest.UserName,
 			};
 
-			var responce = this.GetDeletedListPaged(r);
+			var response = this.GetDeletedListPaged(request);
 
-			var wcfResponce = new VALSAFEN.Contracts.BackupServer.RDSS.GetDeletedListPagedResult
+			return new VALSAFEN.Contracts.BackupServer.RDSS.GetDeletedListPagedResult
 			{
-				ServerErrorInfo = responce.ServerErrorInfo,
-				MaxDeletedFileDetailsId = responce.MaxDeletedFileDetailsId,
-				DeletedFilesIds = responce?.DeletedFilesIds?.ToList() ?? new System.Collections.Generic.List<string>(),
-				Result = GetResultFromResponce(responce.Result)
+				ServerErrorInfo = response.ServerErrorInfo,
+				MaxDeletedFileDetailsId = response.MaxDeletedFileDetailsId,
+				DeletedFilesIds = response?.DeletedFilesIds?.ToList() ?? new System.Collections.Generic.List<string>(),
+				Result = GetResultFromResponse(response.Result)
 			};
-
-			return wcfResponce;
 		}
 
 		VALSAFEN.Contracts.BackupServer.RDSS.GetMaxDeletedFileIdResult VALSAFEN.Contracts.BackupServer.RDSS.IRecover.GetMaxDeletedFileId(VALSAFEN.Contracts.BackupServer.RDSS.GetMaxDeletedFileIdRequest wcfRequest)
@@ -246,27 +244,27 @@ namespace VALSAFEN.SoapReferences.RecoverReference
 				throw new System.ArgumentNullException("wcfRequest");
 			}
 
-			var r = new GetMaxDeletedFileIdRequest
+			var request = new GetMaxDeletedFileIdRequest
 			{
 				Password = wcfRequest.Password,
 				Token = wcfRequest.Token,
 				UserName = wcfRequest.UserName,
 			};
 
-			var responce = this.GetMaxDeletedFileId(r);
+			var response = this.GetMaxDeletedFileId(request);
 
 			return new VALSAFEN.Contracts.BackupServer.RDSS.GetMaxDeletedFileIdResult
 			{
-				LastDeletedDate = responce.LastDeletedDate,
-				MaxDeletedFileId = responce.MaxDeletedFileId,
-				ServerErrorInfo = responce.ServerErrorInfo,
-				Result = GetResultFromResponce(responce.Result),
+				LastDeletedDate = response.LastDeletedDate,
+				MaxDeletedFileId = response.MaxDeletedFileId,
+				ServerErrorInfo = response.ServerErrorInfo,
+				Result = GetResultFromResponse(response.Result),
 			};
 		}
 
-		private static System.Collections.Generic.List<VALSAFEN.Contracts.BackupServer.RDSS.DeletedFileInfo> GetDeletedFilesFromResponce(GetDeletedFilesListPagedResult responce)
+		private static System.Collections.Generic.List<VALSAFEN.Contracts.BackupServer.RDSS.DeletedFileInfo> GetDeletedFilesFromResponse(GetDeletedFilesListPagedResult response)
 		{
-			return responce?.DelitedFiles?
+			return response?.DelitedFiles?
 				.Select(it => new VALSAFEN.Contracts.BackupServer.RDSS.DeletedFileInfo
 				{
 					FileName = it.FileName,
@@ -276,18 +274,18 @@ namespace VALSAFEN.SoapReferences.RecoverReference
 				?? new System.Collections.Generic.List<VALSAFEN.Contracts.BackupServer.RDSS.DeletedFileInfo>();
 		}
 
-		private static VALSAFEN.Contracts.Shared.MethodResult GetResultFromResponce(MethodResultContract responceResult)
+		private static VALSAFEN.Contracts.Shared.MethodResult GetResultFromResponse(MethodResultContract methodResult)
 		{
-			if (responceResult == null)
+			if (methodResult == null)
 			{
 				return null;
 			}
 
 			return new VALSAFEN.Contracts.Shared.MethodResult
 			{
-				Code = responceResult.Code,
-				Message = responceResult.Message,
-				Result = responceResult.Result
+				Code = methodResult.Code,
+				Message = methodResult.Message,
+				Result = methodResult.Result
 			};
 		}
 	}

@@ -144,16 +144,16 @@ namespace VALSAFEN.SoapReferences.UtilitiesReference {
 		delegate Recovery[] GetMetaDataAboutFilesToRecover(string[] strarrInp, string timeofrecovery, string uname, string password, ref string errorMessage, string token, bool useReplicaData);
 		IAsyncResult IUtilities.BegingetMetaDataAboutFilesToRecover(ArrayOfString strarrInp, string timeofrecovery, string uname, string password, string token, bool useReplicaData, AsyncCallback callback, object asyncState)
 		{
-			var d = new GetMetaDataAboutFilesToRecover(getMetaDataAboutFilesToRecover);
+			var invoker = new GetMetaDataAboutFilesToRecover(getMetaDataAboutFilesToRecover);
 			string errorMessage = null;
-			return d.BeginInvoke(strarrInp.ToArray(), timeofrecovery, uname, password, ref errorMessage, token, useReplicaData, callback, new object[] { d, asyncState });
+			return invoker.BeginInvoke(strarrInp.ToArray(), timeofrecovery, uname, password, ref errorMessage, token, useReplicaData, callback, new object[] { invoker, asyncState });
 		}
 		Contracts.BackupServer.RDSS.Recovery[] IUtilities.EndgetMetaDataAboutFilesToRecover(out string errorMessage, IAsyncResult asyncResult)
 		{
-			var array = ((GetMetaDataAboutFilesToRecover)((object[])asyncResult.AsyncState)[0]);
-			string e = null;
-			Recovery[] result = array.EndInvoke(ref e, asyncResult);
-			errorMessage = e;
+			var invoker = ((GetMetaDataAboutFilesToRecover)((object[])asyncResult.AsyncState)[0]);
+			string error = null;
+			Recovery[] result = invoker.EndInvoke(ref error, asyncResult);
+			errorMessage = error;
 			return result.Convert(Convert);
 		}
 		bool IUtilities.DeleteFilesInBulk(string[] vbkpk, string uname, string password, string token, string clientIp)
@@ -162,9 +162,9 @@ namespace VALSAFEN.SoapReferences.UtilitiesReference {
 		}
 		Contracts.BackupServer.RDSS.Recovery[] IUtilities.getMetaDataAboutFilesToRecover(ArrayOfString strarrInp, string timeofrecovery, string uname, string password, out string errorMessage, string token, bool useReplicaData)
 		{
-			string e = null;
-			Recovery[] result = getMetaDataAboutFilesToRecover(strarrInp?.ToArray(), timeofrecovery, uname, password, ref e, token, useReplicaData);
-			errorMessage = e;
+			string error = null;
+			Recovery[] result = getMetaDataAboutFilesToRecover(strarrInp?.ToArray(), timeofrecovery, uname, password, ref error, token, useReplicaData);
+			errorMessage = error;
 			return result.Convert(Convert);
 		}
 		Contracts.BackupServer.RDSS.Recovery[] IUtilities.GetMetaDataAboutFilesToRecoverByFileName(Contracts.BackupServer.RDSS.GetMetaDataAboutFilesToRecoverByFileNameRequest wcfRequest)

@@ -35,34 +35,34 @@ namespace VALSAFEN.SoapReferences.Utils
         /// <returns>Output value from output enum</returns>
         public static TOut EnumConverter<TIn, TOut>(TIn val)
         {
-            Type valType = typeof(TIn);
-            Type retType = typeof(TOut);
-            if (!valType.IsEnum)
+            Type sourceType = typeof(TIn);
+            Type targetType = typeof(TOut);
+            if (!sourceType.IsEnum)
             {
-                throw new ArgumentException(string.Format("Type {0} must be enum", valType));
+                throw new ArgumentException(string.Format("Type {0} must be enum", sourceType));
             }
-            if (!retType.IsEnum)
+            if (!targetType.IsEnum)
             {
-                throw new ArgumentException(string.Format("Type {0} must be enum", retType));
+                throw new ArgumentException(string.Format("Type {0} must be enum", targetType));
             }
 
-            string value = Enum.GetName(valType, val);
+            string name = Enum.GetName(sourceType, val);
             // Enum.GetName gives null for a value with no named member, such as a combined flag,
             // so the number is carried over unchanged.
-            if (string.IsNullOrEmpty(value))
+            if (string.IsNullOrEmpty(name))
             {
-                return (TOut)Enum.ToObject(retType, val);
+                return (TOut)Enum.ToObject(targetType, val);
             }
 
             try
             {
                 // Names match ignoring case; a name the target enum lacks falls back to the same
                 // number.
-                return (TOut)Enum.Parse(retType, value, true);
+                return (TOut)Enum.Parse(targetType, name, true);
             }
             catch
             {
-                return (TOut)Enum.ToObject(retType, val);
+                return (TOut)Enum.ToObject(targetType, val);
             }
         }
     }
