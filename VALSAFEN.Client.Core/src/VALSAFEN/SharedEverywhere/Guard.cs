@@ -13,7 +13,7 @@ namespace VALSAFEN.SharedEverywhere
         }
 
         /// <summary>Refuses a negative value; zero passes.</summary>
-        public static int AgainstLessZerro(int value, string name)
+        public static int AgainstLessThanZero(int value, string name)
         {
             if (value < 0)
                 throw new ArgumentOutOfRangeException(name, value, "Value cannot be less than zero.");

@@ -21,11 +21,11 @@ namespace DorbeVex.Client.Mac
             // The keychain is asked first; the in-memory copy is used only when the keychain
             // returns null.
             string password = Keychain.GetPassword(username);
-            SecureString ss;
+            SecureString securePassword;
 
-            if (password == null && this.cache.TryGetValue(username, out ss))
+            if (password == null && this.cache.TryGetValue(username, out securePassword))
             {
-                password = ToString(ss);
+                password = ToString(securePassword);
             }
 
             return password;
@@ -37,20 +37,20 @@ namespace DorbeVex.Client.Mac
             // its previous value.
             Keychain.SetPassword(username, password);
 
-            var ss = new SecureString();
+            var securePassword = new SecureString();
             foreach (var chr in password)
             {
-                ss.AppendChar(chr);
+                securePassword.AppendChar(chr);
             }
 
             // Both adding and updating store the new SecureString, and any earlier one is dropped
             // without being disposed.
             this.cache.AddOrUpdate(
                 username,
-                ss,
+                securePassword,
                 (_, __) =>
                 {
-                    return ss;
+                    return securePassword;
                 });
         }
 

@@ -10,7 +10,7 @@ namespace DorbeVex.Client.Mac
         /// </summary>
         public static NSOpenPanel CreateOpenFileFolderPanel()
         {
-            var saveWindow = new NSOpenPanel
+            return new NSOpenPanel
             {
                 Title = Resources.Select_file_or_folder,
                 ShowsResizeIndicator = true,
@@ -19,8 +19,6 @@ namespace DorbeVex.Client.Mac
                 CanCreateDirectories = false,
                 AllowsMultipleSelection = false
             };
-
-            return saveWindow;
         }
     }
 }

@@ -25,7 +25,6 @@ using System.Text;
 using VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa;
 using VALSAFEN.Client.Core.Exceptions;
 using VALSAFEN.Client.Core.EmailReport;
-using VALSAFEN.Client.Core.Schedule;
 using VALSAFEN.Client.Core.Upload;
 using Communication;
 using Receiver = VALSAFEN.Client.Mac.Communication.Receiver;
@@ -60,7 +59,7 @@ namespace DorbeVex.Client.Mac
 		const int RetentionPolicyDaysMin = 1;
 		const int RetentionPolicyDaysMax = 9999;
 
-		const long UnlimitedTreshold = 108851651149824L; // 99 TB
+		const long UnlimitedThreshold = 108851651149824L; // 99 TB
 
 		VALSAFEN.Client.Mac.UI.MainWindow.Schedule.ScheduleWindowController scheduleWinCtrl;
 
@@ -77,7 +76,7 @@ namespace DorbeVex.Client.Mac
 
 		private bool registeredForEvents;
 
-		private int numberOfCalTasks;
+		private int numberOfSizeCalculationTasks;
 
 		private volatile bool _backupRunningByScheduler;
 
@@ -136,7 +135,7 @@ namespace DorbeVex.Client.Mac
 
 			// Drops the pending 30-second retry of onSchedulerTriggered: so it cannot fire on a
 			// disposed controller.
-			NSObject.CancelPreviousPerformRequest((NSObject)this);
+			NSObject.CancelPreviousPerformRequest(this);
 			base.Dispose(disposing);
 		}
 
@@ -192,14 +191,14 @@ namespace DorbeVex.Client.Mac
 			str.EndEditing();
 			RetentionPolicyCheckBoxTitle.AttributedStringValue = str;
 
-			IInfiniscaleAccount ai = UserSession.Instance.AccountInfo;
+			IInfiniscaleAccount accountInfo = UserSession.Instance.AccountInfo;
 			CounterLabel.ObjectValue = new NSString();
 			CounterLabel.Hidden = false;
 			UnsuccessNotificationLabel.ObjectValue = new NSString();
 			UnsuccessNotificationLabel.Hidden = false;
 			MoreInfoDisclosure.Hidden = true;
-			ShowTrialNotification(ai);
-			ShowSpaceUsageNotification(ai);
+			ShowTrialNotification(accountInfo);
+			ShowSpaceUsageNotification(accountInfo);
 			ReloadEmailReportBottomLabel();
 			EmailSendOption.SelectItem((int)UserSession.Instance.UserConfig.SendEmailReports);
 			EmailsBox.Enabled = UserSession.Instance.UserConfig.SendEmailReports != EmailReportOptions.DoNotSend;
@@ -240,13 +239,13 @@ namespace DorbeVex.Client.Mac
 						}
 					});
 			}
-			var ictcell = new ImageTextCell("");
-			ictcell.IconXOffset = 2f;
-			ictcell.IconYOffset = 0.5f;
-			ictcell.FlipIcon = true;
-			ictcell.LineBreakMode = NSLineBreakMode.TruncatingTail;
-			ictcell.Editable = false;
-			FilesFoldersTableView.TableColumns()[0].DataCell = ictcell;
+			var imageTextCell = new ImageTextCell("");
+			imageTextCell.IconXOffset = 2f;
+			imageTextCell.IconYOffset = 0.5f;
+			imageTextCell.FlipIcon = true;
+			imageTextCell.LineBreakMode = NSLineBreakMode.TruncatingTail;
+			imageTextCell.Editable = false;
+			FilesFoldersTableView.TableColumns()[0].DataCell = imageTextCell;
 			AddRemoveSegmentedControl.SetEnabled(false, RemoveSegmentIndex);
 
 			// Reads the existing job in the background and shows its description on the UI
@@ -276,7 +275,7 @@ namespace DorbeVex.Client.Mac
 		private void OnMessageReceived(object sender, Receiver.MessageReceivedArgs args)
 		{
 			log.Debug($"OnMessageReceived messageId:'{args?.MessageId}' data:'{args?.Data}");
-			if (args?.MessageId != 1)
+			if (args?.MessageId != CommunicationMessages.SchedulerTriggered)
 				return;
 
 			string msgLogin = args?.Data;
@@ -383,10 +382,10 @@ namespace DorbeVex.Client.Mac
 		{
 			if (col.Identifier == FileFolderColumnId)
 			{
-				var ictc = (ImageTextCell)cell;
+				var imageTextCell = (ImageTextCell)cell;
 				var path = selectedFilesFolders[(int)row].FullPath;
 				var isFile = FileSystemUtilities.FileExists(path);
-				ictc.Icon = !isFile ? ImageUtility.GetIconForFolder() : ImageUtility.GetIconImageForFile(path);
+				imageTextCell.Icon = !isFile ? ImageUtility.GetIconForFolder() : ImageUtility.GetIconImageForFile(path);
 			}
 
 			(cell as NSTextFieldCell).TextColor = selectedFilesFolders[(int)row].Exists ? NSColor.ControlText : NSColor.DisabledControlText;
@@ -395,13 +394,13 @@ namespace DorbeVex.Client.Mac
 		[Action("AddRemoveControlAction:")]
 		private void AddRemoveControlAction(NSObject sender)
 		{
-			var rbs = sender as NSSegmentedControl;
+			var segmentedControl = sender as NSSegmentedControl;
 
-			if(rbs.SelectedSegment == AddSegmentIndex)
+			if(segmentedControl.SelectedSegment == AddSegmentIndex)
 			{
 				AddFileFolder();
 			}
-			else if(rbs.SelectedSegment == RemoveSegmentIndex)
+			else if(segmentedControl.SelectedSegment == RemoveSegmentIndex)
 			{
 				RemoveFileFolder();
 			}
@@ -528,12 +527,12 @@ namespace DorbeVex.Client.Mac
 			}
 		}
 
-		private void ShowTrialNotification(IInfiniscaleAccount ai)
+		private void ShowTrialNotification(IInfiniscaleAccount accountInfo)
 		{
-			if (ai.IsTrial && ThisApp.Config.CanUpgrade)
+			if (accountInfo.IsTrial && ThisApp.Config.CanUpgrade)
 			{
 				var now = DateTime.Now;
-				var days = (ai.PlanEndDate - now).Days;
+				var days = (accountInfo.PlanEndDate - now).Days;
 
 				TrialNotificationLabel.TextColor = NSColor.Knob;
 
@@ -549,7 +548,7 @@ namespace DorbeVex.Client.Mac
 				TrialNotificationLabel.StringValue = str;
 				// Links are placed by searching the localized text without case; each action word
 				// must appear in the formatted string.
-				TrialNotificationLabel.Linkify(str.IndexOf(actionUpgrade, StringComparison.OrdinalIgnoreCase), actionUpgrade.Length, ThisApp.Config.GetUpgradeUrl(ai.Login));
+				TrialNotificationLabel.Linkify(str.IndexOf(actionUpgrade, StringComparison.OrdinalIgnoreCase), actionUpgrade.Length, ThisApp.Config.GetUpgradeUrl(accountInfo.Login));
 				TrialNotificationLabel.Linkify(str.IndexOf(actionSupport, StringComparison.OrdinalIgnoreCase), actionSupport.Length, ThisApp.Config.GetSupportUrl());
 
 				TrialNotificationLabel.Hidden = false;
@@ -565,13 +564,13 @@ namespace DorbeVex.Client.Mac
 		{
 		}
 
-		private void ShowSpaceUsageNotification(IInfiniscaleAccount ai)
+		private void ShowSpaceUsageNotification(IInfiniscaleAccount accountInfo)
 		{
-			var usedSpace = ai.UsedSpace;
-			var accountLimit = ai.AccountLimit;
+			var usedSpace = accountInfo.UsedSpace;
+			var accountLimit = accountInfo.AccountLimit;
 			string text;
 
-			if (ai.AllowUploadOverAccountSize)
+			if (accountInfo.AllowUploadOverAccountSize)
 			{
 				// kind of welcome message :-)
 				text = usedSpace > 0 ? string.Format(Properties.Resources.FileSelectionView_acc_size_files_count, usedSpace.ToSizeString()) : Properties.Resources.FileSelectionView_acc_size_no_files;
@@ -579,14 +578,14 @@ namespace DorbeVex.Client.Mac
 			else
 			{
 				// The usual case, with no over-quota ratio or a ratio of exactly 1. A limit at or
-				// above UnlimitedTreshold (99 TB) is shown as unlimited and gets no percentage.
-				if (!ai.AccountOverQuotaRatio.HasValue || ai.AccountOverQuotaRatio.IsEquals(1.0))
+				// above UnlimitedThreshold (99 TB) is shown as unlimited and gets no percentage.
+				if (!accountInfo.AccountOverQuotaRatio.HasValue || accountInfo.AccountOverQuotaRatio.IsEquals(1.0))
 				{
 					if (usedSpace >= accountLimit)
 					{
 						text = string.Format(Properties.Resources.FileSelectionView_acc_size_100_percent, accountLimit.ToSizeString());
 					}
-					else if (accountLimit >= UnlimitedTreshold)
+					else if (accountLimit >= UnlimitedThreshold)
 					{
 						text = string.Format(Properties.Resources.FileSelectionView_acc_size_unlimited, usedSpace.ToSizeString());
 					}
@@ -611,7 +610,7 @@ namespace DorbeVex.Client.Mac
 					}
 					// With a ratio other than 1, the plan size and the ratio are appended after
 					// the usage text.
-					text = text + " (" + string.Format(Properties.Resources.FileSelectionView_EnforceAccountQuotaAtAspecifiedThreshold , ai.AccountSize.ToSizeString(), ai.AccountOverQuotaRatio.Value ) + ")";
+					text = text + " (" + string.Format(Properties.Resources.FileSelectionView_EnforceAccountQuotaAtAspecifiedThreshold , accountInfo.AccountSize.ToSizeString(), accountInfo.AccountOverQuotaRatio.Value ) + ")";
 				}
 			}
 
@@ -808,16 +807,16 @@ namespace DorbeVex.Client.Mac
 			var accountInfo = UserSession.Instance.AccountInfo;
 			var accountSize = accountInfo.AccountSize;
 			totalSizeExceedsAccountSizeAlertIsShown = true;
-			var localSelectedFiles = selectedFilesFolders.TotalSize;
+			var selectedTotalSize = selectedFilesFolders.TotalSize;
 			string msg = string.Empty;
 			if (!accountInfo.AccountOverQuotaRatio.HasValue || accountInfo.AccountOverQuotaRatio.Value.IsEquals(1.0))
 			{
-				msg = string.Format(Properties.Resources.FileSelectionViewController_ShowTotalSizeExceedsAccountSizeAlert, localSelectedFiles.ToSizeString(), accountSize);
+				msg = string.Format(Properties.Resources.FileSelectionViewController_ShowTotalSizeExceedsAccountSizeAlert, selectedTotalSize.ToSizeString(), accountSize);
 
 			}
 			else
 			{
-				msg = string.Format(Properties.Resources.FileSelectionViewController_ShowTotalSizeExceedsAccountSizeWithRationAlert, localSelectedFiles.ToSizeString(), accountInfo.AccountOverQuotaRatio, accountSize);
+				msg = string.Format(Properties.Resources.FileSelectionViewController_ShowTotalSizeExceedsAccountSizeWithRationAlert, selectedTotalSize.ToSizeString(), accountInfo.AccountOverQuotaRatio, accountSize);
 			}
 
 			ShowExceptionAlert(new Exception(msg));
@@ -837,9 +836,9 @@ namespace DorbeVex.Client.Mac
 				return false;
 			}
 			
-			var localSelectedFiles = selectedFilesFolders.TotalSize;
-			var accountSize = accountInfo.AccountLimit;
-			return localSelectedFiles > accountSize;
+			var selectedTotalSize = selectedFilesFolders.TotalSize;
+			var accountLimit = accountInfo.AccountLimit;
+			return selectedTotalSize > accountLimit;
 		}
 
 		private bool CheckBackupPrerequisites(bool isUserInitiated)
@@ -868,14 +867,7 @@ namespace DorbeVex.Client.Mac
 
 		private bool WaitForPendingCalculations()
 		{
-			var result = true;
-
-			if (!selectedFilesFolders.WaitForFolderCalculation(60))
-			{
-				result = false;
-			}
-
-			return result;
+			return selectedFilesFolders.WaitForFolderCalculation(60);
 		}
 
 		private void CancelBackup()
@@ -923,8 +915,8 @@ namespace DorbeVex.Client.Mac
 			{
 				// The passphrase becomes a plain string only briefly, to be encrypted again before
 				// LocalEncKey keeps it.
-				var pass = passphrase.ToInsecureString().Encrypt();
-				encKey = new LocalEncKey(infiniscale, infiniscale.Credentials.Login, pass);
+				var encryptedPassphrase = passphrase.ToInsecureString().Encrypt();
+				encKey = new LocalEncKey(infiniscale, infiniscale.Credentials.Login, encryptedPassphrase);
 			}
 
 			// used to update ProgressWindow
@@ -1151,15 +1143,15 @@ namespace DorbeVex.Client.Mac
 				return;
 			}
 
-			var ucfg = UserSession.Instance.UserConfig;
+			var userConfig = UserSession.Instance.UserConfig;
 			var accInfo = UserSession.Instance.AccountInfo;
 			var infiniscale = UserSession.Instance.InfiniscaleServer;
 			Task sendEmailTask = null;
 
-			if (ucfg != null)
+			if (userConfig != null)
 			{
-				var emails = ucfg.SendEmailTo;
-				var option = ucfg.SendEmailReports;
+				var emails = userConfig.SendEmailTo;
+				var option = userConfig.SendEmailReports;
 				var failedToTransfer = statistics.IsFailed || statistics.TotalFailedCount != 0;
 
 				if (option == EmailReportOptions.SendAfterEveryRun || (option == EmailReportOptions.SendOnlyOnErrors && failedToTransfer))
@@ -1202,24 +1194,24 @@ namespace DorbeVex.Client.Mac
 					ShowAlert(message);
 				}
 			}
-			var monTask = monitoring.StopAsync();
+			var monitoringTask = monitoring.StopAsync();
 
 			// if there is no visible windows, we should not exit until all processing finished or 30 secs passed
 			if (ThisApp.IsScheduledAndNoVisibleWindows)
 			{
 				var timeout = TimeSpan.FromSeconds(30.0);
-				List<Task> lst = new List<Task>();
-				if (monTask != null)
-					lst.Add(monTask);
+				List<Task> pendingTasks = new List<Task>();
+				if (monitoringTask != null)
+					pendingTasks.Add(monitoringTask);
 				if (sendEmailTask != null)
-					lst.Add(sendEmailTask);
+					pendingTasks.Add(sendEmailTask);
 
 				try
 				{
 					// Waits for monitoring and the e-mail report together, but never longer than
 					// the timeout; Task.WhenAll over an empty list completes at once, so with
 					// nothing pending this returns immediately.
-					await Task.WhenAny(Task.WhenAll(lst), Task.Delay(timeout));
+					await Task.WhenAny(Task.WhenAll(pendingTasks), Task.Delay(timeout));
 				}
 				catch (Exception e)
 				{
@@ -1229,7 +1221,7 @@ namespace DorbeVex.Client.Mac
 				// exit only if nobody started backup meanwhile and app is still running without windows
 				if (cancelBackupSrc == null && ThisApp.IsScheduledAndNoVisibleWindows)
 				{
-					if (monTask != null && !monTask.IsCompleted)
+					if (monitoringTask != null && !monitoringTask.IsCompleted)
 					{
 						log.Warn("Monitoring timed out after {0}", timeout);
 					}
@@ -1284,8 +1276,7 @@ namespace DorbeVex.Client.Mac
 		{
 			using (var alert = new NSAlert { AlertStyle = NSAlertStyle.Critical })
 			{
-				var exceptionHCovertor = ExceptionHumanizer.Instance;
-				alert.MessageText = exceptionHCovertor.Humanize(exception);
+				alert.MessageText = ExceptionHumanizer.Instance.Humanize(exception);
 
 				alert.RunSheetModal(View.Window);
 			}
@@ -1318,26 +1309,26 @@ namespace DorbeVex.Client.Mac
 		void PrintStatistics(BackupStatistics statistics)
 		{
 			var labelText = new StringBuilder();
-			var uSucceessLabelText = new StringBuilder();
+			var unsuccessLabelText = new StringBuilder();
 
 			labelText.AppendFormat(Properties.Resources.FileSelectionViewController_Uploaded_file_size, statistics.TotalTransferedCount, statistics.TotalTransferedUncompressedSize.ToSizeString());
-			uSucceessLabelText.AppendFormat(Properties.Resources.FileSelectionViewController_Files_unchanged, statistics.TotalUnchangedCount);
+			unsuccessLabelText.AppendFormat(Properties.Resources.FileSelectionViewController_Files_unchanged, statistics.TotalUnchangedCount);
 			if (statistics.TotalSkippedCount > 0)
 			{
-				uSucceessLabelText.Append(", ");
-				uSucceessLabelText.AppendFormat(Properties.Resources.FileSelectionViewController_PrintStatistics_Skipped_item, statistics.TotalSkippedCount);
+				unsuccessLabelText.Append(", ");
+				unsuccessLabelText.AppendFormat(Properties.Resources.FileSelectionViewController_PrintStatistics_Skipped_item, statistics.TotalSkippedCount);
 			}
 			if (statistics.TotalFailedCount > 0)
 			{
 				// The failed text takes a different format when it follows other text than when it
 				// stands alone.
-				uSucceessLabelText.AppendFormat(uSucceessLabelText.Length > 0 ? 
+				unsuccessLabelText.AppendFormat(unsuccessLabelText.Length > 0 ? 
 					Properties.Resources.FileSelectionViewController_PrintStatistics_failed_item : 
 					Properties.Resources.FileSelectionViewController_PrintStatistics_Failed_item_1, statistics.TotalFailedCount);
 			}
 
 			SetValueHelper.SetStringValue(CounterLabel, labelText.ToString());
-			SetValueHelper.SetStringValue(UnsuccessNotificationLabel, uSucceessLabelText.ToString());
+			SetValueHelper.SetStringValue(UnsuccessNotificationLabel, unsuccessLabelText.ToString());
 		}
 
 		private void ShowAlert(NSAlertStyle style, string message)
@@ -1420,7 +1411,7 @@ namespace DorbeVex.Client.Mac
 				dialog.Prompt = Properties.Resources.FileSelector_OpenPanel_Add;
 
 				// 0 from RunModal means the panel was cancelled.
-				if (dialog.RunModal() == 0)
+				if (dialog.RunModal() == (int)NSModalResponse.Cancel)
 				{
 					return;
 				}
@@ -1459,8 +1450,8 @@ namespace DorbeVex.Client.Mac
 				{
 					lock (runBackupBtnSync)
 					{
-						++numberOfCalTasks;
-						if (numberOfCalTasks > 0)
+						++numberOfSizeCalculationTasks;
+						if (numberOfSizeCalculationTasks > 0)
 						{
 							RunBackupBtn.Enabled = false;
 						}
@@ -1473,8 +1464,8 @@ namespace DorbeVex.Client.Mac
 					{
 						lock (runBackupBtnSync)
 						{
-							--numberOfCalTasks;
-							if (numberOfCalTasks <= 0)
+							--numberOfSizeCalculationTasks;
+							if (numberOfSizeCalculationTasks <= 0)
 							{
 								RunBackupBtn.Enabled = true;
 							}
@@ -1547,10 +1538,10 @@ namespace DorbeVex.Client.Mac
 		[Action("EmailSendOptionChanged:")]
 		private void EmailSendOptionChanged(NSObject sender)
 		{
-			var select = ((NSPopUpButton)sender).IndexOfSelectedItem;
+			var selectedIndex = ((NSPopUpButton)sender).IndexOfSelectedItem;
 			// The popup item order must match the EmailReportOptions values; the index is cast
 			// straight to the enum.
-			var reportOption = (EmailReportOptions)(byte)select;
+			var reportOption = (EmailReportOptions)(byte)selectedIndex;
 			UserSession.Instance.UserConfig.SendEmailReports = reportOption;
 			var emailsEnabled = reportOption != EmailReportOptions.DoNotSend;
 			EmailsBox.Enabled = emailsEnabled;
@@ -1593,7 +1584,7 @@ namespace DorbeVex.Client.Mac
 			RetentionPolicyDaysText.StringValue = deleteDays.ToString();
 			RetentionPolicyDaysStepper.IntValue = deleteDays;
 			
-			SetRetntionPolicyDaysEnabled(isChecked);
+			SetRetentionPolicyDaysEnabled(isChecked);
 		}
 		
 		
@@ -1604,7 +1595,7 @@ namespace DorbeVex.Client.Mac
 			// control.
 			RetentionPolicyEnabledCheckBox.State = RetentionPolicyEnabledCheckBox.State == NSCellStateValue.On ? NSCellStateValue.Off:  NSCellStateValue.On;
 			var enabled = RetentionPolicyEnabledCheckBox.State == NSCellStateValue.On;
-			SetRetntionPolicyDaysEnabled(enabled);
+			SetRetentionPolicyDaysEnabled(enabled);
 			UserSession.Instance.UserConfig.FileFolderRemoveDeletedEnabled = enabled;
 		}
 
@@ -1612,11 +1603,11 @@ namespace DorbeVex.Client.Mac
 		private void RetPolicyOnOffClicked(NSButton sender)
 		{
 			var enabled = RetentionPolicyEnabledCheckBox.State == NSCellStateValue.On;
-			SetRetntionPolicyDaysEnabled(enabled);
+			SetRetentionPolicyDaysEnabled(enabled);
 			UserSession.Instance.UserConfig.FileFolderRemoveDeletedEnabled = enabled;
 		}
 
-		private void SetRetntionPolicyDaysEnabled(bool enabled)
+		private void SetRetentionPolicyDaysEnabled(bool enabled)
 		{
 			RetentionPolicyDaysText.Enabled = enabled;
 			RetentionPolicyDaysStepper.Enabled = enabled;

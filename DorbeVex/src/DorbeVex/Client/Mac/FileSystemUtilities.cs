@@ -29,8 +29,8 @@ namespace DorbeVex.Client.Mac
             {
                 // Any existing non-directory counts as a file here, including sockets, devices and
                 // pipes; IsFileRegular is the strict test.
-                const FilePermissions permissions = FilePermissions.S_IFDIR;
-                retval = (filestat.st_mode & permissions) != permissions;
+                const FilePermissions directoryType = FilePermissions.S_IFDIR;
+                retval = (filestat.st_mode & directoryType) != directoryType;
             }
 
             return retval;
@@ -45,10 +45,10 @@ namespace DorbeVex.Client.Mac
             int statResult = Syscall.stat(path, out filestat);
             if (statResult == 0)
             {
-                const FilePermissions permissions = FilePermissions.S_IFDIR;
+                const FilePermissions directoryType = FilePermissions.S_IFDIR;
                 // This is a bit-mask test, and the type bits share bits across values, so the
                 // result for unusual file types rests on their encoding.
-                retval = (filestat.st_mode & permissions) == permissions;
+                retval = (filestat.st_mode & directoryType) == directoryType;
             }
 
             return retval;
@@ -64,8 +64,8 @@ namespace DorbeVex.Client.Mac
             if (statResult == 0)
             {
                 // The whole type field is compared: a socket's type shares the regular-file bit.
-                const FilePermissions permissions = FilePermissions.S_IFREG;
-                retval = (filestat.st_mode & FilePermissions.S_IFMT) == permissions;
+                const FilePermissions regularFileType = FilePermissions.S_IFREG;
+                retval = (filestat.st_mode & FilePermissions.S_IFMT) == regularFileType;
             }
 
             return retval;
@@ -77,8 +77,8 @@ namespace DorbeVex.Client.Mac
             Stat filestat;
             // Unlike the other checks, a failed stat throws instead of returning false.
             UnixMarshal.ThrowExceptionForLastErrorIf(Syscall.stat(path, out filestat));
-            const FilePermissions permissions = FilePermissions.S_IFDIR;
-            return (filestat.st_mode & permissions) == permissions;
+            const FilePermissions directoryType = FilePermissions.S_IFDIR;
+            return (filestat.st_mode & directoryType) == directoryType;
         }
     }
 }

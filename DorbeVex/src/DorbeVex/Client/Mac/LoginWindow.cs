@@ -70,7 +70,7 @@ namespace DorbeVex.Client.Mac
 		}
 		
 		[Export ("windowShouldClose:")]	
-		public bool WindowWillClose(NSObject obj)
+		public bool WindowShouldClose(NSObject obj)
 		{
 			// Closing the login window quits the whole application.
 			NSApplication.SharedApplication.Terminate(this);
@@ -156,9 +156,9 @@ namespace DorbeVex.Client.Mac
 
 		private void SetLogin(string loginName)
 		{
-			var idx = LoginNameCombo.Values.Where(l => l.ToString() == loginName).FirstOrDefault();
-			if (idx != null)
-				LoginNameCombo.SelectText(idx);
+			var matchingLogin = LoginNameCombo.Values.Where(l => l.ToString() == loginName).FirstOrDefault();
+			if (matchingLogin != null)
+				LoginNameCombo.SelectText(matchingLogin);
 			
 			// Sets the text even when the name is not in the list.
 			SetValueHelper.SetStringValue(LoginNameCombo, loginName);

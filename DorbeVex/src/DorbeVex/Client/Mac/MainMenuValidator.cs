@@ -12,7 +12,7 @@ namespace DorbeVex.Client.Mac
 
 		public const int LogoutMenuItemTag = 2;
 
-		public const int SetupBaclupMenuItemTag = 3;
+		public const int SetupBackupMenuItemTag = 3;
 
 		public const int PreferencesMenuItemTag = 4;
 

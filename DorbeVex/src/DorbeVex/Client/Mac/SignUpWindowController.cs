@@ -221,7 +221,7 @@ namespace DorbeVex.Client.Mac
 			var isUltraSafeMax = checkBoxIsUltrasafeMax.State == NSCellStateValue.On;
 
 			var passphraseText = passPhraseTextField.StringValue;
-			var passphrasConfirm = passPhraseConfirmTextField.StringValue;
+			var passphraseConfirm = passPhraseConfirmTextField.StringValue;
 
 			System.Security.SecureString passphrase = null;
 
@@ -269,7 +269,7 @@ namespace DorbeVex.Client.Mac
 					ShowAlert (Resources.SignUpWindowController_createAction_Please_enter_valid_passphrase__Passphrase_cannot_be_empty);
 					return;
 				}
-				if (!string.Equals (passphraseText, passphrasConfirm)) {
+				if (!string.Equals (passphraseText, passphraseConfirm)) {
 					ShowAlert (Resources.SignUpWindowController_createAction_Passphrase_and_Confirm_Passphrase_must_be_the_same);
 					return;
 				}
@@ -302,16 +302,16 @@ namespace DorbeVex.Client.Mac
 				
 				Progress (false);
 			}
-			catch (Exception x)
+			catch (Exception ex)
 			{
 				Progress (false);
 
 				if (signupDone) {
 					// Notes that the account was created but the passphrase step failed.
-					var message = string.Format (Resources.SignUpWindowController_createAction_ultrasafe_max_creation_failed, Environment.NewLine, ExceptionHumanizer.Instance.Humanize(x));
+					var message = string.Format (Resources.SignUpWindowController_createAction_ultrasafe_max_creation_failed, Environment.NewLine, ExceptionHumanizer.Instance.Humanize(ex));
 					ShowAlert (message, NSAlertStyle.Critical);
 				} else {
-					ShowAlert (ExceptionHumanizer.Instance.Humanize (x), NSAlertStyle.Critical);
+					ShowAlert (ExceptionHumanizer.Instance.Humanize (ex), NSAlertStyle.Critical);
 				}
 			}
 			// Kept outside try/catch so the account is handed on even if the passphrase step

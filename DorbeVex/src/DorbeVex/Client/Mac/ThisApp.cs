@@ -75,7 +75,7 @@ namespace DorbeVex.Client.Mac
         public static IWebBinding BuildWebBinding (string backupServer = null, string uploadServer = null)
         {
             var infiniscale = "https://secure.storage-service.example";
-            var communicator = "http://cm.storage-service.example";
+            var centralManagementServer = "http://cm.storage-service.example";
             var emailServer = "https://emailrelay.storage-service.example";
 
             // The environment name is upper-cased and put into each host name; without one, the
@@ -85,7 +85,7 @@ namespace DorbeVex.Client.Mac
                 var env = arguments.Environment.ToUpper ();
 
                 infiniscale = string.Format ("https://secure-{0}.storage-service.example", env);
-                communicator = string.Format ("http://cm-{0}.storage-service.example", env);
+                centralManagementServer = string.Format ("http://cm-{0}.storage-service.example", env);
                 emailServer = string.Format ("http://emailrelay-{0}.storage-service.example", env);
 
                 log.Info ("Will use {0} environment.", env);
@@ -109,15 +109,15 @@ namespace DorbeVex.Client.Mac
                 log.Info ("Will use upload server from app args=[{0}]", uploadServer);
             }
             if (arguments.CentralMngmtServer != null) {
-                communicator = arguments.CentralMngmtServer;
-                log.Info ("Will use central mngmt server from app args=[{0}]", communicator);
+                centralManagementServer = arguments.CentralMngmtServer;
+                log.Info ("Will use central mngmt server from app args=[{0}]", centralManagementServer);
             }
             if (arguments.EmailServer != null) {
                 emailServer = arguments.EmailServer;
                 log.Info ("Will use email server from app args=[{0}]", emailServer);
             }
 
-            return new SoapWebBinding (infiniscale, backupServer, uploadServer, communicator, emailServer, arguments.SSL);
+            return new SoapWebBinding (infiniscale, backupServer, uploadServer, centralManagementServer, emailServer, arguments.SSL);
         }
 
         static void SetupUnhandledExceptionHandlers ()
@@ -207,9 +207,9 @@ namespace DorbeVex.Client.Mac
                 // Worked out once and cached; the result looks like "short (build)".
                 if (string.IsNullOrEmpty (appVersion)) {
                     using (new NSAutoreleasePool ()) {
-                        var vshort = (NSString)NSBundle.MainBundle.InfoDictionary.ObjectForKey ((NSString)"CFBundleShortVersionString");
-                        var vfull = (NSString)NSBundle.MainBundle.InfoDictionary.ObjectForKey ((NSString)"CFBundleVersion");
-                        appVersion = string.Format ("{0} ({1})", vshort, vfull);
+                        var shortVersion = (NSString)NSBundle.MainBundle.InfoDictionary.ObjectForKey ((NSString)"CFBundleShortVersionString");
+                        var bundleVersion = (NSString)NSBundle.MainBundle.InfoDictionary.ObjectForKey ((NSString)"CFBundleVersion");
+                        appVersion = string.Format ("{0} ({1})", shortVersion, bundleVersion);
                     }
                 }
 

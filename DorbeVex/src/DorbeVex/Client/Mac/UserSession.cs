@@ -157,29 +157,29 @@ namespace DorbeVex.Client.Mac
         {
             get
             {
-                IInfiniscaleAccount accountInfo1 = accountInfo;
-                if (null == accountInfo1)
+                IInfiniscaleAccount account = accountInfo;
+                if (null == account)
                 {
                     throw new ApplicationException("Please .Login(...) before consuming Restransfer");
                 }
 
-                var res = new FileBackupset();
+                var backupset = new FileBackupset();
 
-                BackupsetRepository bsr = new BackupsetRepository(accountInfo1.Login);
-                var bs = bsr.LoadBackupset();
-                foreach (FileFolderRecord fileFolderRecord in bs)
+                BackupsetRepository repository = new BackupsetRepository(account.Login);
+                var records = repository.LoadBackupset();
+                foreach (FileFolderRecord fileFolderRecord in records)
                 {
                     if (fileFolderRecord.IsDirectory)
                     {
-                        res.AddFolder(fileFolderRecord.FullPath);
+                        backupset.AddFolder(fileFolderRecord.FullPath);
                     }
                     else
                     {
-                        res.AddFile(fileFolderRecord.FullPath);
+                        backupset.AddFile(fileFolderRecord.FullPath);
                     }
                 }
 
-                return res;
+                return backupset;
             }
         }
 
@@ -310,19 +310,19 @@ namespace DorbeVex.Client.Mac
             var creds = new Credentials {Login = login, Password = password};
             log.Info("Log in with user=[{0}]", login);
             
-            IInfiniscaleAccount account1 = GetAccountInfo(creds, pin);
+            IInfiniscaleAccount account = GetAccountInfo(creds, pin);
             // Barriers publish the new account to other threads, such as the timer and the logging
             // context, before it is used.
             Thread.MemoryBarrier();
-            accountInfo = account1;
+            accountInfo = account;
             Thread.MemoryBarrier();
 
             // The account is stored before the status check, so AccountInfo stays set even when
             // login fails here.
-            if (!account1.AccountStatus.IsActive())
+            if (!account.AccountStatus.IsActive())
             {
-                log.Warn(string.Format("Bad account status! ({0}) - [{1}]", creds.Login, account1.AccountStatus));
-                throw new BadAccountStatusException(account1.AccountStatus.ToString());
+                log.Warn(string.Format("Bad account status! ({0}) - [{1}]", creds.Login, account.AccountStatus));
+                throw new BadAccountStatusException(account.AccountStatus.ToString());
             }
 
             ThisApp.Config.LastLogin = login;
@@ -330,20 +330,19 @@ namespace DorbeVex.Client.Mac
 
             // The MFA state is checked only after the user has been recorded as the last login and
             // added to the user list.
-            MfaAuthException.ThrowIfNotSuccess(account1.MfaState);
+            MfaAuthException.ThrowIfNotSuccess(account.MfaState);
 
             log.Info("Log in ok");
 	        string multiuserWorkingFolder = Path.Combine(ThisApp.AppWorkingFolder, accountInfo.Login);
 	        
-	        var bindings = ThisApp.BuildWebBinding(accountInfo.BackupServerName, accountInfo.UploadServerName);
-            IWebBinding useBinding = bindings;
+	        IWebBinding webBinding = ThisApp.BuildWebBinding(accountInfo.BackupServerName, accountInfo.UploadServerName);
 	        Logic.CredentialsProvider credentialsProvider = new Logic.CredentialsProvider(this);
 
-	        recoverServer = new RecoverServer(credentialsProvider, useBinding);
-	        infiniscale = new InfiniscaleServer(creds, useBinding);
-	        backupServer = new BackupServer(credentialsProvider, ThisApp.Config.GetComputerName(), useBinding);
+	        recoverServer = new RecoverServer(credentialsProvider, webBinding);
+	        infiniscale = new InfiniscaleServer(creds, webBinding);
+	        backupServer = new BackupServer(credentialsProvider, ThisApp.Config.GetComputerName(), webBinding);
             // Upload uses TLS only when the upload URL's scheme is https.
-            restransfer = new Restransfer(creds.Login, useBinding.UploadServerName, useBinding.UploadUrl.StartsWith("https", StringComparison.OrdinalIgnoreCase));
+            restransfer = new Restransfer(creds.Login, webBinding.UploadServerName, webBinding.UploadUrl.StartsWith("https", StringComparison.OrdinalIgnoreCase));
             restransfer.UserAgent = string.Format("Mac/{0}", ThisApp.AppVersion);
 
             // The database factory and cached password are per user, so they must be set before
@@ -357,7 +356,7 @@ namespace DorbeVex.Client.Mac
             IsLoggedIn = true;
 
             // Fire-and-forget; failures are only logged and never fail the login.
-            Task.Factory.StartNew(() => infiniscale.SendAppInfo(ThisApp.Info, AccountInfo, new CancellationToken()))
+            Task.Factory.StartNew(() => infiniscale.SendAppInfo(ThisApp.Info, AccountInfo, CancellationToken.None))
                 .ContinueWith(t => log.Warn(t.Exception, "Couldn't send application info"),
                     TaskContinuationOptions.OnlyOnFaulted);
         }
@@ -382,9 +381,9 @@ namespace DorbeVex.Client.Mac
 
             var creds = new Credentials {Login = login, Password = password};
 
-            IInfiniscaleAccount account1 = GetAccountInfo(creds);
+            IInfiniscaleAccount account = GetAccountInfo(creds);
             Thread.MemoryBarrier();
-            accountInfo = account1;
+            accountInfo = account;
             Thread.MemoryBarrier();
         }
 
@@ -515,11 +514,7 @@ namespace DorbeVex.Client.Mac
         /// <summary>
         /// Lazy is thread-safe by default, so only one session is ever created.
         /// </summary>
-        private static readonly Lazy<UserSession> lazyInstance = new Lazy<UserSession>(() =>
-        {
-            var instance = new UserSession();
-            return instance;
-        });
+        private static readonly Lazy<UserSession> lazyInstance = new Lazy<UserSession>(() => new UserSession());
 
         #endregion
     }

@@ -75,7 +75,7 @@ namespace DorbeVex.Client.Mac.MfaWizard
 		/// Closing this window quits the whole application. Returning true lets the close go ahead.
 		/// </summary>
 		[Export("windowShouldClose:")]
-		public bool WindowWillClose(NSObject obj)
+		public bool WindowShouldClose(NSObject obj)
 		{
 			NSApplication.SharedApplication.Terminate(this);
 			return true;

@@ -174,8 +174,8 @@ namespace DorbeVex.Client.Mac.MfaWizard
 				var appFont = NSFont.SystemFontOfSize(NSFont.SystemFontSize);
 				var fontFamilyName = $"\"{appFont.FamilyName}\"";
 				// Any transport other than Email is described as a mobile phone.
-				var send = Info.PinTransport == PinTransport.Email ? Resources.e_mail_address : Resources.mobile_phone;
-				userMessage = string.Format(Resources.Security_code_verification, send, Info.MaskedPinDestination, fontFamilyName);
+				var destination = Info.PinTransport == PinTransport.Email ? Resources.e_mail_address : Resources.mobile_phone;
+				userMessage = string.Format(Resources.Security_code_verification, destination, Info.MaskedPinDestination, fontFamilyName);
 			}
 
             Message.AttributedStringValue = TextUtility.CreateWithHTML(userMessage);

@@ -6,7 +6,6 @@ using DorbeVex.Client.Mac;
 using VALSAFEN.Client.Core.Web;
 using VALSAFEN.Contracts.Infiniscale;
 using VALSAFEN.Client.Core.Web.Impl;
-using Properties = VALSAFEN.Client.Mac.Properties.Resources;
 using VALSAFEN.Contracts.Infiniscale.DataContracts.Mfa;
 
 namespace DorbeVex.Client.Mac.MfaWizard

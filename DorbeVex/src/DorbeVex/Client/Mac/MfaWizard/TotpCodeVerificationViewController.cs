@@ -10,7 +10,7 @@ using VALSAFEN.SharedEverywhere;
 using Operations.Logger;
 using DorbeVex.Client.Mac.Misc;
 using VALSAFEN.Client.Core.Web.Impl;
-using Properties = VALSAFEN.Client.Mac.Properties.Resources;
+using Resources = VALSAFEN.Client.Mac.Properties.Resources;
 using VALSAFEN.Contracts.Infiniscale;
 
 namespace DorbeVex.Client.Mac.MfaWizard
@@ -61,8 +61,8 @@ namespace DorbeVex.Client.Mac.MfaWizard
             // in.
             Pin.Formatter = new NumberOnlyFormatter(6);
 
-            Message.StringValue = Properties.Totp_security_code_verification;
-            Message2.StringValue = Properties.Totp_enter_pin;
+            Message.StringValue = Resources.Totp_security_code_verification;
+            Message2.StringValue = Resources.Totp_enter_pin;
         }
 
         public new TotpCodeVerificationView View => (TotpCodeVerificationView)base.View;
@@ -100,9 +100,9 @@ namespace DorbeVex.Client.Mac.MfaWizard
                 {
                     UserSession.Instance.Login(account.Login, _userPassword, Pin.StringValue);
                 }
-                catch (MfaAuthException aex) when (aex.AuthState == MfaAuthStateEnum.Mfa_InvalidTotpCode)
+                catch (MfaAuthException ex) when (ex.AuthState == MfaAuthStateEnum.Mfa_InvalidTotpCode)
                 {
-                    ShowInfoMessage(Properties.MfaAuth_Totp_InvalidCode);
+                    ShowInfoMessage(Resources.MfaAuth_Totp_InvalidCode);
                 }
                 catch (Exception ex)
                 {
@@ -186,7 +186,7 @@ namespace DorbeVex.Client.Mac.MfaWizard
         public NumberOnlyFormatter(int maxChars)
         {
             // Zero is accepted, which would allow only empty input.
-            MaxChars = Guard.AgainstLessZerro(maxChars, nameof(maxChars));
+            MaxChars = Guard.AgainstLessThanZero(maxChars, nameof(maxChars));
         }
 
         public int MaxChars { get; }

@@ -73,13 +73,13 @@ namespace DorbeVex.Client.Mac.Misc
                 }
                 else
                 {
-                    var parentPrefereed = preferred.Split('-').FirstOrDefault();
+                    var preferredLanguage = preferred.Split('-').FirstOrDefault();
 
                     // Falls back to the language part of the tag. For example, "de-AT" gives "de",
                     // which matches an installed "de" or a culture whose parent is "de", such as
                     // "de-DE". The first match in list order wins, and en-US is always listed
                     // first.
-                    var parent = availableCultures.FirstOrDefault(it => it.Name == parentPrefereed || it.Parent.Name == parentPrefereed);
+                    var parent = availableCultures.FirstOrDefault(it => it.Name == preferredLanguage || it.Parent.Name == preferredLanguage);
 
                     if (parent != null)
                     {
@@ -90,7 +90,7 @@ namespace DorbeVex.Client.Mac.Misc
             }
         }
 
-        static void SetLanguage(CultureInfo cultureInfo)
+        static void SaveSelectedLanguage(CultureInfo cultureInfo)
         {
             // A null culture is saved as an empty string, which SetLanguage() reads as "follow the
             // system". The running thread's culture is not changed here, so the choice only
@@ -137,16 +137,16 @@ namespace DorbeVex.Client.Mac.Misc
 
         static void SetLanguageByOS(object sender, EventArgs e)
         {
-            SetLanguage(null);
+            SaveSelectedLanguage(null);
 
-            ShowRestartAllert();
+            ShowRestartAlert();
         }
 
         static void SetLanguageByMenuItem(object sender, EventArgs e)
         {
-            SetLanguage(locales[(NSMenuItem)sender]);
+            SaveSelectedLanguage(locales[(NSMenuItem)sender]);
 
-            ShowRestartAllert();
+            ShowRestartAlert();
         }
 
         static IEnumerable<CultureInfo> LoadAvailableAppCultures()
@@ -199,7 +199,7 @@ namespace DorbeVex.Client.Mac.Misc
             return cultures;
         }
 
-        static void ShowRestartAllert()
+        static void ShowRestartAlert()
         {
             using (var alert = new NSAlert())
             {
@@ -255,27 +255,27 @@ namespace DorbeVex.Client.Mac.Misc
             }
         }
 
-        public static void LocalizeNSToolbar(NSToolbar nSToolbar)
+        public static void LocalizeNSToolbar(NSToolbar toolbar)
         {
             
 
-            foreach (NSToolbarItem item in nSToolbar.Items)
-            {
-                var lable = item.Label;
-
-                if (!string.IsNullOrEmpty(lable) && lable.StartsWith(Preffix))
-                    item.Label = Get(lable.Substring(Preffix.Length));
-            }
-        }
-        
-        public static void LocalizeNSTabView(NSTabView nSTabView)
-        {
-            foreach (NSTabViewItem item in nSTabView.Items)
+            foreach (NSToolbarItem item in toolbar.Items)
             {
                 var label = item.Label;
 
-                if (!string.IsNullOrEmpty(label) && label.StartsWith(Preffix))
-                    item.Label = Get(label.Substring(Preffix.Length));
+                if (!string.IsNullOrEmpty(label) && label.StartsWith(Prefix))
+                    item.Label = Get(label.Substring(Prefix.Length));
+            }
+        }
+        
+        public static void LocalizeNSTabView(NSTabView tabView)
+        {
+            foreach (NSTabViewItem item in tabView.Items)
+            {
+                var label = item.Label;
+
+                if (!string.IsNullOrEmpty(label) && label.StartsWith(Prefix))
+                    item.Label = Get(label.Substring(Prefix.Length));
             }
         }
 
@@ -283,29 +283,29 @@ namespace DorbeVex.Client.Mac.Misc
         /// Captions starting with this prefix are resource keys, and the key is the rest of the
         /// caption. Captions without the prefix are left as they are.
         /// </summary>
-        const string Preffix = "i18n.";
+        const string Prefix = "i18n.";
 
         public static void LocalizeNSTextField(NSTextField textField)
         {
             var text = textField.StringValue;
 
-            if (!string.IsNullOrEmpty(text) && text.StartsWith(Preffix))
-                textField.StringValue = Get(text.Substring(Preffix.Length));
+            if (!string.IsNullOrEmpty(text) && text.StartsWith(Prefix))
+                textField.StringValue = Get(text.Substring(Prefix.Length));
 
             NSTextFieldCell cell = textField.Cell;
 
             text = cell.PlaceholderString;
 
-            if (!string.IsNullOrEmpty(text) && text.StartsWith(Preffix))
-                cell.PlaceholderString = Get(text.Substring(Preffix.Length));
+            if (!string.IsNullOrEmpty(text) && text.StartsWith(Prefix))
+                cell.PlaceholderString = Get(text.Substring(Prefix.Length));
         }
 
         public static void LocalizeNSButton(NSButton button)
         {
             var text = button.Title;
 
-            if (!string.IsNullOrEmpty(text) && text.StartsWith(Preffix))
-                button.Title = Get(text.Substring(Preffix.Length));
+            if (!string.IsNullOrEmpty(text) && text.StartsWith(Prefix))
+                button.Title = Get(text.Substring(Prefix.Length));
         }
 
         public static void LocalizeNSPopupButton(NSPopUpButton button)
@@ -314,8 +314,8 @@ namespace DorbeVex.Client.Mac.Misc
             {
                 var title = item.Title;
 
-                if (!string.IsNullOrEmpty(title) && title.StartsWith(Preffix))
-                    item.Title = Get(title.Substring(Preffix.Length));
+                if (!string.IsNullOrEmpty(title) && title.StartsWith(Prefix))
+                    item.Title = Get(title.Substring(Prefix.Length));
             }
         }
         public static void LocalizeNSMatrix(NSMatrix matrix)
@@ -324,19 +324,19 @@ namespace DorbeVex.Client.Mac.Misc
             {
                 var title = item.Title;
 
-                if (!string.IsNullOrEmpty(title) && title.StartsWith(Preffix))
-                    item.Title = Get(title.Substring(Preffix.Length));
+                if (!string.IsNullOrEmpty(title) && title.StartsWith(Prefix))
+                    item.Title = Get(title.Substring(Prefix.Length));
             }
         }
 
         public static void LocalizeNSTableView(NSTableView table)
         {
-            foreach (NSTableColumn row in table.TableColumns())
+            foreach (NSTableColumn column in table.TableColumns())
             {
-                var title = row.HeaderCell.Title;
+                var title = column.HeaderCell.Title;
             
-                if (!string.IsNullOrEmpty(title) && title.StartsWith(Preffix))
-                    row.HeaderCell.Title = Get(title.Substring(Preffix.Length));
+                if (!string.IsNullOrEmpty(title) && title.StartsWith(Prefix))
+                    column.HeaderCell.Title = Get(title.Substring(Prefix.Length));
             }
         }
 
@@ -344,23 +344,23 @@ namespace DorbeVex.Client.Mac.Misc
         {
             var title = box.Title;
 
-            if (!string.IsNullOrEmpty(title) && title.StartsWith(Preffix))
-                box.Title = Get(title.Substring(Preffix.Length));
+            if (!string.IsNullOrEmpty(title) && title.StartsWith(Prefix))
+                box.Title = Get(title.Substring(Prefix.Length));
         }
 
         public static void LocalizeNSMenu(NSMenu menu)
         {
             var title = menu.Title;
 
-            if (!string.IsNullOrEmpty(title) && title.StartsWith(Preffix))
-                menu.Title = Get(title.Substring(Preffix.Length));
+            if (!string.IsNullOrEmpty(title) && title.StartsWith(Prefix))
+                menu.Title = Get(title.Substring(Prefix.Length));
 
             foreach (NSMenuItem nsMenuItem in menu.ItemArray())
             {
                 title = nsMenuItem.Title;
 
-                if (!string.IsNullOrEmpty(title) && title.StartsWith(Preffix))
-                    nsMenuItem.Title = Get(title.Substring(Preffix.Length));
+                if (!string.IsNullOrEmpty(title) && title.StartsWith(Prefix))
+                    nsMenuItem.Title = Get(title.Substring(Prefix.Length));
 
                 if (nsMenuItem.HasSubmenu)
                     LocalizeNSMenu(nsMenuItem.Submenu);
