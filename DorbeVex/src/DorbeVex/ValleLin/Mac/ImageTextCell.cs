@@ -106,10 +106,10 @@ namespace DorbeVex.ValleLin.Mac
 	
 			if (LabelBGColor != null)
 			{
-				LabelBGColor.ColorWithAlphaComponent((nfloat)0.2f).Set();
-				var p = new NSBezierPath();
-				p.AppendPathWithRect(cellFrame);
-				p.Fill();
+				LabelBGColor.ColorWithAlphaComponent(0.2f).Set();
+				var path = new NSBezierPath();
+				path.AppendPathWithRect(cellFrame);
+				path.Fill();
 			}
 
 			var iconRect = ImageRectForBounds (cellFrame);
@@ -146,9 +146,9 @@ namespace DorbeVex.ValleLin.Mac
 
 			// Unlike TitleRectForBounds, the padding is added even with no icon, so the text
 			// shifts by 2*IconXOffset.
-			var offenX = IconXOffset + iconRect.Size.Width + IconXOffset;
-			var x = cellFrame.Location.X + offenX;
-			var w = cellFrame.Size.Width - offenX;
+			var offsetX = IconXOffset + iconRect.Size.Width + IconXOffset;
+			var x = cellFrame.Location.X + offsetX;
+			var w = cellFrame.Size.Width - offsetX;
 			var y = cellFrame.Location.Y + textFrameYOffset;
 			var h = cellFrame.Size.Height - textFrameYOffset;
 

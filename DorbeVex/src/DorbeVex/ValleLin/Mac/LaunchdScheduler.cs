@@ -15,7 +15,7 @@ namespace DorbeVex.ValleLin.Mac
 	{
 		string userName;
 		string agentsFolder;
-		bool reloadLanchdOnChange;
+		bool reloadLaunchdOnChange;
 		string bundleId;
 		string bundlePath;
 
@@ -23,16 +23,16 @@ namespace DorbeVex.ValleLin.Mac
 		/// Initializes a new instance of the <see cref="LaunchdScheduler"/> class.
 		/// </summary>
 		/// <param name="userName">The user name that will passed into the backup task.</param>
-		/// <param name="agentsFolder">Default to using the users standard agents folder. Overry for testing.</param>
+		/// <param name="agentsFolder">Default to using the users standard agents folder. Override for testing.</param>
 		/// This is mainly to be able to unit test code in scratch folders
-		/// <param name="reloadLanchdOnChange">Controls when Launchctrl will reload the task when it is updated.</param>
-		/// This is mainly to enable unit testing and so we don't block on lnichctrl during testing.
+		/// <param name="reloadLaunchdOnChange">Controls when launchctl will reload the task when it is updated.</param>
+		/// This is mainly to enable unit testing and so we don't block on launchctl during testing.
 		/// <param name="bundleId">Bundle identifier for your application.</param>
 		/// If null will look this up from the main bundle id. This is to make sure it
 		/// is unique per application.
 		/// <param name="bundlePath">Path to your applications bundle.</param>
 		/// If null will look this up from the main bundle path.
-		public LaunchdScheduler (string userName, string agentsFolder = null, bool reloadLanchdOnChange = true, string bundleId = null, string bundlePath = null)
+		public LaunchdScheduler (string userName, string agentsFolder = null, bool reloadLaunchdOnChange = true, string bundleId = null, string bundlePath = null)
 		{
 			if (string.IsNullOrEmpty (userName))
 				throw new ArgumentNullException ("userName");
@@ -40,7 +40,7 @@ namespace DorbeVex.ValleLin.Mac
 			this.userName = userName;
 			this.agentsFolder = agentsFolder;
 
-			this.reloadLanchdOnChange = reloadLanchdOnChange;
+			this.reloadLaunchdOnChange = reloadLaunchdOnChange;
 			this.bundleId = bundleId ?? NSBundle.MainBundle.BundleIdentifier;
 			this.bundlePath = bundlePath ?? NSBundle.MainBundle.BundlePath;
 		}
@@ -54,8 +54,8 @@ namespace DorbeVex.ValleLin.Mac
 			if (!Directory.Exists (launchAgentsFolder))
 				return null;
 
-			var bundleName = string.Format ("{0}.scheduledBackup", bundleId);
-			var plistName = string.Format ("{0}.plist", bundleName);
+			var label = string.Format ("{0}.scheduledBackup", bundleId);
+			var plistName = string.Format ("{0}.plist", label);
 			var plistPath = Path.Combine (launchAgentsFolder, plistName);
 
 			NSMutableDictionary plist;
@@ -137,13 +137,13 @@ namespace DorbeVex.ValleLin.Mac
 			if (!Directory.Exists (launchAgentsFolder))
 				return;
 
-			var bundleName = string.Format ("{0}.scheduledBackup", bundleId);
-			var plistName = string.Format ("{0}.plist", bundleName);
+			var label = string.Format ("{0}.scheduledBackup", bundleId);
+			var plistName = string.Format ("{0}.plist", label);
 			var plistPath = Path.Combine (launchAgentsFolder, plistName);
 
 			if (File.Exists (plistPath)) {
 				// Unload before deleting so launchd stops the job while its file still exists.
-				if (reloadLanchdOnChange)
+				if (reloadLaunchdOnChange)
 					RunLaunchctl (new[]{ "unload", plistPath });
 				
 				File.Delete (plistPath);
@@ -169,8 +169,8 @@ namespace DorbeVex.ValleLin.Mac
 			if (!Directory.Exists (launchAgentsFolder))
 				Directory.CreateDirectory (launchAgentsFolder);
 
-			var bundleName = string.Format ("{0}.scheduledBackup", bundleId);
-			var plistName = string.Format ("{0}.plist", bundleName);
+			var label = string.Format ("{0}.scheduledBackup", bundleId);
+			var plistName = string.Format ("{0}.plist", label);
 			var plistPath = Path.Combine (launchAgentsFolder, plistName);
 
 			var arguments = new NSMutableArray ();
@@ -187,7 +187,7 @@ namespace DorbeVex.ValleLin.Mac
 			arguments.Add (new NSString (userName));
 
 			var dict = new NSMutableDictionary ();
-			dict ["Label"] = new NSString (bundleName);
+			dict ["Label"] = new NSString (label);
 			dict ["ProgramArguments"] = arguments;
 			dict ["RunAtLoad"] = NSNumber.FromBoolean (false);
 			// A trigger with seconds is written as StartInterval and never also as
@@ -213,7 +213,7 @@ namespace DorbeVex.ValleLin.Mac
 				}
 			}
 
-			if (reloadLanchdOnChange) {
+			if (reloadLaunchdOnChange) {
 				// Unload before load so launchd drops the previous definition for this label;
 				// unloading a job that isn't loaded is tolerated by launchctl and the exit code is
 				// not checked.

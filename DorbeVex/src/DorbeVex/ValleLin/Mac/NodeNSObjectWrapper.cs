@@ -14,7 +14,7 @@ namespace DorbeVex.ValleLin.Mac
 		{
 		}
 
-		public NodeNSObjectWrapper(NSObjectFlag x) : base(x)
+		public NodeNSObjectWrapper(NSObjectFlag flag) : base(flag)
 		{
 		}
 
@@ -46,8 +46,7 @@ namespace DorbeVex.ValleLin.Mac
 		{
 			// The hash uses only the name, which is consistent with Equals because equal nodes
 			// share a name. It throws if Node is null.
-			var result = Node.RecoveryName.GetHashCode();
-			return result;
+			return Node.RecoveryName.GetHashCode();
 		}
 
 	}

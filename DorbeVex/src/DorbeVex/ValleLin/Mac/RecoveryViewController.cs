@@ -242,8 +242,8 @@ namespace DorbeVex.ValleLin.Mac
                     var infiniscaleServer = UserSession.Instance.InfiniscaleServer;
                     // The passphrase is turned into a plain string only to be encrypted at once
                     // before it is stored in the key.
-                    string enc_passphrase = StringEncryption.Encrypt(passPhrase.ToInsecureString(), null);
-                    return new LocalEncKey(infiniscaleServer, infiniscaleServer.Credentials.Login, enc_passphrase);
+                    string encryptedPassphrase = StringEncryption.Encrypt(passPhrase.ToInsecureString(), null);
+                    return new LocalEncKey(infiniscaleServer, infiniscaleServer.Credentials.Login, encryptedPassphrase);
                 default:
                     return new RemoteEncKey(UserSession.Instance.BackupServer);
             }
@@ -274,11 +274,11 @@ namespace DorbeVex.ValleLin.Mac
         }
 
         /// <summary>
-        /// With forceShutdownApp the user is logged out and the progress window closed after the
+        /// With forceLogout the user is logged out and the progress window closed after the
         /// alert is shown. logoutInProgress is set before Logout so browser callbacks stop right
         /// away.
         /// </summary>
-        private void HandleMfaError(bool forceShutdownApp)
+        private void HandleMfaError(bool forceLogout)
         {
             var accountInfo = UserSession.Instance.AccountInfo;
             var errorMsg = String.Format(VALSAFEN.Client.Mac.Properties.Resources.MFA_authentication_problem,
@@ -289,7 +289,7 @@ namespace DorbeVex.ValleLin.Mac
                 alert.RunSheetModal(View.Window);
             }
 
-            if (!forceShutdownApp)
+            if (!forceLogout)
                 return;
 
             logoutInProgress = true;
@@ -326,7 +326,7 @@ namespace DorbeVex.ValleLin.Mac
             }
             // Single-element array so the lambda below can write the result back; it starts as
             // Skip, so Skip is returned if the alert ends without any of the three buttons.
-            OverrideAction[] resObj = {OverrideAction.Skip};
+            OverrideAction[] result = {OverrideAction.Skip};
 
             // The alert must run on the main thread because AppKit UI may only be touched there.
             // Off the main thread, InvokeOnMainThread blocks the recovery worker until the user
@@ -369,7 +369,7 @@ namespace DorbeVex.ValleLin.Mac
                     // new recovery starts on an idle queue.
                     applyToAllOverrideAction = confirmationAlert.SuppressionButton.State == NSCellStateValue.On;
                 }
-                resObj[0] = lastUserOverrideAction;
+                result[0] = lastUserOverrideAction;
             };
             if (NSThread.IsMain)
             {
@@ -388,7 +388,7 @@ namespace DorbeVex.ValleLin.Mac
                 }
             }
 
-            return resObj[0];
+            return result[0];
         }
 
         private void Progress(bool progress)
@@ -784,19 +784,19 @@ namespace DorbeVex.ValleLin.Mac
                 HandleMfaError(true);
                 return;
             }
-            using (var conformAlert = new NSAlert
+            using (var confirmationAlert = new NSAlert
             {
                 AlertStyle = NSAlertStyle.Critical
             })
             {
-                conformAlert.Window.Title = VALSAFEN.Client.Mac.Properties.Resources.Delete;
-                conformAlert.MessageText = VALSAFEN.Client.Mac.Properties.Resources.RecoveryViewController_deleteAction_permanently_delete_confirmation;
-                conformAlert.InformativeText = VALSAFEN.Client.Mac.Properties.Resources.RecoveryViewController_deleteAction_confirmation;
-                conformAlert.ShowsSuppressionButton = false;
-                conformAlert.AddButton(VALSAFEN.Client.Mac.Properties.Resources.RecoveryViewController_deleteAction_Delete_Items);
-                conformAlert.AddButton(VALSAFEN.Client.Mac.Properties.Resources.RecoveryViewController_deleteAction_Cancel);
+                confirmationAlert.Window.Title = VALSAFEN.Client.Mac.Properties.Resources.Delete;
+                confirmationAlert.MessageText = VALSAFEN.Client.Mac.Properties.Resources.RecoveryViewController_deleteAction_permanently_delete_confirmation;
+                confirmationAlert.InformativeText = VALSAFEN.Client.Mac.Properties.Resources.RecoveryViewController_deleteAction_confirmation;
+                confirmationAlert.ShowsSuppressionButton = false;
+                confirmationAlert.AddButton(VALSAFEN.Client.Mac.Properties.Resources.RecoveryViewController_deleteAction_Delete_Items);
+                confirmationAlert.AddButton(VALSAFEN.Client.Mac.Properties.Resources.RecoveryViewController_deleteAction_Cancel);
 
-                if (conformAlert.RunModal() == (int)NSAlertButtonReturn.First)
+                if (confirmationAlert.RunModal() == (int)NSAlertButtonReturn.First)
                 {
                     // Copied to a local because a logout while the alert is open can null the
                     // field.

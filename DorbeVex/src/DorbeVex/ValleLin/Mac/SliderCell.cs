@@ -115,13 +115,13 @@ namespace DorbeVex.ValleLin.Mac
 			nfloat y = cellFrame.Location.Y;
 			// The text is centred within the bottom inset band. In a flipped view that band sits
 			// at the bottom of the frame, otherwise at the origin.
-			nfloat load_dangle = BottomBarInset;
+			nfloat infoBandHeight = BottomBarInset;
 			if (controlView.IsFlipped)
-				y = cellFrame.Location.Y + cellFrame.Size.Height - load_dangle;
-			var infosize = InfoString.StringSize(dict);
-			var dangle = (float)Math.Round(0.5f * (load_dangle - infosize.Height));
-			var strframe = new CGRect(cellFrame.Location.X, y + dangle, cellFrame.Size.Width, infosize.Height);
-			InfoString.DrawString(strframe, dict);
+				y = cellFrame.Location.Y + cellFrame.Size.Height - infoBandHeight;
+			var infoSize = InfoString.StringSize(dict);
+			var infoYOffset = (float)Math.Round(0.5f * (infoBandHeight - infoSize.Height));
+			var infoFrame = new CGRect(cellFrame.Location.X, y + infoYOffset, cellFrame.Size.Width, infoSize.Height);
+			InfoString.DrawString(infoFrame, dict);
 		}
 
 		CGRect BarFrameWithCellFrame(CGRect cellFrame, bool flipped)
@@ -137,9 +137,9 @@ namespace DorbeVex.ValleLin.Mac
 
 		NSBezierPath BezierPathWithBarFrame(CGRect barFrame)
 		{
-			var b = new NSBezierPath();
+			var path = new NSBezierPath();
 			// Bars under 2pt tall give an empty path, so nothing is filled or stroked.
-			if (barFrame.Size.Height < 2) return b;
+			if (barFrame.Size.Height < 2) return path;
 			var x1 = barFrame.Location.X;
 			var y1 = barFrame.Location.Y;
 			var w = barFrame.Size.Width;
@@ -151,12 +151,12 @@ namespace DorbeVex.ValleLin.Mac
 				w = 2 * r;
 			// The path is a pill shape: a left half circle, the bottom edge, a right half circle,
 			// then closed across the top.
-			b.MoveTo(new CGPoint(x1 + r, y1 + h));
-			b.AppendPathWithArc(new CGPoint(x1 + r, y1 + r), r, 90, 270, false);
-			b.LineTo(new CGPoint(x1 + w - r, y1));
-			b.AppendPathWithArc(new CGPoint(x1 + w - r, y1 + r), r, 270, 90, false);
-			b.ClosePath();
-			return b;
+			path.MoveTo(new CGPoint(x1 + r, y1 + h));
+			path.AppendPathWithArc(new CGPoint(x1 + r, y1 + r), r, 90, 270, false);
+			path.LineTo(new CGPoint(x1 + w - r, y1));
+			path.AppendPathWithArc(new CGPoint(x1 + w - r, y1 + r), r, 270, 90, false);
+			path.ClosePath();
+			return path;
 		}
 
 		public override void DrawBar(CGRect cellFrame, bool flipped)
