@@ -23,12 +23,12 @@ namespace VALSAFEN.Client.Mac
             {
                 return true;
             }
-            var info = _fileManager.GetAttributes(entry.Path);
+            var attributes = _fileManager.GetAttributes(entry.Path);
             // Missing attributes or a missing type keep the entry, so only a confirmed socket is
             // excluded.
-            if (info != null
-                && info.Type != null
-                && info.Type == NSFileType.Socket)
+            if (attributes != null
+                && attributes.Type != null
+                && attributes.Type == NSFileType.Socket)
             {
                 return false;
             }

@@ -98,7 +98,7 @@ namespace VALSAFEN.Client.Mac {
 			Window.SetExcludedFromWindowsMenu(true);
 			umaxInteraction = new UltraSafeMaxUserInteraction(this);
 			
-			// All four UltraSafeMAX helpers must exist before the view controllers below are
+			// All three UltraSafeMAX helpers must exist before the view controllers below are
 			// built, since those receive the keychain and interaction objects.
 			ultraMaxController = new VALSAFEN.Client.Mac.UI.UltraSafeMAX.UltraSafeMaxWindowController(DorbeVex.Client.Mac.UserSession.Instance.InfiniscaleServer);
 			umaxKeychain = new VALSAFEN.Client.Mac.UI.UltraSafeMAX.UltraSafeMAXKeychain(DorbeVex.Client.Mac.UserSession.Instance.AccountInfo.Login);

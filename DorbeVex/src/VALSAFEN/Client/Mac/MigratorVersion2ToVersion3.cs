@@ -27,12 +27,12 @@ namespace VALSAFEN.Client.Mac
 
 			try
 			{
-				var upToDateDb = System.IO.File.Exists(tempMigrationStateFile);
+				var migrationPending = System.IO.File.Exists(tempMigrationStateFile);
 				var oldDbExists = System.IO.File.Exists(oldDatabasePath);
 				// Runs only when both the marker file and the old database exist. Either way, the
 				// finally block deletes the marker and the whole old working directory, so the old
 				// data can be migrated at most once.
-				if (upToDateDb && oldDbExists)
+				if (migrationPending && oldDbExists)
 				{
 					var oldDatabase = new Database(new MonoDbAdapter(oldDatabasePath, MonoDbAdapter.JournalModes.JournalDelete));
 				 
@@ -84,10 +84,10 @@ namespace VALSAFEN.Client.Mac
 			}
 		}
 
-		private static void MigrateUserDefaults(string oldBunleId, string newBundleId) 
+		private static void MigrateUserDefaults(string oldBundleId, string newBundleId) 
 		{
 			var oldUserDefaults = new NSUserDefaults();
-			oldUserDefaults.AddSuite(oldBunleId);
+			oldUserDefaults.AddSuite(oldBundleId);
 			var lastUserName = oldUserDefaults.StringForKey("kLastLoggedInAccountUsernameKey");
 			if (lastUserName != null) {			
 				var newUserDefaults = new NSUserDefaults();
@@ -156,16 +156,16 @@ namespace VALSAFEN.Client.Mac
 						break;
 					}			
 					case EDITBACKUPSCHEDULE_FREQUENCY_DAILY: {
-						int daHour, daMinute;
-						ParseTimeString(scheduleRow.As<string>("ZDAILYTIMEOFDAY"), out daHour, out daMinute);
-						trigger = CalendarTrigger.Every(daMinute, daHour);
+						int dailyHour, dailyMinute;
+						ParseTimeString(scheduleRow.As<string>("ZDAILYTIMEOFDAY"), out dailyHour, out dailyMinute);
+						trigger = CalendarTrigger.Every(dailyMinute, dailyHour);
 						break;
 					}			
 					case EDITBACKUPSCHEDULE_FREQUENCY_WEEKLY: {
-						int weHour, weMinute;
-						ParseTimeString(scheduleRow.As<string>("ZWEEKLYTIMEOFDAY"), out weHour, out weMinute);
-						Weekday weDay = ConvertIntToWeekDay(scheduleRow.As<int>("ZDAYOFWEEK"));
-						trigger = CalendarTrigger.Every(weMinute, weHour, -1, -1, weDay);
+						int weeklyHour, weeklyMinute;
+						ParseTimeString(scheduleRow.As<string>("ZWEEKLYTIMEOFDAY"), out weeklyHour, out weeklyMinute);
+						Weekday weeklyDay = ConvertIntToWeekDay(scheduleRow.As<int>("ZDAYOFWEEK"));
+						trigger = CalendarTrigger.Every(weeklyMinute, weeklyHour, -1, -1, weeklyDay);
 						break;
 					}
 				}
@@ -200,7 +200,7 @@ namespace VALSAFEN.Client.Mac
 				foreach (var item in items)
 				{
 					// Also skips items covered by entries already in the stored backupset.
-					if (CheckItemHirerarchy(item, addedRecords))
+					if (CheckItemHierarchy(item, addedRecords))
 					{
 						// If the attributes can't be read, e.g. the path no longer exists, the
 						// item is recorded as a file.
@@ -223,7 +223,7 @@ namespace VALSAFEN.Client.Mac
 			}
 		}
 
-		private static bool CheckItemHirerarchy(string item, List<FileFolderRecord> addedRecords)
+		private static bool CheckItemHierarchy(string item, List<FileFolderRecord> addedRecords)
 		{
 			// Trailing slashes stop "/a/bc" matching "/a/b" ("/a/bc/" does not start with
 			// "/a/b/"). An exact duplicate still matches and is rejected.
@@ -247,13 +247,13 @@ namespace VALSAFEN.Client.Mac
 		/// Uses the last two colon parts: "07:30" gives 7 and 30, "30" gives 0 and 30, and null
 		/// gives 0 and 0. A non-numeric part throws FormatException.
 		/// </summary>
-		private static void ParseTimeString(string str, out int hour, out int minute)
+		private static void ParseTimeString(string timeString, out int hour, out int minute)
 		{
 			hour = 0;
 			minute = 0;
-			if (str != null)
+			if (timeString != null)
 			{
-				var parts = str.Split(new[] { ":" }, StringSplitOptions.None);
+				var parts = timeString.Split(new[] { ":" }, StringSplitOptions.None);
 				if (parts.Length > 0)
 				{
 					minute = Convert.ToInt32(parts[parts.Length - 1]);
@@ -265,10 +265,10 @@ namespace VALSAFEN.Client.Mac
 			}
 		}
 
-		private static Weekday ConvertIntToWeekDay(int wd)
+		private static Weekday ConvertIntToWeekDay(int dayOfWeek)
 		{
 			// 0 is Sunday through 6 for Saturday. Any other value gives Weekday.None.
-			switch (wd)
+			switch (dayOfWeek)
 			{
 				case 0: return Weekday.Sunday;
 				case 1: return Weekday.Monday;
@@ -294,8 +294,8 @@ namespace VALSAFEN.Client.Mac
 			{
 				return Array.ConvertAll(pathsStr.Split(new[] { folderSeparator }, StringSplitOptions.RemoveEmptyEntries), comp => comp.Substring(1));
 			}
-			const string workValueSeparator = ":";
-			return pathsStr.Split(new[] { workValueSeparator }, StringSplitOptions.RemoveEmptyEntries);
+			const string colonSeparator = ":";
+			return pathsStr.Split(new[] { colonSeparator }, StringSplitOptions.RemoveEmptyEntries);
 		}
 	}
 }

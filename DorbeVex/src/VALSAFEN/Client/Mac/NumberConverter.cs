@@ -6,18 +6,18 @@ namespace VALSAFEN.Client.Mac
 	{
 		public static string ToShortOrdinal(this Int32 number)
 		{
-			var j = number % 10;
+			var lastDigit = number % 10;
 			string shortOrdinal;
 
 			// The tens digit 1 forces "th" for 11, 12, 13, 111 and so on, e.g. 112 gives "112th"
 			// while 22 gives "22nd".
 			if ((number / 10) % 10 == 1)
 				shortOrdinal = "th";
-			else if (j == 1)
+			else if (lastDigit == 1)
 				shortOrdinal = "st";
-			else if (j == 2)
+			else if (lastDigit == 2)
 				shortOrdinal = "nd";
-			else if (j == 3)
+			else if (lastDigit == 3)
 				shortOrdinal = "rd";
 			else
 				shortOrdinal = "th";

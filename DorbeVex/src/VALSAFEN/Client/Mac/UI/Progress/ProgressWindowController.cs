@@ -70,11 +70,11 @@ namespace VALSAFEN.Client.Mac.UI.Progress
 
         class BackupProgress : IFileEventListener, IFileErrorListener
 		{
-			private ProgressWindowController pwc;
+			private ProgressWindowController owner;
             
-			public BackupProgress(ProgressWindowController pwc) 
+			public BackupProgress(ProgressWindowController owner) 
 			{
-				this.pwc = pwc;
+				this.owner = owner;
 			}
 				
 			void IFileEventListener.OnSkipped (string path)
@@ -108,7 +108,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
                 else if (item.IsCompleted)
                     status = OperationStatus.Done;
 
-                pwc.HandleOnProgress(
+                owner.HandleOnProgress(
                     item,
                     item.OperationName, 
                     item.SourcePath,
@@ -142,12 +142,12 @@ namespace VALSAFEN.Client.Mac.UI.Progress
         /// <summary>
         /// One shared window for the whole app, built on first use.
         /// </summary>
-        static Lazy<ProgressWindowController> progressWC = new Lazy<ProgressWindowController>(() => new ProgressWindowController());
+        static Lazy<ProgressWindowController> defaultInstance = new Lazy<ProgressWindowController>(() => new ProgressWindowController());
         public static ProgressWindowController DefaultProgressWindowController
         {
             get
             {
-                return progressWC.Value;
+                return defaultInstance.Value;
             }
         }
 
@@ -210,8 +210,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
             var cell = new SliderCell();
 
             // A 2x2 empty image hides the slider knob so the cell looks like a progress bar.
-            var knob = new NSImage(new CGSize(2,2));
-            cell.KnobImage = knob;
+            cell.KnobImage = new NSImage(new CGSize(2,2));
 
             cell.FillColor = NSColor.FromCalibratedWhite (67f / 255, 1);
 			cell.StrokeColor = NSColor.FromCalibratedWhite (87f / 255, 1);
@@ -260,17 +259,17 @@ namespace VALSAFEN.Client.Mac.UI.Progress
                 connectionStates[message.ServerAddress] = message;
 
                 // True when any known server is not connected, so one offline server marks every
-                // watched job as waiting. The name holds the reverse of its meaning.
-                var connected = connectionStates.Any(item => item.Value.ConnectionState != ConnectionStates.Connected);
+                // watched job as waiting.
+                var waitingForConnection = connectionStates.Any(item => item.Value.ConnectionState != ConnectionStates.Connected);
 
                 var changed = false;
                 // Only changed rows trigger a reload, so repeated messages with the same state
                 // cost nothing.
                 foreach (var item in watchedEntries)
                 {
-                    if (item.Item1.WaitingForConnection != connected)
+                    if (item.Item1.WaitingForConnection != waitingForConnection)
                     {
-                        item.Item1.WaitingForConnection = connected;
+                        item.Item1.WaitingForConnection = waitingForConnection;
                         changed = true;
                     }
                 }
@@ -460,13 +459,13 @@ namespace VALSAFEN.Client.Mac.UI.Progress
                 return;
             }
 
-			var rowsIdxs = tasksTableView.SelectedRows;
-			if (rowsIdxs.Count == 0) 
+			var selectedRows = tasksTableView.SelectedRows;
+			if (selectedRows.Count == 0) 
 			{
 				return;
 			}
 
-            RemoveRows(watchedEntries, progressSourceToWatchedIndexMapping, rowsIdxs.Select(it => (uint)it).ToList());
+            RemoveRows(watchedEntries, progressSourceToWatchedIndexMapping, selectedRows.Select(it => (uint)it).ToList());
 
 			tasksTableView.ReloadData ();
 		}
@@ -507,7 +506,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
 
 		List<CancellationTokenSource> GetSelectedCancellationTokenSources()
 		{
-			var opsToCancel = new List<CancellationTokenSource> ();
+			var sourcesToCancel = new List<CancellationTokenSource> ();
 
 			foreach (nuint rawIdx in tasksTableView.SelectedRows) 
 			{
@@ -519,19 +518,19 @@ namespace VALSAFEN.Client.Mac.UI.Progress
                 CancellationInfo info;
                 if (cancellations.TryGetValue(tuple.Item2, out info))
                 {
-                    opsToCancel.Add(info.Source);
+                    sourcesToCancel.Add(info.Source);
                 }
 
 			}
 
-			return opsToCancel;
+			return sourcesToCancel;
 		}
 
 		bool CancelSelectedTasks()
 		{
-			var opsToCancel = GetSelectedCancellationTokenSources ();
+			var sourcesToCancel = GetSelectedCancellationTokenSources ();
 
-			if (opsToCancel.Count == 0) 
+			if (sourcesToCancel.Count == 0) 
 			{
 				return true;
 			}
@@ -548,7 +547,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
 				}
 			}
 
-            CancelSources(opsToCancel);
+            CancelSources(sourcesToCancel);
 			return true;
 		}
 
@@ -580,20 +579,20 @@ namespace VALSAFEN.Client.Mac.UI.Progress
 		/// later rows down by one, so index 3 after one removal is taken from position 2. The map
 		/// is then rebuilt from scratch because every later index has moved.
 		/// </summary>
-		void RemoveRows(List<Tuple<ProgressStatusEntry, object>> entries, Dictionary<object, int> opIDtoIdxDic, IEnumerable<uint> idxs)
+		void RemoveRows(List<Tuple<ProgressStatusEntry, object>> entries, Dictionary<object, int> sourceToIndex, IEnumerable<uint> rows)
 		{
-			var rcount = 0;
-			foreach (var rIdx in idxs) 
+			var removedCount = 0;
+			foreach (var row in rows) 
 			{
-				var idx = (int)rIdx;
-				entries.RemoveAt (idx - rcount);
-				rcount++;
+				var idx = (int)row;
+				entries.RemoveAt (idx - removedCount);
+				removedCount++;
 			}
 
-			opIDtoIdxDic.Clear ();
+			sourceToIndex.Clear ();
 			for (int i = 0; i < entries.Count; i++) 
 			{
-				opIDtoIdxDic[entries[i].Item2] = i;
+				sourceToIndex[entries[i].Item2] = i;
 			}
 		}
 
@@ -684,14 +683,14 @@ namespace VALSAFEN.Client.Mac.UI.Progress
 			return true;
 		}
 
-		void ShowDetailsForEntry(ProgressStatusEntry e)
+		void ShowDetailsForEntry(ProgressStatusEntry entry)
 		{
-			if(e == null)
+			if(entry == null)
 			{
 				return;
 			}
 
-			var exception = e.Exception;
+			var exception = entry.Exception;
 			var errorStr = exception != null ? ExceptionHumanizer.Instance.Humanize(exception) : Resources.ProgressWindowController_ShowErrorForEntry_Unknown_error;
 
 			using (var alert = new NSAlert ()) 
@@ -749,23 +748,23 @@ namespace VALSAFEN.Client.Mac.UI.Progress
 			return null;
 		}
 
-		NSObject StatusStringForEntry(ProgressStatusEntry e)
+		NSObject StatusStringForEntry(ProgressStatusEntry entry)
 		{
-			if (e.OperationStatus == OperationStatus.InProgress && e.WaitingForConnection) 
+			if (entry.OperationStatus == OperationStatus.InProgress && entry.WaitingForConnection) 
 			{
 				return new NSString (Resources.ProgressWindowController_StatusStringForEntry_Waiting_for_internet_connection);
 			}
 
-            if (e.OperationStatus == OperationStatus.Waiting)
+            if (entry.OperationStatus == OperationStatus.Waiting)
             {
                 return new NSString (Resources.ProgressWindowController_StatusStringForEntry_Waiting);
             }
 
-            if (e.OperationStatus == OperationStatus.Done)
+            if (entry.OperationStatus == OperationStatus.Done)
             {
-                if (e.StatisticsReport != null)
+                if (entry.StatisticsReport != null)
                 {
-                    if (e.StatisticsReport.HasFails)
+                    if (entry.StatisticsReport.HasFails)
                     {
                         return AddIconToText(ExclamationIconString, Resources.ProgressWindowController_StatusStringForEntry_Done);
                     }
@@ -774,17 +773,17 @@ namespace VALSAFEN.Client.Mac.UI.Progress
                 return new NSString (Resources.ProgressWindowController_StatusStringForEntry_Done);
             }
 
-            if (e.OperationStatus == OperationStatus.InProgress)
+            if (entry.OperationStatus == OperationStatus.InProgress)
             {
                 return new NSString (Resources.ProgressWindowController_StatusStringForEntry_In_Progress);
             }
 
-            if (e.OperationStatus == OperationStatus.Cancelled)
+            if (entry.OperationStatus == OperationStatus.Cancelled)
             {
                 return AddIconToText(CrossIconString, Resources.ProgressWindowController_StatusStringForEntry_Cancelled);
             }
 
-            if (e.OperationStatus == OperationStatus.Failed)
+            if (entry.OperationStatus == OperationStatus.Failed)
             {
                 return AddIconToText(StopIconString, Resources.ProgressWindowController_StatusStringForEntry);
             }
@@ -973,9 +972,9 @@ namespace VALSAFEN.Client.Mac.UI.Progress
 
         /// <summary>
         /// Adds a Waiting row for a restore the first time it is seen and switches it to InProgress
-        /// once flag is true.
+        /// once isExecuting is true.
         /// </summary>
-        void OnRecoverOperationExecuting(BaseOperation op, bool flag)
+        void OnRecoverOperationExecuting(BaseOperation op, bool isExecuting)
         {
             var rop = op as BaseRecoverOperation;
             if (rop == null)
@@ -1014,7 +1013,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
                     }
                 }
 
-                if (flag)
+                if (isExecuting)
                 {
                     watchedEntries[rowIdx].Item1.OperationStatus = OperationStatus.InProgress;
 
@@ -1030,7 +1029,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
         /// Runs once an operation ends: frees its token and sleep blocker, then fixes the final
         /// status of its row.
         /// </summary>
-        void OnOperationCompleted(BaseOperation op, bool flag)
+        void OnOperationCompleted(BaseOperation op, bool succeeded)
         {
             this.BeginInvokeOnMainThread(() =>
             {
@@ -1093,19 +1092,19 @@ namespace VALSAFEN.Client.Mac.UI.Progress
         /// Allowed moves: any status to itself, anything out of Waiting, and InProgress to Done,
         /// Failed or Cancelled. Finished states are final.
         /// </summary>
-        bool CanChangeStatus(ProgressStatusEntry e, OperationStatus status)
+        bool CanChangeStatus(ProgressStatusEntry entry, OperationStatus status)
         {
-            if (e.OperationStatus == status)
+            if (entry.OperationStatus == status)
             {
                 return true;
             }
 
-            if (e.OperationStatus == OperationStatus.Waiting)
+            if (entry.OperationStatus == OperationStatus.Waiting)
             {
                 return true;
             }
 
-            if (e.OperationStatus == OperationStatus.InProgress)
+            if (entry.OperationStatus == OperationStatus.InProgress)
             {
                 return status == OperationStatus.Done 
                     || status == OperationStatus.Failed 
@@ -1121,8 +1120,8 @@ namespace VALSAFEN.Client.Mac.UI.Progress
         /// </summary>
         void RemoveTooOldDetails()
         {
-            var faileds = new List<uint>();
-            var non_faileds = new List<uint>();
+            var failedRows = new List<uint>();
+            var finishedRows = new List<uint>();
 
             lock (detailEntrySync)
             {
@@ -1132,20 +1131,20 @@ namespace VALSAFEN.Client.Mac.UI.Progress
 
                     if (status == OperationStatus.Failed)
                     {
-                        faileds.Add(i);
+                        failedRows.Add(i);
                     }
                     else if (status == OperationStatus.Cancelled || status == OperationStatus.Done)
                     {
-                        non_faileds.Add(i);
+                        finishedRows.Add(i);
                     }
                 }
 
                 // RemoveRows needs the indices in ascending order; the two lists are each
                 // ascending but are concatenated rather than merged, so failed rows after a
                 // finished row can shift to the wrong index.
-                var rows = new List<uint>(non_faileds.Count + faileds.Count);
-                rows.AddRange(non_faileds);
-                rows.AddRange(faileds);
+                var rows = new List<uint>(finishedRows.Count + failedRows.Count);
+                rows.AddRange(finishedRows);
+                rows.AddRange(failedRows);
 
                 if (rows.Count > 0)
                 {
@@ -1153,7 +1152,7 @@ namespace VALSAFEN.Client.Mac.UI.Progress
                 }
             }
 
-            if (faileds.Count + non_faileds.Count > 0 && detailsTableView != null)
+            if (failedRows.Count + finishedRows.Count > 0 && detailsTableView != null)
             {
                 detailsTableView.ReloadData();
             }

@@ -18,18 +18,18 @@ namespace VALSAFEN.Client.Mac.UI.UltraSafeMAX
 			key = string.Format("UltraSafeMAX - {0}", username);
 		}
 
-		#region IKeychain implementation
+		#region IUltraSafeMAXKeychain implementation
 		public bool ContainsPassphrase ()
 		{
-			var rc = DorbeVex.Client.Mac.Keychain.GetPassword (key);
+			var storedPassphrase = DorbeVex.Client.Mac.Keychain.GetPassword (key);
 			// An empty stored value counts as absent.
-			return !string.IsNullOrEmpty(rc);
+			return !string.IsNullOrEmpty(storedPassphrase);
 		}
 
 		public SecureString GetPassphrase ()
 		{
-			var rc = DorbeVex.Client.Mac.Keychain.GetPassword (key);
-			return string.IsNullOrEmpty(rc) ? null : rc.ToSecureString();
+			var storedPassphrase = DorbeVex.Client.Mac.Keychain.GetPassword (key);
+			return string.IsNullOrEmpty(storedPassphrase) ? null : storedPassphrase.ToSecureString();
 		}
 
 		public void SetPassphrase(SecureString passphrase)

@@ -76,10 +76,10 @@ namespace VALSAFEN.Client.Mac.UI.UltraSafeMAX
 		{
 			base.AwakeFromNib ();			
 			
-			var myString = Resources.UltraSafeMaxWindowController_AwakeFromNib_ultrasafe_please_enter_passphrase;
-			var criteria = Resources.UltraSafeMaxWindowController_AwakeFromNib_contact_customer_support_;
+			var descriptionText = Resources.UltraSafeMaxWindowController_AwakeFromNib_ultrasafe_please_enter_passphrase;
+			var supportLinkText = Resources.UltraSafeMaxWindowController_AwakeFromNib_contact_customer_support_;
 			
-			DescriptionLabel.Linkify (myString, myString.IndexOf (criteria), criteria.Length, ThisApp.Config.GetSupportUrl ());
+			DescriptionLabel.Linkify (descriptionText, descriptionText.IndexOf (supportLinkText), supportLinkText.Length, ThisApp.Config.GetSupportUrl ());
 		}
 		
 		#endregion
@@ -122,9 +122,9 @@ namespace VALSAFEN.Client.Mac.UI.UltraSafeMAX
 		#endregion
 		#region Privates
 		
-		private void Progress(bool flag)
+		private void Progress(bool inProgress)
 		{
-			if (flag)
+			if (inProgress)
 			{
 				ErrorLabel.StringValue = string.Empty;
 				ErrorLabel.Hidden = true;
@@ -135,9 +135,9 @@ namespace VALSAFEN.Client.Mac.UI.UltraSafeMAX
 				ProgressFlower.StopAnimation(this);
 			}
 			
-			PassphraseTextBox.Enabled = !flag;
-			OkBtn.Enabled = !flag;
-			CancelBtn.Enabled = !flag;
+			PassphraseTextBox.Enabled = !inProgress;
+			OkBtn.Enabled = !inProgress;
+			CancelBtn.Enabled = !inProgress;
 		}
 		
 		private void EndSheet()
@@ -160,28 +160,28 @@ namespace VALSAFEN.Client.Mac.UI.UltraSafeMAX
 		[Action ("OkBtnClicked:")]
 		void OkBtnClicked (NSObject sender)
 		{
-			string pphrase = PassphraseTextBox.StringValue;
+			string passphrase = PassphraseTextBox.StringValue;
 		
 			// An empty field does nothing, so the sheet stays open.
-			if (string.IsNullOrEmpty(pphrase)) {
+			if (string.IsNullOrEmpty(passphrase)) {
 				return;
 			}
 					
 			// The encrypted form is what LocalEncKey is given; the plain text is kept only to
 			// build the SecureString once the check passes.
-			string candidate = StringEncryption.Encrypt (pphrase);
+			string encryptedPassphrase = StringEncryption.Encrypt (passphrase);
 			Progress(true);
 			// The server round trip runs off the UI thread; controls are disabled meanwhile so OK
 			// cannot start a second check.
 			var awaiter = Task.Factory.StartNew (() => {
 				// Is Valid
-				IEncKey ekp = new LocalEncKey(infiniscale, infiniscale.Credentials.Login, candidate);
+				IEncKey encKey = new LocalEncKey(infiniscale, infiniscale.Credentials.Login, encryptedPassphrase);
 				// Throws when the passphrase does not match; the exception resurfaces from
 				// GetResult below.
-				ekp.GetSecret (CancellationToken.None); 
+				encKey.GetSecret (CancellationToken.None); 
 	
 				// Set phrase
-				validatedPassphrase = pphrase.ToSecureString ();
+				validatedPassphrase = passphrase.ToSecureString ();
 			}).GetAwaiter ();
 
 			// The field is cleared and controls re-enabled before GetResult, so they reset on

@@ -53,9 +53,9 @@ namespace VALSAFEN.Client.Mac.UI.MainWindow.Schedule
 			Initialize();
 		}
 
-		public ScheduleWindowController(IJobScheduler sch) : base ("ScheduleWindow")
+		public ScheduleWindowController(IJobScheduler scheduler) : base ("ScheduleWindow")
 		{
-			scheduler = sch;
+			this.scheduler = scheduler;
 			Initialize();
 		}
 		
@@ -181,18 +181,18 @@ namespace VALSAFEN.Client.Mac.UI.MainWindow.Schedule
 		/// </summary>
 		private void SaveScheduler()
 		{
-			nint id = ScheduleTypePopup.IndexOfSelectedItem;
+			nint scheduleType = ScheduleTypePopup.IndexOfSelectedItem;
 
 			CalendarTrigger trigger = null;
-			if (id == repeatInterval) {
+			if (scheduleType == repeatInterval) {
 				trigger = CreateIntervalJob ();
-			} else if (id == everyHour) {
+			} else if (scheduleType == everyHour) {
 				trigger = CreateHourlyJob ();
-			} else if (id == everyDay) {
+			} else if (scheduleType == everyDay) {
 				trigger = CreateDailyJob ();
-			} else if (id == dayOfWeek) {
+			} else if (scheduleType == dayOfWeek) {
 				trigger = CreateWeeklyJob ();
-			} else if (id == dayOfMonth) {
+			} else if (scheduleType == dayOfMonth) {
 				trigger = CreateMonthlyJob ();
 			}
 
@@ -207,14 +207,14 @@ namespace VALSAFEN.Client.Mac.UI.MainWindow.Schedule
 
 		private CalendarTrigger CreateIntervalJob()
 		{
-			var n = RepeatIntervalValue.ObjectValue;
-			if(n == null) return null;
+			var value = RepeatIntervalValue.ObjectValue;
+			if(value == null) return null;
 
-			var nn = n as NSNumber;
-			if(nn == null) return null;
+			var number = value as NSNumber;
+			if(number == null) return null;
 
 			// The typed value is scaled to seconds: 5 in minutes gives 300, 2 in hours gives 7200.
-			int interval = nn.Int32Value;
+			int interval = number.Int32Value;
 			nint index = RepeatIntervalPopup.IndexOfSelectedItem;
 			if (index == repeatIntervalMinutesIdx) 
 			{
@@ -235,13 +235,13 @@ namespace VALSAFEN.Client.Mac.UI.MainWindow.Schedule
 			int minute = EveryHourOnMinute.IntValue;
 			// The -1 arguments leave the hour, day and month fields unset, so this runs every hour
 			// at the chosen minute.
-			return CalendarTrigger.Every (minute, -1, -1, -1, 0);
+			return CalendarTrigger.Every (minute, -1, -1, -1, Weekday.None);
 		}
 
 		private CalendarTrigger CreateDailyJob()
 		{
 			var dt = EveryDayTime.DateValue.ToDateTime ();
-			return CalendarTrigger.Every (dt.Minute, dt.Hour, -1, -1, 0);
+			return CalendarTrigger.Every (dt.Minute, dt.Hour, -1, -1, Weekday.None);
 		}
 
 		/// <summary>
@@ -267,46 +267,46 @@ namespace VALSAFEN.Client.Mac.UI.MainWindow.Schedule
 			var dt = DayOfMonthTime.DateValue.ToDateTime ();
 			// The day is read from the selected item's title, so the titles must be plain numbers.
 			int dayOfMonth = Convert.ToInt32 (DayOfMonthPopup.SelectedCell.Title);
-			return CalendarTrigger.Every (dt.Minute, dt.Hour, dayOfMonth, -1, 0);
+			return CalendarTrigger.Every (dt.Minute, dt.Hour, dayOfMonth, -1, Weekday.None);
 		}
 	
 		/// <summary>
 		/// Shows only the settings box for the chosen mode; Off hides them all, and unknown indexes
 		/// leave them unchanged.
 		/// </summary>
-		private void DisplaySettings(nint id)
+		private void DisplaySettings(nint scheduleType)
 		{
-			if (id == off) {
+			if (scheduleType == off) {
 				RepeatInterval.Hidden = true;
 				EveryHour.Hidden = true;
 				EveryDay.Hidden = true;
 				DayOfWeek.Hidden = true;
 				DayOfMonth.Hidden = true;
-			} else if (id == repeatInterval) {
+			} else if (scheduleType == repeatInterval) {
 				EveryHour.Hidden = true;
 				EveryDay.Hidden = true;
 				DayOfWeek.Hidden = true;
 				DayOfMonth.Hidden = true;
 				RepeatInterval.Hidden = false;
-			} else if (id == everyHour) {
+			} else if (scheduleType == everyHour) {
 				RepeatInterval.Hidden = true;
 				EveryDay.Hidden = true;
 				DayOfWeek.Hidden = true;
 				DayOfMonth.Hidden = true;
 				EveryHour.Hidden = false;
-			} else if (id == everyDay) {
+			} else if (scheduleType == everyDay) {
 				RepeatInterval.Hidden = true;
 				EveryHour.Hidden = true;
 				DayOfWeek.Hidden = true;
 				DayOfMonth.Hidden = true;
 				EveryDay.Hidden = false;
-			} else if (id == dayOfWeek) {
+			} else if (scheduleType == dayOfWeek) {
 				RepeatInterval.Hidden = true;
 				EveryHour.Hidden = true;
 				EveryDay.Hidden = true;
 				DayOfMonth.Hidden = true;
 				DayOfWeek.Hidden = false;
-			} else if (id == dayOfMonth) {
+			} else if (scheduleType == dayOfMonth) {
 				RepeatInterval.Hidden = true;
 				EveryHour.Hidden = true;
 				EveryDay.Hidden = true;
@@ -437,8 +437,8 @@ namespace VALSAFEN.Client.Mac.UI.MainWindow.Schedule
 		[Action ("ScheduleTypeChanged:")]
 		void ScheduleTypeChanged (Foundation.NSObject sender)
 		{
-			nint id = ScheduleTypePopup.IndexOfSelectedItem;
-			DisplaySettings(id);
+			nint scheduleType = ScheduleTypePopup.IndexOfSelectedItem;
+			DisplaySettings(scheduleType);
 		}
 		
 		#endregion
